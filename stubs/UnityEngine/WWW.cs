@@ -1,0 +1,66 @@
+// Stand-in for Unity's WWW: a real HTTP request; an error when nothing answers.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		readonly Task task;
+		byte[] body;
+
+		public WWW(string url) : this(url, (byte[])null, null) { }
+
+		public WWW(string url, WWWForm form) : this(url, form != null ? form.data : null, null) { }
+
+		public WWW(string url, byte[] postData) : this(url, postData, null) { }
+
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			task = Task.Run(async () =>
+			{
+				try
+				{
+					var request = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
+					if (postData != null) request.Content = new ByteArrayContent(postData);
+					if (headers != null) foreach (var h in headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					var response = await client.SendAsync(request);
+					body = await response.Content.ReadAsByteArrayAsync();
+					if (!response.IsSuccessStatusCode) error = ((int)response.StatusCode) + " " + response.ReasonPhrase;
+				}
+				catch (Exception e)
+				{
+					error = e.Message;
+					body = new byte[0];
+				}
+			});
+		}
+
+		public string url { get; }
+		public string error { get; private set; }
+		public bool isDone { get { return task.IsCompleted; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public byte[] bytes { get { task.Wait(); return body; } }
+		public string text { get { task.Wait(); return body == null ? string.Empty : System.Text.Encoding.UTF8.GetString(body); } }
+		public override bool keepWaiting { get { return !isDone; } }
+
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+
+		public void Dispose() { }
+	}
+
+	public class WWWForm
+	{
+		readonly List<string> fields = new List<string>();
+
+		public void AddField(string fieldName, string value) { fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? string.Empty)); }
+
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+
+		public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
+	}
+}
