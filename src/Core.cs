@@ -1,0 +1,32 @@
+using Valtanix.Data;
+using Valtanix.Localization;
+using Valtanix.States;
+using Valtanix.Unity;
+
+/// <summary>
+/// The framework's entry point: every part of it is reached through here. The parts are made
+/// by the bootstrap of the first scene (Valtanix.Core.CoreBootstrap) at each start.
+/// </summary>
+public static class Core {
+	public static DataStore Data { get; private set; }
+	public static ConfigStore Config { get; private set; }
+	public static LocaleManager Locale { get; private set; }
+	public static StateMachine States { get; private set; }
+	public static MonoBehaviourHost MonoBehaviourHost { get; private set; }
+
+	/// <summary>
+	/// A "back" step, as the phone's back key asks for.
+	/// </summary>
+	public static void RequestBack () {
+		Log.Info ("Core: back requested");
+	}
+
+	internal static void Setup (MonoBehaviourHost host) {
+		Log.Info ("Core: starting Data, Config, Locale, States");
+		MonoBehaviourHost = host;
+		Data = new DataStore ();
+		Config = new ConfigStore ();
+		Locale = new LocaleManager ();
+		States = new StateMachine ();
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
+
+namespace Valtanix.Data {
+	/// <summary>
+	/// Core.Config: the config containers, one JSON file per key in the build's Resources folder.
+	/// </summary>
+	public class ConfigStore {
+		readonly Dictionary<string, Container> containers = new Dictionary<string, Container> ();
+
+		/// <summary>
+		/// The container for the key, or null when the build has none.
+		/// </summary>
+		public Container GetContainer (string key) {
+			Container container;
+			if (!containers.TryGetValue (key, out container)) {
+				container = Read (key);
+				containers[key] = container;
+			}
+			return container;
+		}
+
+		public T GetDeserializedContainer<T> (string key) {
+			Container container = GetContainer (key);
+			return container != null ? container.Deserialize<T> () : default (T);
+		}
+
+		static Container Read (string key) {
+			string path = Path.Combine (AppContext.BaseDirectory, "Resources", key + ".json");
+			if (!File.Exists (path)) {
+				return null;
+			}
+			try {
+				return new Container (JToken.Parse (File.ReadAllText (path)));
+			} catch (Exception e) {
+				Log.Error ("Config: container '" + key + "' could not be read: " + e.Message);
+				return null;
+			}
+		}
+	}
+}
