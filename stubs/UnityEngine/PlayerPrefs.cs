@@ -20,8 +20,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Reads the file again, as a new start of the player does.</summary>
-		internal static void Reload()
+		/// <summary>Forgets the values held in memory, so that the next start of the player reads the file again.</summary>
+		internal static void Unload() { values = null; }
+
+		static void Reload()
 		{
 			values = File.Exists(FilePath)
 				? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)) ?? new Dictionary<string, JsonElement>()

@@ -65,7 +65,6 @@ namespace UnityEngine.Hosting
 		public static void Boot(string firstScene)
 		{
 			Shutdown();
-			PlayerPrefs.Reload();
 			SceneManager.LoadScene(firstScene);
 			Frame();
 		}
@@ -168,6 +167,7 @@ namespace UnityEngine.Hosting
 			Time.timeScale = 1f;
 			Time.deltaTime = 0f;
 			Exceptions.Clear();
+			PlayerPrefs.Unload();
 		}
 	}
 }

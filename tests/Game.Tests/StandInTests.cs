@@ -1,0 +1,77 @@
+using System.Collections;
+using System.Linq;
+using Model;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+namespace GameTests
+{
+	public class StandInTests : TestGame
+	{
+		static PathFind.Path FindPath(Game board, int fromX, int fromY, int toX, int toY)
+		{
+			return PathFind.PathFind.FindPath(board.GameBoard[fromX, fromY], board.GameBoard[toX, toY], (a, b) => 1, t => 0);
+		}
+
+		[Fact]
+		public void PathGoesAroundFilledTilesAndNoneWhenWalledIn()
+		{
+			var board = new Game(5, 5);
+			board.GameBoard[2, 1].Status = TileStatus.Filled;
+			board.GameBoard[2, 2].Status = TileStatus.Filled;
+			board.GameBoard[2, 3].Status = TileStatus.Filled;
+
+			var path = FindPath(board, 0, 2, 4, 2);
+			Assert.NotNull(path);
+			var steps = path.Cast<Tile>().ToList();
+			Assert.DoesNotContain(steps, t => t.Status == TileStatus.Filled);
+			Assert.Contains(steps, t => t.X == 2 && (t.Y == 0 || t.Y == 4));
+
+			board.GameBoard[2, 0].Status = TileStatus.Filled;
+			board.GameBoard[2, 4].Status = TileStatus.Filled;
+			Assert.Null(FindPath(board, 0, 2, 4, 2));
+		}
+
+		class Waiter : MonoBehaviour
+		{
+			public int stage;
+
+			public IEnumerator WaitThenMark()
+			{
+				stage = 1;
+				yield return new WaitForSeconds(1f);
+				stage = 2;
+				yield return new WaitForSeconds(1f);
+				stage = 3;
+			}
+		}
+
+		[Fact]
+		public void CoroutineWaitsGameTimeAndStops()
+		{
+			var waiter = new GameObject("waiter").AddComponent<Waiter>();
+			var routine = waiter.WaitThenMark();
+			waiter.StartCoroutine(routine);
+			Assert.Equal(1, waiter.stage);
+			Engine.Run(0.9f);
+			Assert.Equal(1, waiter.stage);
+			Engine.Run(0.2f);
+			Assert.Equal(2, waiter.stage);
+			waiter.StopCoroutine(routine);
+			Engine.Run(2f);
+			Assert.Equal(2, waiter.stage);
+		}
+
+		[Fact]
+		public void PlayerPrefsSurviveARestart()
+		{
+			PlayerPrefs.SetInt("best", 42);
+			PlayerPrefs.SetString("name", "hex");
+			Engine.Quit();
+			Engine.Shutdown();
+			Assert.Equal(42, PlayerPrefs.GetInt("best"));
+			Assert.Equal("hex", PlayerPrefs.GetString("name"));
+		}
+	}
+}
