@@ -35,7 +35,8 @@ namespace UnityEngine.Hosting
 			resources = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
 			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				if (asm.IsDynamic) continue;
+				// Only the game's assemblies: those built on this one.
+				if (asm.IsDynamic || !asm.GetReferencedAssemblies().Any(r => r.Name == typeof(Builders).Assembly.GetName().Name)) continue;
 				Type[] types;
 				try { types = asm.GetTypes(); }
 				catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
