@@ -1,0 +1,72 @@
+// Stand-in for Unity's Material and Shader: named shader properties keep the values set on them; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+
+		public static int PropertyToID(string name)
+		{
+			int id;
+			if (!ids.TryGetValue(name, out id)) ids[name] = id = ids.Count + 1;
+			return id;
+		}
+
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Material : Object
+	{
+		static readonly int mainTex = Shader.PropertyToID("_MainTex");
+		static readonly int mainColor = Shader.PropertyToID("_Color");
+		readonly Dictionary<int, object> values = new Dictionary<int, object>();
+
+		public Material(Shader shader) { this.shader = shader; }
+
+		/// <summary>A copy of the source material's shader and property values.</summary>
+		public Material(Material source)
+		{
+			if (source == null) return;
+			shader = source.shader;
+			name = source.name;
+			foreach (var v in source.values) values[v.Key] = v.Value;
+			mainTextureScale = source.mainTextureScale;
+			mainTextureOffset = source.mainTextureOffset;
+		}
+
+		public Shader shader { get; set; }
+		public Vector2 mainTextureScale { get; set; } = Vector2.one;
+		public Vector2 mainTextureOffset { get; set; }
+
+		public Color color { get { return GetColor(mainColor); } set { SetColor(mainColor, value); } }
+		public Texture mainTexture { get { return GetTexture(mainTex); } set { SetTexture(mainTex, value); } }
+
+		public void SetFloat(int id, float value) { values[id] = value; }
+		public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
+		public float GetFloat(int id) { return Get(id, 0f); }
+		public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
+
+		public void SetColor(int id, Color value) { values[id] = value; }
+		public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
+		public Color GetColor(int id) { return Get(id, Color.white); }
+		public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
+
+		public void SetVector(int id, Vector4 value) { values[id] = value; }
+		public void SetVector(string name, Vector4 value) { SetVector(Shader.PropertyToID(name), value); }
+		public Vector4 GetVector(int id) { return Get(id, Vector4.zero); }
+		public Vector4 GetVector(string name) { return GetVector(Shader.PropertyToID(name)); }
+
+		public void SetTexture(int id, Texture value) { values[id] = value; }
+		public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
+		public Texture GetTexture(int id) { return Get<Texture>(id, null); }
+		public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
+
+		T Get<T>(int id, T fallback)
+		{
+			object v;
+			return values.TryGetValue(id, out v) && v is T t ? t : fallback;
+		}
+	}
+}
