@@ -23,6 +23,9 @@ namespace UnityEngine
 		static readonly int mainColor = Shader.PropertyToID("_Color");
 		readonly Dictionary<int, object> values = new Dictionary<int, object>();
 
+		/// <summary>The renderer whose own copy this is (Renderer.material).</summary>
+		internal Renderer owner;
+
 		public Material(Shader shader) { this.shader = shader; }
 
 		/// <summary>A copy of the source material's shader and property values.</summary>

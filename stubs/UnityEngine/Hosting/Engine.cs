@@ -97,6 +97,7 @@ namespace UnityEngine.Hosting
 			foreach (var mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) Messages.Send(mb, "LateUpdate", null, false);
 			Coroutines.Tick(true);
 			FlushDestroyed();
+			InputState.EndFrame();
 		}
 
 		static List<MonoBehaviour> Behaviours()
@@ -168,6 +169,8 @@ namespace UnityEngine.Hosting
 			Time.timeScale = 1f;
 			Time.deltaTime = 0f;
 			Exceptions.Clear();
+			InputState.Reset();
+			Resources.Reset();
 		}
 	}
 }

@@ -1,0 +1,10 @@
+// Stand-in for Unity's TextMesh: a text in the world with its colour and size; nothing is drawn.
+namespace UnityEngine
+{
+	public class TextMesh : Component
+	{
+		public string text { get; set; } = string.Empty;
+		public Color color { get; set; } = Color.white;
+		public float characterSize { get; set; } = 1f;
+	}
+}
