@@ -10,14 +10,10 @@ namespace UnityEngine
 		float? fixedAspect;
 
 		/// <summary>The enabled camera tagged "MainCamera", as Unity finds it.</summary>
-		public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
+		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
 
-		public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
-
-		public bool orthographic { get { return true; } set { } }
 		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
@@ -36,8 +32,6 @@ namespace UnityEngine
 			get { return fixedAspect ?? (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
 			set { fixedAspect = value; }
 		}
-
-		public void ResetAspect() { fixedAspect = null; }
 
 		int ScreenWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
 		int ScreenHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
@@ -79,12 +73,6 @@ namespace UnityEngine
 			var v = ScreenToViewportPoint(screen);
 			v.z = nearClipPlane;
 			return new Ray(ViewportToWorldPoint(v), transform.forward);
-		}
-
-		public Ray ViewportPointToRay(Vector3 viewport)
-		{
-			viewport.z = nearClipPlane;
-			return new Ray(ViewportToWorldPoint(viewport), transform.forward);
 		}
 	}
 }

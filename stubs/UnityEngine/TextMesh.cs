@@ -4,6 +4,7 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text { get; set; } = string.Empty;
+		public Font font { get; set; }
 		public Color color { get; set; } = Color.white;
 		public float characterSize { get; set; } = 1f;
 	}

@@ -46,6 +46,19 @@ namespace UnityEngine
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public byte[] bytes { get { task.Wait(); return body; } }
 		public string text { get { task.Wait(); return body == null ? string.Empty : System.Text.Encoding.UTF8.GetString(body); } }
+		/// <summary>A blank texture of the downloaded PNG's size (8 x 8 when the body is no PNG); the image itself is not decoded.</summary>
+		public Texture2D texture
+		{
+			get
+			{
+				var b = bytes;
+				bool png = b != null && b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
+				int w = png ? (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19] : 8;
+				int h = png ? (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23] : 8;
+				return new Texture2D(w, h);
+			}
+		}
+
 		public override bool keepWaiting { get { return !isDone; } }
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
