@@ -65,7 +65,6 @@ namespace UnityEngine.Hosting
 		public static void Boot(string firstScene)
 		{
 			Shutdown();
-			PlayerPrefs.Reload();
 			SceneManager.LoadScene(firstScene);
 			Frame();
 		}
@@ -171,6 +170,7 @@ namespace UnityEngine.Hosting
 			Exceptions.Clear();
 			InputState.Reset();
 			Resources.Reset();
+			PlayerPrefs.Unload();
 		}
 	}
 }
