@@ -72,7 +72,7 @@ namespace UnityEngine.Hosting
 				bool engineType = t.Assembly == typeof(Object).Assembly;
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!engineType && serializedOnly && !IsSerialized(f)) continue;
+					if (f.IsNotSerialized || (!engineType && serializedOnly && !IsSerialized(f))) continue;
 					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					f.SetValue(target, CopyValue(f.GetValue(source), map));
 				}

@@ -12,7 +12,7 @@ namespace UnityEngine.UI
 		[SerializeField] protected Material m_Material;
 		[SerializeField] Color m_Color = Color.white;
 		[SerializeField] bool m_RaycastTarget = true;
-		Coroutine fade;
+		[System.NonSerialized] Coroutine fade;
 
 		public static Material defaultGraphicMaterial { get { return defaultUIMaterial ?? (defaultUIMaterial = new Material(Shader.Find("UI/Default")) { name = "Default UI Material" }); } }
 
