@@ -15,13 +15,15 @@ namespace UnityEngine.Hosting
 			return go != null && go.activeInHierarchy && CanvasGroup.Allows(go, g => g.blocksRaycasts);
 		}
 
-		/// <summary>The active object with this name (or ending in this "parent/child" path) that a touch can reach, on the top-most canvas.</summary>
+		/// <summary>The active object with this name (or ending in this "parent/child" path) that a touch can reach; of several, the one drawn on top.</summary>
 		public static GameObject FindActive(string name)
 		{
-			return Engine.AllGameObjects()
-				.Where(g => Matches(g, name) && Reachable(g))
-				.Select((g, i) => new { g, i })
-				.OrderByDescending(x => SortingOrder(x.g)).ThenByDescending(x => x.i)
+			// Drawn later (deeper in the tree walk) means on top, within the same sorting order.
+			return Engine.AllGameObjects().Where(g => g.transform.parent == null)
+				.SelectMany(root => root.Subtree(false))
+				.Select((g, drawn) => new { g, drawn })
+				.Where(x => Matches(x.g, name) && Reachable(x.g))
+				.OrderByDescending(x => SortingOrder(x.g)).ThenByDescending(x => x.drawn)
 				.Select(x => x.g).FirstOrDefault();
 		}
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Camera worldCamera { get; set; }
 		public float planeDistance { get; set; } = 100f;
 		public float scaleFactor { get; set; } = 1f;
-		public float referencePixelsPerUnit { get; set; } = 100f;
 		public bool overrideSorting { get; set; }
 		public bool pixelPerfect { get; set; }
 		public int sortingOrder { get; set; }
@@ -34,8 +33,6 @@ namespace UnityEngine
 				return root;
 			}
 		}
-
-		public static void ForceUpdateCanvases() { }
 	}
 
 	[RequireComponent(typeof(RectTransform))]
@@ -62,9 +59,6 @@ namespace UnityEngine
 	public sealed class CanvasRenderer : Component
 	{
 		Color color = Color.white;
-
-		public bool cull { get; set; }
-		public bool hasMoved { get { return false; } }
 
 		public Color GetColor() { return color; }
 		public void SetColor(Color value) { color = value; }

@@ -15,7 +15,6 @@ namespace UnityEngine.UI
 		public ScreenMatchMode screenMatchMode { get; set; }
 		public float matchWidthOrHeight { get; set; }
 		public float scaleFactor { get; set; } = 1f;
-		public float referencePixelsPerUnit { get; set; } = 100f;
 	}
 
 	[RequireComponent(typeof(Canvas))]

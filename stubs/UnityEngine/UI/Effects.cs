@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI masks and mesh effects (Mask, RectMask2D, Shadow, Outline, PositionAsUV1): their settings kept as values; nothing is drawn.
+// Stand-in for Unity's UI masks (Mask, RectMask2D) and the base of mesh effects: their settings kept as values; nothing is drawn.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -24,15 +24,4 @@ namespace UnityEngine.UI
 	{
 		protected Graphic graphic { get { return GetComponent<Graphic>(); } }
 	}
-
-	public class Shadow : BaseMeshEffect
-	{
-		public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-		public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
-		public bool useGraphicAlpha { get; set; } = true;
-	}
-
-	public class Outline : Shadow { }
-
-	public class PositionAsUV1 : BaseMeshEffect { }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 
-		public enum MovementType { Unrestricted, Elastic, Clamped }
-
 		[SerializeField] Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 		[SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
@@ -20,12 +18,7 @@ namespace UnityEngine.UI
 		public RectTransform viewport { get; set; }
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
-		public MovementType movementType { get; set; } = MovementType.Elastic;
 		public bool inertia { get; set; } = true;
-		public float decelerationRate { get; set; } = 0.135f;
-		public float scrollSensitivity { get; set; } = 1f;
-		public Scrollbar horizontalScrollbar { get; set; }
-		public Scrollbar verticalScrollbar { get; set; }
 		public Vector2 velocity { get; set; }
 
 		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }

@@ -14,8 +14,6 @@ namespace UnityEngine.UI
 
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 
-		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-
 		protected override void Awake()
 		{
 			if (targetGraphic == null) targetGraphic = GetComponent<Graphic>();

@@ -42,7 +42,6 @@ namespace UnityEngine.UI
 		public TextAnchor alignment { get; set; }
 		public float lineSpacing { get; set; } = 1f;
 		public bool supportRichText { get; set; } = true;
-		public bool alignByGeometry { get; set; }
 		public bool resizeTextForBestFit { get; set; }
 		public int resizeTextMinSize { get; set; } = 10;
 		public int resizeTextMaxSize { get; set; } = 40;
