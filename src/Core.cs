@@ -1,6 +1,10 @@
+using Valtanix.Advertisements;
+using Valtanix.Audio;
 using Valtanix.Data;
 using Valtanix.Localization;
+using Valtanix.Plugins;
 using Valtanix.States;
+using Valtanix.Store;
 using Valtanix.Unity;
 
 /// <summary>
@@ -13,6 +17,10 @@ public static class Core {
 	public static LocaleManager Locale { get; private set; }
 	public static StateMachine States { get; private set; }
 	public static MonoBehaviourHost MonoBehaviourHost { get; private set; }
+	public static IPlugins Plugins { get; private set; }
+	public static StoreManager Store { get; private set; }
+	public static AudioManager Audio { get; private set; }
+	public static AdvertsManager Adverts { get; private set; }
 
 	/// <summary>
 	/// A "back" step, as the phone's back key asks for.
@@ -28,5 +36,11 @@ public static class Core {
 		Config = new ConfigStore ();
 		Locale = new LocaleManager ();
 		States = new StateMachine ();
+		Plugins = new Valtanix.TestModules.Plugins.Plugins ();
+		Plugins.Initialize ();
+		Log.Info ("Core: plugins initialized; starting Store, Audio, Adverts");
+		Store = new StoreManager (Plugins.Store);
+		Audio = new AudioManager (host);
+		Adverts = new AdvertsManager (Plugins.Ads, host);
 	}
 }

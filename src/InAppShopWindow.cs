@@ -95,7 +95,7 @@ public class InAppShopWindow : ModalWindow
  
         // Store-related handlers are added here and removed in OnWillHide. The purchase fail
         // handler is never removed, so it piles up each time the window is shown.
-        Core.Plugins.SetGameState(GameState.Store);
+        Core.Plugins.SetGameState(Valtanix.Plugins.GameState.Store);
 
         if (videoDimmer != null)
         {
@@ -276,9 +276,9 @@ public class InAppShopWindow : ModalWindow
     protected override void OnWillHide()
     {
         if(Core.States.Active.Key == "menu")
-            Core.Plugins.SetGameState(GameState.MainMenu);
+            Core.Plugins.SetGameState(Valtanix.Plugins.GameState.MainMenu);
         else
-            Core.Plugins.SetGameState(GameState.Gameplay);
+            Core.Plugins.SetGameState(Valtanix.Plugins.GameState.Gameplay);
 
         if (extendedCurrencyHudWasShown)
         {

@@ -53,7 +53,7 @@ namespace Valtanix.TestModules.Plugins
         /// </summary>
         public Plugins()
         {
-            Ads = new Ads();
+            Ads = new Adverts.Ads();
             Store = new StoreNative();
             Tracking = new Tracking.Tracking();
             System = new SystemNative();
@@ -115,7 +115,7 @@ namespace Valtanix.TestModules.Plugins
         /// <summary>
         /// Only logs. No module is told about the new state.
         /// </summary>
-        public void SetGameState(GameState gameState)
+        public void SetGameState(Valtanix.Plugins.GameState gameState)
         {
             Log.InfoFormat("Set game state to {0}", gameState);
         }

@@ -6,7 +6,6 @@ namespace Valtanix.TestModules.Plugins.Adverts
 	using Valtanix;
 	using Valtanix.Effects;
 	using Valtanix.UI;
-	using Utilities;
 
 	/// <summary>
 	/// Plays a show effect along with its parent window and replays it on click. It must sit under

@@ -5,13 +5,6 @@ using Valtanix.TestModules.Plugins.TestConfig;
 
 namespace Valtanix.TestModules.Plugins.Adverts
 {
-	[System.Serializable]
-	public class InterstitialConfig
-	{
-		public bool isMoreGamesAvailable = true;
-		public ActionResult showInterstitialResult;
-	}
-
 	/// <summary>
 	/// Test interstitial with the same config-driven, delayed outcome as the banner.
 	/// </summary>
