@@ -30,7 +30,7 @@ namespace Valtanix.TestModules.Plugins.Store
         }
 
         /// <summary>
-        /// Without settings the products are never answered.
+        /// Answers after a short delay as the settings say; without settings the request fails.
         /// </summary>
         public void InitializeItems(IEnumerable<string> itemIds)
         {
