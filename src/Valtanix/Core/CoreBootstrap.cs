@@ -26,7 +26,9 @@ namespace Valtanix.Core {
 		}
 
 		void Start () {
-			foreach (Type type in FindTypes (typeof (ICoreModule))) {
+			List<Type> moduleTypes = FindTypes (typeof (ICoreModule)).ToList ();
+			Log.Info ("Core: modules found: " + (moduleTypes.Count > 0 ? string.Join (", ", moduleTypes.Select (t => t.Name)) : "none"));
+			foreach (Type type in moduleTypes) {
 				var module = (ICoreModule)Activator.CreateInstance (type, true);
 				modules.Add (module);
 				module.Initialize ();

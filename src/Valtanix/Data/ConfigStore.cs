@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Newtonsoft.Json.Linq;
+using Valtanix.Data.Serialization;
 
 namespace Valtanix.Data {
 	/// <summary>
@@ -33,7 +33,7 @@ namespace Valtanix.Data {
 				return null;
 			}
 			try {
-				return new Container (JToken.Parse (File.ReadAllText (path)));
+				return new Container (Json.Parse (File.ReadAllText (path)));
 			} catch (Exception e) {
 				Log.Error ("Config: container '" + key + "' could not be read: " + e.Message);
 				return null;

@@ -23,7 +23,7 @@ namespace Valtanix.Data {
 					continue;
 				}
 				try {
-					foreach (var pair in JObject.Parse (File.ReadAllText (path))) {
+					foreach (var pair in (JObject)Json.Parse (File.ReadAllText (path))) {
 						stored[pair.Key] = new KeyValuePair<Persistence, JToken> (persistence, pair.Value);
 					}
 				} catch (Exception e) {

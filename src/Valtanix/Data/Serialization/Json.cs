@@ -1,5 +1,7 @@
+using System.IO;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Valtanix.Data.Serialization {
 	/// <summary>
@@ -12,6 +14,15 @@ namespace Valtanix.Data.Serialization {
 			ObjectCreationHandling = ObjectCreationHandling.Replace,
 			ReferenceLoopHandling = ReferenceLoopHandling.Ignore
 		});
+
+		/// <summary>
+		/// A JSON text as a tree, with strings kept as written (no date guessing).
+		/// </summary>
+		internal static JToken Parse (string text) {
+			using (var reader = new JsonTextReader (new StringReader (text)) { DateParseHandling = DateParseHandling.None }) {
+				return JToken.Load (reader);
+			}
+		}
 
 		/// <summary>
 		/// The text escaped for use between the quotes of a JSON string.
