@@ -7,12 +7,9 @@ using ElriLio;
 using Model;
 using Multiplayer;
 using WildCards;
-using GameSettings;
-using Net;
 using ZENVINIA;
 using Valtanix;
 using Valtanix.Audio;
-using Valtanix.Iaps;
 
 /// <summary>
 /// Scene-wide board controller: it owns the tile grid, move and merge flow, tile spawning, undo and

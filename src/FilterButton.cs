@@ -6,8 +6,6 @@ using Valtanix;
 using Valtanix.Store;
 using Valtanix.UI;
 using Valtanix.Data.Preferences;
-using Valtanix.Locale;
-using Valtanix.Analytics;
 
 using WildCards;
 

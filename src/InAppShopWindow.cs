@@ -1,8 +1,6 @@
 using UnityEngine;
 using Valtanix;
 using Valtanix.UI;
-using Valtanix.Ads;
-using Valtanix.ExtensionMethods;
 using Valtanix.Store;
 using Valtaro;
 using UnityEngine.UI;
@@ -11,7 +9,6 @@ using ZENVINIA;
 using ElriLio;
 using Random = UnityEngine.Random;
 using WildCards;
-using WildCards.UI;
 
 /// <summary>
 /// Modal shop with a coins tab and a gems tab; the selected tab lives in the static state field, so

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Valtanix.UI;
 using SerializableDictionaries;
 using Multiplayer;
-using Logger;
 
 /// <summary>
 /// Modal dialog shared through a single instance; holds the content, spawned buttons, add-ons and

@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Xml.Serialization;
 using Valtanix;
-using Valtanix.Ads;
-using Valtanix.Analytics;
 using Valtanix.UI;
-using Valtanix.IAP;
 
 public class RewardsConfig : MonoBehaviour
 {

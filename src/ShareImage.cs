@@ -1,7 +1,6 @@
 using Valtanix.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.U2D;
 
 public class ShareImage : MonoBehaviour 
 {    

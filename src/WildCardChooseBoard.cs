@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Valtanix.UI;
 using WildCards;
-using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Common;
 using ElriLio2;
 using ZENVINIA;
 

@@ -1,7 +1,6 @@
 namespace ElriLio2
 {
     using ElriLio;
-    using ClassicCGP;
     using Valtanix.Audio;
     using Valtanix.States;
     using Valtanix.UI;

@@ -4,7 +4,6 @@ using Valtanix;
 using Valtanix.UI;
 using Valtanix.Store;
 using Valtanix.Plugins;
-using Arcadia;
 using Valtanix.UI.DefinedWindows;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ namespace ZENVINIA
     using System.Collections.Generic;
     using System.Text.RegularExpressions;
     using Valtanix;
-    using Valtanix.Apps;
     using Valtanix.Audio.Config;
     using Valtanix.Data.Config;
     using Valtanix.UI;
