@@ -168,9 +168,9 @@ namespace UnityEngine.Hosting
 			Time.timeScale = 1f;
 			Time.deltaTime = 0f;
 			Exceptions.Clear();
+			PlayerPrefs.Unload();
 			InputState.Reset();
 			Resources.Reset();
-			PlayerPrefs.Unload();
 		}
 	}
 }
