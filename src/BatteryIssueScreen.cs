@@ -130,9 +130,9 @@ public class BatteryIssueScreen : MonoBehaviour
     /// </summary>
     IEnumerator GameOverCoroutine(float gameOverDelay)
     {
-        yield return new WaitForSecondsRealTime(gameOverDelay);
+        yield return new WaitForSecondsRealtime(gameOverDelay);
         yield return new WaitForEndOfFrame();
-        yield return new WaitForSecondsRealTime(1.0f);
+        yield return new WaitForSecondsRealtime(1.0f);
         if (actEnergy <= 0.0f && Singleton<GUtility>.Me.GameStatus == GamePlayState.Gameplay)
         {
             Singleton<BoardBehaviour>.Me.BrawlSpecialGameOver(true);

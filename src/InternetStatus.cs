@@ -72,7 +72,7 @@ public class InternetStatus : MonoBehaviour
         while (!breakMonitorSystem)
         {
             //wait
-            yield return new WaitForSecondsRealTime(poolingRate);
+            yield return new WaitForSecondsRealtime(poolingRate);
 
             //Stop to check when there is still checken process
             if (!checkConnectionInProgress)

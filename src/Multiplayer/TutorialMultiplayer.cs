@@ -614,7 +614,7 @@ namespace Multiplayer
 				this.blockHandleOnTileAction = true;
 				TutorialMultiplayer.BlockTiles = true;
 				// Uses real time, so the wait still passes if time scale has been changed.
-				yield return new WaitForSecondsRealTime(1f);
+				yield return new WaitForSecondsRealtime(1f);
 				EnergyHandler.ins.ResetEnergy(true);
 				this.powerUpsHud.ShowPowerUpsBar(1f, 0.5f);
 				yield return new WaitForSeconds(0.3f);
