@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
+using UnityEngine;
 using Valtanix.Data.Serialization;
 
 namespace Valtanix.Data {
 	/// <summary>
-	/// Core.Config: the config containers, one JSON file per key in the build's Resources folder.
+	/// Core.Config: the config containers, one JSON text asset per key in Resources.
 	/// </summary>
 	public class ConfigStore {
 		readonly Dictionary<string, Container> containers = new Dictionary<string, Container> ();
@@ -28,12 +28,12 @@ namespace Valtanix.Data {
 		}
 
 		static Container Read (string key) {
-			string path = Path.Combine (AppContext.BaseDirectory, "Resources", key + ".json");
-			if (!File.Exists (path)) {
+			var asset = Resources.Load<TextAsset> (key);
+			if (asset == null) {
 				return null;
 			}
 			try {
-				return new Container (Json.Parse (File.ReadAllText (path)));
+				return new Container (Json.Parse (asset.text));
 			} catch (Exception e) {
 				Log.Error ("Config: container '" + key + "' could not be read: " + e.Message);
 				return null;

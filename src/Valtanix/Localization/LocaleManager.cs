@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Valtanix.Localization {
 	/// <summary>
-	/// Core.Locale: texts by key for the active language, from Resources/Locale/&lt;Language&gt;.json.
+	/// Core.Locale: texts by key for the active language, from the text asset Locale/&lt;Language&gt; in Resources.
 	/// A key with no text reads as the key itself.
 	/// </summary>
 	public class LocaleManager {
@@ -49,9 +48,9 @@ namespace Valtanix.Localization {
 		void Activate (string languageName) {
 			ActiveLanguage = new Language (languageName);
 			texts = new Dictionary<string, string> ();
-			string path = Path.Combine (AppContext.BaseDirectory, "Resources", "Locale", languageName + ".json");
-			if (File.Exists (path)) {
-				texts = JsonConvert.DeserializeObject<Dictionary<string, string>> (File.ReadAllText (path)) ?? texts;
+			var table = Resources.Load<TextAsset> ("Locale/" + languageName);
+			if (table != null) {
+				texts = JsonConvert.DeserializeObject<Dictionary<string, string>> (table.text) ?? texts;
 			}
 		}
 	}
