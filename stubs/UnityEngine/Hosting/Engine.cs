@@ -168,6 +168,7 @@ namespace UnityEngine.Hosting
 			Time.timeScale = 1f;
 			Time.deltaTime = 0f;
 			Exceptions.Clear();
+			PlayerPrefs.Unload();
 			InputState.Reset();
 			Resources.Reset();
 			PlayerPrefs.Unload();
