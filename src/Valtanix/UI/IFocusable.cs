@@ -1,0 +1,6 @@
+namespace Valtanix.UI {
+	public interface IFocusable {
+		void Focus ();
+		void Unfocus ();
+	}
+}

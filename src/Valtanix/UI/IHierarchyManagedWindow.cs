@@ -1,0 +1,7 @@
+using System;
+
+namespace Valtanix.UI {
+	public interface IHierarchyManagedWindow {
+		void DropInternal (Action callback);
+	}
+}

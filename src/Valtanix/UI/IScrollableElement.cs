@@ -1,0 +1,7 @@
+namespace Valtanix.UI {
+	/// <summary>
+	/// An element of a scrolled panel.
+	/// </summary>
+	public interface IScrollableElement {
+	}
+}

@@ -1,0 +1,5 @@
+namespace Valtanix.UI.Internal {
+	public class DisableCallArgs : CallArgs {
+		public EnableCallType CallType { get; set; }
+	}
+}
