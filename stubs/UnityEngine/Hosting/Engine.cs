@@ -171,7 +171,6 @@ namespace UnityEngine.Hosting
 			PlayerPrefs.Unload();
 			InputState.Reset();
 			Resources.Reset();
-			PlayerPrefs.Unload();
 		}
 	}
 }
