@@ -7,7 +7,7 @@ using Valtanix.Unity;
 /// The framework's entry point: every part of it is reached through here. The parts are made
 /// by the bootstrap of the first scene (Valtanix.Core.CoreBootstrap) at each start.
 /// </summary>
-public static class Core {
+public static partial class Core {
 	public static DataStore Data { get; private set; }
 	public static ConfigStore Config { get; private set; }
 	public static LocaleManager Locale { get; private set; }
@@ -18,15 +18,21 @@ public static class Core {
 	/// A "back" step, as the phone's back key asks for.
 	/// </summary>
 	public static void RequestBack () {
-		Log.Info ("Core: back requested");
+		var top = UI.GetTopHistoryWindow ();
+		if (top != null && top.IsVisible && !top.IsHiding) {
+			top.Hide ();
+		} else {
+			AndroidStaff.BackButtonManager.Back ();
+		}
 	}
 
 	internal static void Setup (MonoBehaviourHost host) {
-		Log.Info ("Core: starting Data, Config, Locale, States");
+		Log.Info ("Core: starting Data, Config, Locale, States, UI");
 		MonoBehaviourHost = host;
 		Data = new DataStore ();
 		Config = new ConfigStore ();
 		Locale = new LocaleManager ();
 		States = new StateMachine ();
+		UI.Setup ();
 	}
 }

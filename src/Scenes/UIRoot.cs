@@ -16,7 +16,6 @@ public static class UIRoot
 		var root = new GameObject("UIRoot");
 		root.AddComponent<EventSystem>();
 		var camera = View.Add<Camera>(root.transform, "UICamera");
-		camera.orthographic = true;
 		var canvas = root.AddComponent<Canvas>();
 		canvas.renderMode = RenderMode.ScreenSpaceCamera;
 		canvas.worldCamera = camera;

@@ -41,16 +41,16 @@ namespace Valtanix.UI {
 
 		protected override void OnEnable () {
 			base.OnEnable ();
-			if (Core.Locale != null) {
-				Core.Locale.LanguageChanged -= LanguageChanged;
-				Core.Locale.LanguageChanged += LanguageChanged;
+			if (global::Core.Locale != null) {
+				global::Core.Locale.LanguageChanged -= LanguageChanged;
+				global::Core.Locale.LanguageChanged += LanguageChanged;
 			}
 			Render ();
 		}
 
 		protected override void OnDisable () {
-			if (Core.Locale != null) {
-				Core.Locale.LanguageChanged -= LanguageChanged;
+			if (global::Core.Locale != null) {
+				global::Core.Locale.LanguageChanged -= LanguageChanged;
 			}
 			base.OnDisable ();
 		}
@@ -64,7 +64,7 @@ namespace Valtanix.UI {
 				return;
 			}
 
-			var format = Core.Locale != null ? Core.Locale.GetString (localeKey) : localeKey;
+			var format = global::Core.Locale != null ? global::Core.Locale.GetString (localeKey) : localeKey;
 			if (parameters.Count == 0) {
 				text = format;
 				return;

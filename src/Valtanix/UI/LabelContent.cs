@@ -17,7 +17,7 @@ namespace Valtanix.UI {
 		}
 
 		public void ApplyTo (Label label) {
-			label.SetText (key, parameters.Select (p => Core.Locale.GetString (p.text)).ToArray ());
+			label.SetText (key, parameters.Select (p => global::Core.Locale.GetString (p.text)).ToArray ());
 		}
 	}
 }

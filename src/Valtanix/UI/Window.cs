@@ -33,7 +33,7 @@ namespace Valtanix.UI {
 
 		public void Drop (Action callback) {
 			LogElementEvent ("Drop requested.");
-			ParentHierarchy.DropWindow (this);
+			ParentHierarchy.DropWindow (this, callback);
 		}
 
 		internal override void Enable (EnableCallArgs args) {

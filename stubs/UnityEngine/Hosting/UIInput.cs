@@ -131,7 +131,7 @@ namespace UnityEngine.Hosting
 			return int.MinValue;
 		}
 
-		static bool Matches(GameObject go, string name)
+		internal static bool Matches(GameObject go, string name)
 		{
 			if (!name.Contains("/")) return go.name == name;
 			var path = go.name;

@@ -149,10 +149,10 @@ namespace Valtanix.UI.Internal {
 				return;
 			}
 
-			var args = new DisableCallArgs ();
-			args.CallType = EnableCallType.UiLock;
 			foreach (var window in windows.ToList ()) {
 				if (window != null && window.IsEnabled && !(window is ModalWindow)) {
+					var args = new DisableCallArgs ();
+					args.CallType = EnableCallType.UiLock;
 					window.Disable (args);
 				}
 			}
@@ -205,12 +205,14 @@ namespace Valtanix.UI.Internal {
 
 		public void RegisterHistoryTriggerShow (IHistoryTrigger window, Action proceed, Action fail) {
 			var previousTop = TopHistoryWindow;
-			history.Remove (window);
-			history.Insert (0, window);
 			if (previousTop == window) {
-				previousTop = null;
+				// Already the top: it comes back as the history's own transition goes on.
+				proceed ();
+				return;
 			}
 
+			history.Remove (window);
+			history.Insert (0, window);
 			StartTransition (previousTop, window);
 			if (previousTop == null) {
 				proceed ();
