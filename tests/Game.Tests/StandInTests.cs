@@ -64,6 +64,24 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void ABTweenMoveReachesItsTargetInGameTimeAndReportsItsEnd()
+		{
+			new GameObject("tweens").AddComponent<bTween>();
+			var mover = new GameObject("mover");
+			GameObject ended = null;
+			Engine.Frame();
+			int id = bTween.instance.MoveTo(mover.transform, new Vector3(10f, 0f, 0f), 1f, true, bTween.eLoopType.None, Ease.Linear, false);
+			bTween.instance.RegisterID(mover, id, (System.Action<GameObject>)(go => ended = go));
+
+			Engine.Run(0.5f);
+			Assert.InRange(mover.transform.localPosition.x, 4f, 6f);
+			Assert.Null(ended);
+			Engine.Run(0.6f);
+			Assert.Equal(10f, mover.transform.localPosition.x, 3);
+			Assert.Same(mover, ended);
+		}
+
+		[Fact]
 		public void PlayerPrefsSurviveARestart()
 		{
 			PlayerPrefs.SetInt("best", 42);
