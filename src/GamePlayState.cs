@@ -1,0 +1,12 @@
+/// <summary>
+/// Where the player is: GUtility.GameStatus.
+/// </summary>
+public enum GamePlayState
+{
+	None,
+	Splash,
+	MainMenu,
+	Gameplay,
+	Tutorial,
+	Gameover
+}
