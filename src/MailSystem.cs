@@ -39,8 +39,16 @@ public class MailSystem : MonoBehaviour {
 		SortMails();
 	}
 
+	/// <summary>
+	/// Whether any mail is available; a change since the last check is told through MailUpdate.
+	/// </summary>
 	public bool CheckForMails() {
-		return false;
+		bool mailsState = imails.Exists(mail => mail.IsMailAvailable());
+		if (mailsState != lastMailsState) {
+			lastMailsState = mailsState;
+			MailUpdate();
+		}
+		return mailsState;
 	}
 
 	/// <summary>
@@ -63,7 +71,11 @@ public class MailSystem : MonoBehaviour {
 
 	public List<GameObject> GetMails () {
 		List<GameObject> availableMails = new List<GameObject> ();
-
+		foreach (IMail mail in imails) {
+			if (mail.IsMailAvailable()) {
+				availableMails.Add(ResourcesHandler.Instantiate(mail.GetPrefabResource()));
+			}
+		}
 		return availableMails;
 	}
 

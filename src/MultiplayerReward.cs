@@ -105,5 +105,6 @@ public class MultiplayerReward : MonoBehaviour
         claimButton.SetActive(false);
         // clear rewards 
         RewardManager.ClearRewards();
+        if (actionOnCollectButton != null) actionOnCollectButton();
     }
 }

@@ -5,6 +5,14 @@ public class MultiplayerRewardWrapper : MonoBehaviour, MailSystem.IMail {
 	[ResourcePicker]
 	public string prefab;
 
+	void Awake() {
+		RewardManager.RewardsUpdated += OnRewardsUpdate;
+	}
+
+	void OnDestroy() {
+		RewardManager.RewardsUpdated -= OnRewardsUpdate;
+	}
+
 	/// <summary>
 	/// Forwards reward changes so mail listeners can re-evaluate.
 	/// </summary>

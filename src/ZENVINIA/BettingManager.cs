@@ -227,19 +227,12 @@ namespace ZENVINIA
             }
             else
             {
-                // The loading window covers the login. After login the friends window opens 2.5 s
-                // later.
+                // The loading window covers the login. After login the friends window opens about
+                // 2.5 s later.
                 Core.UI.DefinedWindows.LoadingWindow.Show();
 
                 Core.Plugins.Social.Facebook.LoginFail += LoginFailed;
-                Client.FBLoggedIn += () =>
-                {
-                    Utils.InvokeAfterRealtime(() =>
-                    {
-                        Core.UI.DefinedWindows.LoadingWindow.Hide();
-                        ScreenControl.GetWindow<IChallengeFriendsWindow>().Show();
-                    }, 2.5f);
-                };
+                Client.FBLoggedIn += LoginSuccessful;
 
                 Core.Plugins.Social.Facebook.Login();
             }
