@@ -3,7 +3,7 @@ using Multiplayer;
 using UnityEngine;
 using System;
 using ElriLio;
-using Core;
+using static Core;
 using Valtanix.UI;
 using System.Text;
 using UnityEngine.UI;
@@ -414,7 +414,7 @@ public class BrawlsDataHandler : MonoBehaviour, MailSystem.IMail
     void RemoveBrawlData(int mode)
     {
         // Not done during gameplay; it will be retried on the next data load.
-        if (mode >= (int)GameModes.Brawl1 && mode < (int)GameModes.Brawl7 && GameEngine.CurrentLayer != "Game Play")
+        if (mode >= (int)GameModes.Brawl1 && mode <= (int)GameModes.Brawl7 && GameEngine.CurrentLayer != "Game Play")
         {
             // Trigger new brawl event
             if (NewWeekEvent != null)
@@ -434,7 +434,7 @@ public class BrawlsDataHandler : MonoBehaviour, MailSystem.IMail
                 BoardBehaviour.Me.TimeOutGameOver(false);
             }
 
-            Singleton<GUtility>.Me.SavePProgres(immediate: false, writeToCloud: true);
+            Singleton<GUtility>.Me.SavePProgres(false, true);
         }
     }
 

@@ -286,6 +286,7 @@ namespace Multiplayer {
 
         public void ApplyPowerUp() {
             MessagesHandler.SendPowerUpMessage((int)powerUpID);
+            StartCoroutine(PowerUpAnimation());
         }
     }
 }

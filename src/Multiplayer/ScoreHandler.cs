@@ -71,6 +71,7 @@ namespace Multiplayer {
         private Vector2 tempV2;
         private MultiplayerConfig multiplayerConfig;
         private Semaphore blockUpdatingScoreSemaphore = new Semaphore();
+        private Coroutine updateScoresCoroutine;
 
         public static System.Action<float> OnMyScoreUpdate;
 
@@ -117,7 +118,7 @@ namespace Multiplayer {
             GUtility.OnGameRestart += OnGameRestart;
             GUtility.OnBoardCreate += OnGameRestart;
 
-            StartCoroutine(UpdateScores());
+            updateScoresCoroutine = StartCoroutine(UpdateScores());
             Core.Adverts.Banners.DisplayRestrictions.Raise();
         }
 
@@ -129,8 +130,7 @@ namespace Multiplayer {
             GUtility.OnGameRestart -= OnGameRestart;
             GUtility.OnBoardCreate -= OnGameRestart;
 
-            // StopCoroutine with a newly created enumerator does not match the running one.
-            StopCoroutine(UpdateScores());
+            StopCoroutine(updateScoresCoroutine);
             if (Core.Adverts.Banners.DisplayRestrictions.IsLocked) {
                 Core.Adverts.Banners.DisplayRestrictions.Release();
             }

@@ -978,6 +978,7 @@ namespace Multiplayer
 			// at most one power-up per run.
 			randomPowerupsTimes.Add(UnityEngine.Random.Range(time * 0.2f, time * 0.8f));
 			randomPowerupsTimes.Sort();
+			float roundTime = time;
 			int powerUpsCounter = 0;
 			for (;;)
 			{
@@ -1005,10 +1006,9 @@ namespace Multiplayer
 					nextMerge = UnityEngine.Random.Range(0, 3);
 					this.AddScore(TutorialMultiplayer.ePlayer.Enemy, 16);
 				}
-				// Compares against secCount, which is reset at every merge, so this fires on the
-				// first tick where secCount is not past the drawn time. This is usually the first
-				// tick.
-				if (randomPowerupsTimes.Count > 0 && randomPowerupsTimes[0] >= secCount && usePowerups)
+				// Fires on the first tick once the time run in the round (roundTime - time) has
+				// reached the drawn time.
+				if (randomPowerupsTimes.Count > 0 && randomPowerupsTimes[0] <= roundTime - time && usePowerups)
 				{
 					MessagesHandler.OnMessageReceived(1, (object)(powerUpsCounter % 3), null, null);
 					randomPowerupsTimes.RemoveAt(0);
