@@ -478,7 +478,7 @@ public class BrawlsDataHandler : MonoBehaviour, MailSystem.IMail
         content.textParams = GUIConfig.instance.GetBrawlMessageParameter((GameModes)mode);
         content.hasCancelButton = false;
 
-        PopupWindow.Instance.Show(content, null);
+        PopupWindow.Instance.Show(content, null, false, false);
     }
 
     public static void ReportScore()
