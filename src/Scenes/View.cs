@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Valtanix.UI;
 
@@ -15,6 +16,37 @@ public static class View
 		var go = new GameObject(name);
 		go.transform.SetParent(parent, false);
 		return go.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// Gives each empty serialized reference of the script (a component or a GameObject) a blank
+	/// child of the field's type, named after the field; returns the script.
+	/// </summary>
+	public static T Fill<T>(T script) where T : Component
+	{
+		for (var type = script.GetType(); type != null && type.Assembly == typeof(View).Assembly; type = type.BaseType)
+		{
+			foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.GetValue(script) as Object != null)
+				{
+					continue;
+				}
+				if (field.FieldType == typeof(GameObject))
+				{
+					var go = new GameObject(field.Name);
+					go.transform.SetParent(script.transform, false);
+					field.SetValue(script, go);
+				}
+				else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
+				{
+					var child = new GameObject(field.Name);
+					child.transform.SetParent(script.transform, false);
+					field.SetValue(script, child.AddComponent(field.FieldType));
+				}
+			}
+		}
+		return script;
 	}
 
 	/// <summary>
