@@ -1,0 +1,6 @@
+namespace ElriLio {
+	public enum eCurrencyType {
+		Coin,
+		Diamond
+	}
+}

@@ -1,0 +1,5 @@
+namespace ElriLio {
+	public enum ePurchaseAction {
+		Display
+	}
+}
