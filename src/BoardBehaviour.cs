@@ -27,7 +27,8 @@ public class BoardBehaviour : Singleton<BoardBehaviour>
 		SelectStartTile,
 		SelectDestinationTile,
 		DeselectStartTile,
-		RemoveTile
+		RemoveTile,
+		Release
 	}
 	public static System.Action<int, int, int, bool> OnTileSpawn = null;
 	
@@ -228,12 +229,13 @@ public class BoardBehaviour : Singleton<BoardBehaviour>
 		tb.Tile.Status = TileStatus.Filled;
 		
 		tb.SetValue(value);
-		if (Singleton<GUtility>.Me.CurEMode.ValueGen[value].particleOnSpawn != null)
+		var valueGen = Singleton<GUtility>.Me.CurEMode.ValueGen.Find(gen => gen.Value == value);
+		if (valueGen != null && valueGen.particleOnSpawn != null)
 		{
-			CustomParticlesHandler.instance.PlayUnityParticles(Singleton<GUtility>.Me.CurEMode.ValueGen[value].particleOnSpawn, tb.transform.position, Singleton<GUtility>.Me.CurEMode.GetDefaultCellColor());
+			CustomParticlesHandler.instance.PlayUnityParticles(valueGen.particleOnSpawn, tb.transform.position, Singleton<GUtility>.Me.CurEMode.GetDefaultCellColor());
 		}
 		if (OnTileSpawn != null)
-			OnTileSpawn(X, Y, (int)TileStatus.WallPlus1, true);
+			OnTileSpawn(X, Y, value, true);
 	}
 
 	public void ChangeXTilesIntoY(float eachAnimationDuration, int noTiles, int newValue, bool includeEmptyTiles = false, Dictionary<string, int> param = null)
@@ -2625,7 +2627,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour>
 		animText.text = value.ToString();
 		
 		//add back complement color to abimation text
-		animText.color = destTB.GetCellColor(combi).BG;
+		animText.color = destTB.GetCellColor(value).BG;
 
 		float waitTime = 0.5f;
 		
@@ -2645,7 +2647,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour>
 		
 		CustomParticlesHandler.instance.CreateScoreSmallBurst(GetParticlesCornerPosition());
 		
-		Singleton<GUtility>.Me.AddScore(combi);
+		Singleton<GUtility>.Me.AddScore(value);
 	}
 
 	private IEnumerator ExtraTileSocreEffect(int value, IList<GameObject> extAnimGOs, bool isMPEvent, TileBehaviour mainTile)
@@ -2848,7 +2850,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour>
 		
 		if (OnTileAction != null)
 		{
-			OnTileAction(deselectedTile, eTileAction.DeselectStartTile);
+			OnTileAction(startTile, eTileAction.DeselectStartTile);
 		}
 	}
 

@@ -3,7 +3,7 @@ using Multiplayer;
 using UnityEngine;
 using System;
 using ElriLio;
-using Core;
+using static Core;
 using Valtanix.UI;
 using System.Text;
 using UnityEngine.UI;
@@ -434,7 +434,7 @@ public class BrawlsDataHandler : MonoBehaviour, MailSystem.IMail
                 BoardBehaviour.Me.TimeOutGameOver(false);
             }
 
-            Singleton<GUtility>.Me.SavePProgres(immediate: false, writeToCloud: true);
+            Singleton<GUtility>.Me.SavePProgres(false, true);
         }
     }
 

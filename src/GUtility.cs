@@ -370,18 +370,18 @@ public class GUtility : Singleton<GUtility>
 	public void StartTutorialFromSettings()
 	{
 		IsTutorailFromOption = true;
-		Core.UI.HideWindow("BackHud");
+		Core.UI.HideWindow("BackHUD");
 		StartGame(0, false);
 	}
 
 	public void StartTutorialMultiplayerFromSettings()
 	{
 		Multiplayer.TutorialMultiplayer.SetDoneTutorialMultiplayer(false);
-		Core.UI.HideWindow("BackHud");
+		Core.UI.HideWindow("BackHUD");
 		StartGame(0, false);
 	}
 
-	public string GetAidemRemoteParameter(string key)
+	public string GetValvitixRemoteParameter(string key)
 	{
 		string value = PluginManager.GetRemoteParameter(key);
 		if (string.IsNullOrEmpty(value))
@@ -998,7 +998,7 @@ public class GUtility : Singleton<GUtility>
 	{
 		bTween.instance.Stop(g);
 		int id = bTween.instance.ScaleTo(g.transform, new Vector3(x, y, 1f), time, bTween.eLoopType.None, Ease.EaseOutBack, true);
-		bTween.instance.RegisterID(g, id, null);
+		bTween.instance.RegisterID(g, id);
 	}
 
 	public void ScaleObjTo_1_1_1_forLang(List<GameObject> pumpObjs)
@@ -1051,7 +1051,7 @@ public class GUtility : Singleton<GUtility>
 			}
 			bTween.instance.Stop(go);
 			int id = bTween.instance.ScaleTo(go.transform, new Vector3(pumpTo, pumpTo, 1f), time, bTween.eLoopType.None, Ease.EaseOutBack, true);
-			bTween.instance.RegisterID(go, id, null);
+			bTween.instance.RegisterID(go, id);
 			if (isRandomWait)
 			{
 				yield return StartCoroutine(ElriLio.GameEngine.Wait(UnityEngine.Random.Range(rndMin, rndMax)));
@@ -1073,7 +1073,7 @@ public class GUtility : Singleton<GUtility>
 			}
 			bTween.instance.Stop(go);
 			int id = bTween.instance.ScaleTo(go.transform, new Vector3(pumpTo, pumpTo, 1f), time, bTween.eLoopType.None, Ease.EaseOutBack, true);
-			bTween.instance.RegisterID(go, id, null);
+			bTween.instance.RegisterID(go, id);
 			if (wait > 0f)
 			{
 				yield return StartCoroutine(ElriLio.GameEngine.Wait(wait));
@@ -1167,7 +1167,7 @@ public class GUtility : Singleton<GUtility>
 		}
 		bTween.instance.Stop(args.ExtraGameObject);
 		int id = bTween.instance.ScaleTo(args.ExtraGameObject.transform, new Vector3(scale, scale, 1f), 0.02f, bTween.eLoopType.None, Ease.Linear, true);
-		bTween.instance.RegisterID(args.ExtraGameObject, id, null);
+		bTween.instance.RegisterID(args.ExtraGameObject, id);
 	}
 
 	public void HoverOutPopEffect(ButtonEventArgs args)
@@ -1187,7 +1187,7 @@ public class GUtility : Singleton<GUtility>
 		}
 		bTween.instance.Stop(args.ExtraGameObject);
 		int id = bTween.instance.ScaleTo(args.ExtraGameObject.transform, new Vector3(scale, scale, 1f), 0.02f, bTween.eLoopType.None, Ease.Linear, true);
-		bTween.instance.RegisterID(args.ExtraGameObject, id, null);
+		bTween.instance.RegisterID(args.ExtraGameObject, id);
 	}
 
 	public void SetQuality()

@@ -224,7 +224,15 @@ public class GameBackgroundsHandler : MonoBehaviour
 
 	public void SetFogBackgroundState(bool state)
 	{
-		SetBackgroundType(BackgroundType.Decay);
+		if (state)
+		{
+			SetBackgroundType(BackgroundType.Decay);
+		}
+		else
+		{
+			DeactiveAllBackgrounds();
+			HideAnyBackground();
+		}
 	}
 
 	/// <summary>

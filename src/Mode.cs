@@ -63,7 +63,7 @@ public class Mode : ICopy<Mode>
     /// <summary>
     /// Serialized as an attribute, so the enum name is what is written.
     /// </summary>
-    [XmlAttribute("ModeName", typeof(string))]
+    [XmlAttribute("ModeName")]
     public GameModes ModeName;
 
     [XmlIgnore]

@@ -1,5 +1,5 @@
 using Valtanix.Audio;
-using Core.UI.DefinedWindows;
+using static Core.UI.DefinedWindows;
 using ElriLio2;
 using Multiplayer;
 using UnityEngine;
