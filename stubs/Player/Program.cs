@@ -16,6 +16,7 @@ namespace Player
 		{
 			// The game's assembly holds the scene builders; load it before the first scene is looked up.
 			System.Reflection.Assembly.Load("Game");
+			TimeServer.Start();
 			Engine.Boot("Init");
 			string line;
 			while ((line = Console.ReadLine()) != null)

@@ -1,7 +1,8 @@
-// Stand-in for Unity's WWW: a real HTTP request; an error when nothing answers.
+// Stand-in for Unity's WWW: a real HTTP request, to the local server that the "hosts" setting names for the host, if any; an error when nothing answers.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Text.Json;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -21,11 +22,12 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
+			string target = Redirect(url);
 			task = Task.Run(async () =>
 			{
 				try
 				{
-					var request = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
+					var request = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, target);
 					if (postData != null) request.Content = new ByteArrayContent(postData);
 					if (headers != null) foreach (var h in headers) request.Headers.TryAddWithoutValidation(h.Key, h.Value);
 					var response = await client.SendAsync(request);
@@ -60,6 +62,21 @@ namespace UnityEngine
 		}
 
 		public override bool keepWaiting { get { return !isDone; } }
+
+		/// <summary>Host names mapped to "address:port" on this machine by the settings file hosts.json (src/Resources).</summary>
+		static readonly Lazy<Dictionary<string, string>> hosts = new Lazy<Dictionary<string, string>>(() =>
+		{
+			var asset = Resources.Load<TextAsset>("hosts");
+			return asset != null ? JsonSerializer.Deserialize<Dictionary<string, string>>(asset.text) : new Dictionary<string, string>();
+		});
+
+		static string Redirect(string url)
+		{
+			Uri uri;
+			string to;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !hosts.Value.TryGetValue(uri.Host, out to)) return url;
+			return uri.Scheme + "://" + to + uri.PathAndQuery;
+		}
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 

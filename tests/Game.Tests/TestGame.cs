@@ -17,6 +17,7 @@ namespace GameTests
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 			Engine.Echo = false;
 			Engine.Shutdown();
+			TimeServer.Start();
 		}
 
 		public virtual void Dispose()
