@@ -93,7 +93,7 @@ public class DragRectTransform : MonoBehaviour, IBeginDragHandler, IDragHandler,
     {
         rectTransform.SetParent(lastParent);
         // The ID is kept so that a new drag can stop this tween in OnBeginDrag.
-        animationID = bTween.instance.MoveTo(transform, basePosition, cancelAnimDuration, true, ease: Ease.Linear, ignoreTimeScale: true);
+        animationID = bTween.instance.MoveTo(transform, basePosition, cancelAnimDuration, true, easeType: Ease.Linear, useUnscaledTime: true);
 
     }
 

@@ -115,14 +115,14 @@ public class DragSelectedCard : DragRectTransform
     public void AlphaTo(float a, float duration = 0.15f)
     {
         gameObject.SetActive(true);
-        bTween.instance.AlphaTo(CardImage, a, duration: duration, ease: Ease.Linear, ignoreTimeScale: true);
+        bTween.instance.AlphaTo(CardImage, a, duration: duration, easeType: Ease.Linear, useUnscaledTime: true);
     }
 
     public void BackToSlider(WildCardScrollElement target, float duration = 0.15f)
     {
-        bTween.instance.AlphaTo(CardImage, 0f, duration: duration, ease: Ease.Linear, ignoreTimeScale: true);
+        bTween.instance.AlphaTo(CardImage, 0f, duration: duration, easeType: Ease.Linear, useUnscaledTime: true);
         if(target != null)
-            bTween.instance.MoveTo(transform, target.transform, 0.15f, ease: Ease.Linear, ignoreTimeScale: true);
+            bTween.instance.MoveTo(transform, target.transform, 0.15f, easeType: Ease.Linear, useUnscaledTime: true);
     }
 
     public void AnchorTo(Transform parent, float scale = 1.0f, bool animate = false)
@@ -136,8 +136,8 @@ public class DragSelectedCard : DragRectTransform
         else
         {
             transform.localScale = Vector3.one;
-            bTween.instance.MoveTo(transform, Vector3.zero, 0.15f, true, ease: Ease.Linear, ignoreTimeScale: true);
-            bTween.instance.ScaleTo(transform, new Vector3(scale, scale, scale), 0.15f, ease: Ease.Linear, ignoreTimeScale: true);
+            bTween.instance.MoveTo(transform, Vector3.zero, 0.15f, true, easeType: Ease.Linear, useUnscaledTime: true);
+            bTween.instance.ScaleTo(transform, new Vector3(scale, scale, scale), 0.15f, easeType: Ease.Linear, useUnscaledTime: true);
         }
         // The new parent becomes home, so a later RevertDrag comes back here at the centre.
         lastParent = parent;
