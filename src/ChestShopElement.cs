@@ -95,12 +95,10 @@ public class ChestShopElement : MonoBehaviour
         {
             if (DefaultCurreny.CompareTo("gems") == 0)
             {
-                // The amount reported here is the item count after the purchase, not the amount of
-                // currency spent.
-                ElriLio.GamesCurrencyConsume.Consume(ElriLio.eCurrencyType.Diamond, Core.Store.GetItemCount(ItemType), ElriLio.eConsumePlace.PurchasePack);
+                ElriLio.GamesCurrencyConsume.Consume(ElriLio.eCurrencyType.Diamond, Core.Store.GetItemCurrencyCost(ItemType, DefaultCurreny), ElriLio.eConsumePlace.PurchasePack);
             }else if(DefaultCurreny.CompareTo("coins") == 0)
             {
-                ElriLio.GamesCurrencyConsume.Consume(ElriLio.eCurrencyType.Coin, Core.Store.GetItemCount(ItemType), ElriLio.eConsumePlace.PurchasePack);
+                ElriLio.GamesCurrencyConsume.Consume(ElriLio.eCurrencyType.Coin, Core.Store.GetItemCurrencyCost(ItemType, DefaultCurreny), ElriLio.eConsumePlace.PurchasePack);
             }
             Setup();
         }

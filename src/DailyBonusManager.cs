@@ -192,7 +192,7 @@ public class DailyBonusManager : MonoBehaviour
 
         if (rewards[Day].type[0] == RewardsConfig.RewardType.Coins)
             GamesCurrencyProduce.Produce(eGetCurrencyPlace.CoinsDailyBonus, 0);
-        else if (rewards[0].type[0] == RewardsConfig.RewardType.Gems)
+        else if (rewards[Day].type[0] == RewardsConfig.RewardType.Gems)
             GamesCurrencyProduce.Produce(eGetCurrencyPlace.DiamondsDailyBonus, 0);
 
 

@@ -43,7 +43,7 @@ public class InAppShopWindow : ModalWindow
     #region static fields
 
     /// <summary>
-    /// Raised when prices should be redrawn; ChangeState calls it without a null check.
+    /// Raised when prices should be redrawn.
     /// </summary>
     public static System.Action RefreshInApps = null;
     public static eInAppShopState state;
@@ -90,8 +90,7 @@ public class InAppShopWindow : ModalWindow
         base.OnWillShow();
         ShowCurrentPanel();
  
-        // Store-related handlers are added here and removed in OnWillHide. The purchase fail
-        // handler is never removed, so it piles up each time the window is shown.
+        // Store-related handlers are added here and removed in OnWillHide.
         Core.Plugins.SetGameState(Valtanix.Plugins.GameState.Store);
 
         if (videoDimmer != null)
@@ -311,6 +310,7 @@ public class InAppShopWindow : ModalWindow
         Core.MonoBehaviourHost.ApplicationPause -= onApplicationPause;
         Core.Store.ItemPurchaseSuccess -= itemPurchaseSuccess;
         Core.Store.StoreInitializationSuccess -= RefreshPriceButtons;
+        Core.Store.ItemPurchaseFail -= Core_Store_ItemPurchaseFail;
 
         base.OnWillHide();
     }
@@ -369,8 +369,11 @@ public class InAppShopWindow : ModalWindow
     public void VideoButton()
     {
         AppModule.TryShowWideoAd();
-        // Handlers are added after the ad request. Each tap adds another set, and they are only
+        // Handlers are added after the ad request, once however often the button is tapped, and
         // removed once a VideoForCurrency result arrives.
+        Core.Adverts.Videos.PlaybackFinished -= VideoSuccess;
+        Core.Adverts.Videos.PlaybackFailed -= VideoFail;
+        Core.Adverts.Videos.PlaybackCancelled -= VideoFail;
         Core.Adverts.Videos.PlaybackFinished += VideoSuccess;
         Core.Adverts.Videos.PlaybackFailed += VideoFail;
         Core.Adverts.Videos.PlaybackCancelled += VideoFail;
@@ -493,7 +496,8 @@ public class InAppShopWindow : ModalWindow
         {
             state = newState;
             ShowCurrentPanel();
-            RefreshInApps();
+            if (RefreshInApps != null)
+                RefreshInApps();
         }
     }
     #endregion

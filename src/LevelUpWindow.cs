@@ -243,7 +243,7 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 
 					// The index is advanced inside the claim call, so the recursion continues from
 					// the next reward.
-					Core.UI.GetWindow<RewardPopup>().ClaimReward(rewards[currentRewardID++]);
+					Core.UI.GetWindow<RewardPopup>().ClaimReward(rewards[currentRewardID++], false);
 
 					TryShowRewardPopup();
 
@@ -251,7 +251,7 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 				case RewardsConfig.RewardType.Gems:
 					ElriLio.GamesCurrencyProduce.Produce(ElriLio.eGetCurrencyPlace.DiamondsLevelUp, rewards[currentRewardID].value);
 
-					Core.UI.GetWindow<RewardPopup>().ClaimReward(rewards[currentRewardID++]);
+					Core.UI.GetWindow<RewardPopup>().ClaimReward(rewards[currentRewardID++], false);
 
 					TryShowRewardPopup();
 
@@ -284,13 +284,13 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 			rewards = new RewardsConfig.RewardsList();
 			rewards.rewards.Add(new RewardsConfig.RewardStruct(RewardsConfig.RewardType.Card, 3));
 			rewards.rewards.Add(new RewardsConfig.RewardStruct(RewardsConfig.RewardType.Gems, 1));
-			rewards.rewards.Add(new RewardsConfig.RewardStruct(RewardsConfig.RewardType.Coins, 2 ^ lvl / 10 * 1000));
+			rewards.rewards.Add(new RewardsConfig.RewardStruct(RewardsConfig.RewardType.Coins, (int)Math.Pow(2, lvl / 10) * 1000));
 			return rewards.rewards;
 		}
 
 		rewards = new RewardsConfig.RewardsList();
 		rewards.rewards.Add(new RewardsConfig.RewardStruct(RewardsConfig.RewardType.Gems, 1));
-		rewards.rewards.Add(new RewardsConfig.RewardStruct(RewardsConfig.RewardType.Coins, 2 ^ lvl / 10 * 1000));
+		rewards.rewards.Add(new RewardsConfig.RewardStruct(RewardsConfig.RewardType.Coins, (int)Math.Pow(2, lvl / 10) * 1000));
 		return rewards.rewards;
 	}
 

@@ -99,10 +99,9 @@ public class PickACardHud : HudWindow
         switch (Singleton<GUtility>.Me.curMode)
         {
             case GameModes.Multiplayer:
-                // Only a copy of sizeDelta is changed and never assigned back, so the height
-                // values do not change the rect here.
                 Vector2 reactSize = rectTransform.sizeDelta;
                 reactSize.y = multiplayerHeight;
+                rectTransform.sizeDelta = reactSize;
                 topDownDecayMaterial.SetFloat(_Decay, 0);
                 
                 multiplayerUI.mainObject.SetActive(true);
@@ -112,6 +111,7 @@ public class PickACardHud : HudWindow
             default:
                 Vector2 reactSzDf = rectTransform.sizeDelta;
                 reactSzDf.y = defaultHeight;
+                rectTransform.sizeDelta = reactSzDf;
                 topDownDecayMaterial.SetFloat(_Decay, 0);
                 
                 defaultUI.mainObject.SetActive(true);

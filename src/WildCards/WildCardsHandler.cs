@@ -94,11 +94,11 @@ namespace WildCards
 
         private void OnDestroy()
         {
-            // Saving here keeps the latest cards even if no update event fired. OnGameOver is not
-            // unsubscribed here.
+            // Saving here keeps the latest cards even if no update event fired.
             Save();
             GUtility.OnBoardCreate -= SetBoardCard;
             GUtility.OnGameRestart -= OnGameRestart;
+            GUtility.OnGameOver -= OnGameExit;
             GameState.OnGameEnter -= SetBoardCard;
             GameState.OnGameExit -= OnGameExit;
             OnAvailableCardsUpdate -= Save;
@@ -219,8 +219,9 @@ namespace WildCards
             {
                 List<eRarity> filterRarities = new List<eRarity>();
                 // The bet level id is parsed as an index into betAllowedCards. A non-numeric id
-                // throws, and a level past the array end throws IndexOutOfRange.
-                eRarity[] tmpAllowedRarities = wildCardsConfig.betAllowedCards[int.Parse(ZENVINIA.Betting.currentLevel.levelId)].allowedRarities;
+                // throws, and a level past the array end allows every rarity.
+                int bet = int.Parse(ZENVINIA.Betting.currentLevel.levelId);
+                eRarity[] tmpAllowedRarities = bet < wildCardsConfig.betAllowedCards.Length ? wildCardsConfig.betAllowedCards[bet].allowedRarities : (eRarity[])Enum.GetValues(typeof(eRarity));
                 // A level with no allowed rarities never shows the picker.
                 if (tmpAllowedRarities.Any())
                 {
@@ -588,10 +589,8 @@ namespace WildCards
 
         public bool ContainsModeWildCard(eCardMode mode, List<eRarity> rarities)
         {
-            // Indexes the mode lookup directly, so a mode with no cards throws instead of
-            // returning false.
-            IEnumerable<UserWildCard> list = FilterCards(userWildCards.modeWildCards[mode], rarities);
-            return list.Any();
+            List<UserWildCard> modeCards;
+            return userWildCards.modeWildCards.TryGetValue(mode, out modeCards) && FilterCards(modeCards, rarities).Any();
         }
 
         public bool ContainsModeWildCard(GameModes mode)
