@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Valtanix.Data.Preferences;
 
 namespace Valtanix {
@@ -13,7 +15,23 @@ namespace Valtanix {
 
 		public string Key { get; private set; }
 		public Persistence Persistence { get; private set; }
-		public T Value { get; set; }
+		T value;
+
+		public T Value {
+			get { return value; }
+			set {
+				bool changed = !EqualityComparer<T>.Default.Equals (this.value, value);
+				this.value = value;
+				if (changed && ValueChanged != null) {
+					ValueChanged (value);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Raised when Value is set to a different value.
+		/// </summary>
+		public event Action<T> ValueChanged;
 
 		object ISmartProperty.BoxedValue { get { return Value; } }
 

@@ -11,6 +11,7 @@ namespace Valtanix.Effects {
 		public float duration = 0.3f;
 
 		float progress;
+		float target;
 		Coroutine running;
 
 		public bool IsPlaying { get { return running != null; } }
@@ -32,6 +33,14 @@ namespace Valtanix.Effects {
 			}
 		}
 
+		/// <summary>
+		/// Stops the running play or reverse at its end.
+		/// </summary>
+		public void Skip () {
+			Stop ();
+			Apply (target);
+		}
+
 		public void ResetEffect () {
 			Stop ();
 			Apply (0f);
@@ -39,6 +48,7 @@ namespace Valtanix.Effects {
 
 		void Run (float target) {
 			Stop ();
+			this.target = target;
 			if (!gameObject.activeInHierarchy) {
 				Apply (target);
 				Finished ();
