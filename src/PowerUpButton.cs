@@ -137,7 +137,7 @@ public class PowerUpButton : ButtonTemplate
 		}
 		else
 		{
-			MyDebug.LogError("PopupContent is not set for powerup type: " + this.powerupType, null);
+			MyDebug.LogError("PopupContent is not set for powerup type: " + this.powerupType);
 		}
 	}
 

@@ -16,7 +16,7 @@ public class RateMePopup : ModalWindow
     {
         get
         {
-            string remoteParameter = Singleton<GUtility>.Me.GetAidemRemoteParameter("GAME_RATE_ME_HIGHSCORE_RATIO");
+            string remoteParameter = Singleton<GUtility>.Me.GetValvitixRemoteParameter("GAME_RATE_ME_HIGHSCORE_RATIO");
             if (!string.IsNullOrEmpty(remoteParameter))
             {
                 int result;
@@ -40,7 +40,7 @@ public class RateMePopup : ModalWindow
                 return false;
             }
 
-            string remoteParameter = Singleton<GUtility>.Me.GetAidemRemoteParameter("GAME_RATE_ME_ENABLE");
+            string remoteParameter = Singleton<GUtility>.Me.GetValvitixRemoteParameter("GAME_RATE_ME_ENABLE");
             if (!string.IsNullOrEmpty(remoteParameter))
             {
                 bool result;
@@ -65,7 +65,7 @@ public class RateMePopup : ModalWindow
                 return false;
             }
 
-            string remoteParameter = Singleton<GUtility>.Me.GetAidemRemoteParameter("GAME_RATE_ME_FIVE_STARS_ENABLE");
+            string remoteParameter = Singleton<GUtility>.Me.GetValvitixRemoteParameter("GAME_RATE_ME_FIVE_STARS_ENABLE");
             if (!string.IsNullOrEmpty(remoteParameter))
             {
                 bool result;

@@ -23,6 +23,11 @@ namespace Valtanix.UI {
 		/// </summary>
 		public const float TransitionTime = 0.25f;
 
+		/// <summary>
+		/// Seconds that hiding the element takes.
+		/// </summary>
+		public float hideTransitionTime { get { return TransitionTime; } }
+
 		State state = State.Hidden;
 		bool initialized;
 		Coroutine transition;
