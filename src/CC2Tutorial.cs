@@ -175,6 +175,7 @@ public class CC2Tutorial : MonoBehaviour {
 
     public void ShowHole(Vector3 pos)
     {
+        StartCoroutine(ShowHoleCoro(ElriLio2.GamePlayScriptElriLio2.Instance.GamePlayCamera, pos));
     }
 
     private IEnumerator ShowHoleCoro(Camera cam, Vector3 pos)

@@ -18,7 +18,7 @@ public class CamGameplayProperties
 }
 
 [System.Serializable]
-public class PlayerPrefrence
+public partial class PlayerPrefrence
 {
     [HideInInspector]
     public int lastLoadedWeek;

@@ -175,7 +175,9 @@ public class TutorialUIWindow : HudWindow
 
 	static void HandleOnMenuBecameActive()
 	{
+		Core.UI.GetWindow<ZENVINIA.ChooseStakeWindowControlExtension>().Shown -= ChooseStakeWindowShown;
 		Core.UI.GetWindow<ZENVINIA.ChooseStakeWindowControlExtension>().Shown += ChooseStakeWindowShown;
+		Core.UI.GetWindow<WildCardChooseBoard>().Shown -= WildCardChooseBoardWindowShown;
 		Core.UI.GetWindow<WildCardChooseBoard>().Shown += WildCardChooseBoardWindowShown;
 	}
 

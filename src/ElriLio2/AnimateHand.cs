@@ -66,7 +66,7 @@ namespace ElriLio2 {
 						// start point.
 						if(GUtilityForElriLio2.Me.CurrentGamePlayMode == GamePlayModes.Classic){
 	                        transform.position = new Vector3(-1.79f, -3.36f, 0);
-	                        ElriLio2.CC2Tutorial.Ins.ShowHole(new Vector3(-3f, -6.36f, 0f));
+	                        CC2Tutorial.Ins.ShowHole(new Vector3(-3f, -6.36f, 0f));
 						}else{
 							transform.position = new Vector3(-1.72f, -3.31f, 0f);
 						}
@@ -106,7 +106,7 @@ namespace ElriLio2 {
                         transform.localScale = Vector3.zero;
 						if(GUtilityForElriLio2.Me.CurrentGamePlayMode == GamePlayModes.Classic){
 	                        transform.position = new Vector3(-0.1f, -3.31f, 0);
-	                        ElriLio2.CC2Tutorial.Ins.ShowHole(new Vector3(0f, -6.36f, 0f));
+	                        CC2Tutorial.Ins.ShowHole(new Vector3(0f, -6.36f, 0f));
 	                        iTween.ScaleTo(gameObject, new Vector3(1, 1, 1), 0.3f);
 	                        yield return new WaitForSeconds(1f);
 	                        iTween.ScaleTo(gameObject, new Vector3(1.2f, 1.2f, 1), 0.5f);

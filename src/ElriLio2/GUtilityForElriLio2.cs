@@ -49,9 +49,6 @@ namespace ElriLio2
             // every cycle.
             StartCoroutine(AutoSave());
             StartCoroutine(StartGame());
-            // The blocking tint is hidden after one second, so it stays up past the 0.5 second
-            // delay in StartGame.
-            Invoke("HideBlockingTint", 1.0f);
         }
 
         /// <summary>

@@ -2485,7 +2485,7 @@ namespace ElriLio2
                     this.HandDisplayed = true;
 
                     int id1 = bTween.instance.Rotate(this.TutorialHand.transform, new Vector3(0, 0, 25), new Vector3(0, 0, -65), 1.0f, true, bTween.eLoopType.PingPong);
-                    bTween.instance.RegisterID(this.TutorialHand, id1, null);
+                    bTween.instance.RegisterID(this.TutorialHand, id1);
                     this.TutorialHand.SetActive(true);
                 }
                 Singleton<GUtilityForElriLio2>.Me.PProgress.IsPowerHelpPopUpCalled = true;

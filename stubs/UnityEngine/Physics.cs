@@ -63,6 +63,7 @@ namespace UnityEngine
 
 	public class Rigidbody2D : Component
 	{
+		public bool isKinematic { get; set; }
 	}
 
 	public static class Physics
