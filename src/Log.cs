@@ -8,6 +8,10 @@ public static class Log {
 		Debug.Log (message);
 	}
 
+	public static void Info (object message, Object context) {
+		Debug.Log (message, context);
+	}
+
 	public static void InfoFormat (string format, params object[] args) {
 		Debug.LogFormat (format, args);
 	}
