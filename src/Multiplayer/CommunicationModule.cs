@@ -1,3 +1,4 @@
+using WildCards;
 using ZENVINIA;
 
 namespace Multiplayer
@@ -19,6 +20,13 @@ namespace Multiplayer
 		/// Set when the opponent's board is full.
 		/// </summary>
 		public static bool opponentEnd;
+
+		/// <summary>
+		/// The opponent's wild card in this match and its rarity's values, which strengthen its
+		/// power-ups; null when it plays none.
+		/// </summary>
+		public static UserWildCard enemyCard;
+		public static RarityData enemyRarityData;
 
 		/// <summary>
 		/// The index of the current stake level in the Betting config (0 when none is chosen).
@@ -54,6 +62,8 @@ namespace Multiplayer
 			playerEnd = false;
 			opponentEnd = false;
 			PlayingVsAI = false;
+			enemyCard = null;
+			enemyRarityData = null;
 		}
 	}
 }
