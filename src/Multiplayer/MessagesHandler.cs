@@ -114,9 +114,14 @@ namespace Multiplayer
 					}
 					break;
 				case StatusGameCode:
-					if ((GameOverReason)Convert.ToInt32(p0) == GameOverReason.BoardFill)
+					GameOverReason reason = (GameOverReason)Convert.ToInt32(p0);
+					if (reason == GameOverReason.BoardFill)
 					{
 						CommunicationModule.opponentEnd = true;
+					}
+					else if (reason == GameOverReason.EnemyLeave && BoardBehaviour.Me != null)
+					{
+						BoardBehaviour.Me.EndTheGame(GameOverReason.EnemyLeave);
 					}
 					break;
 			}
