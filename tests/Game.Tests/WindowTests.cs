@@ -29,6 +29,7 @@ namespace GameTests
 		public WindowTests()
 		{
 			Engine.Boot("Init");
+			Engine.Run(2f);
 			SceneManager.LoadScene("WindowTest", LoadSceneMode.Additive);
 			Engine.Run(0.5f);
 		}
