@@ -40,6 +40,8 @@ namespace UnityEngine
 					body = new byte[0];
 				}
 			});
+			// The answer is in before the frame goes on, so that a run ends the same on any machine.
+			task.Wait();
 		}
 
 		public string url { get; }
