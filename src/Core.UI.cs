@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -67,16 +68,23 @@ public static partial class Core {
 			hierarchy.RemoveDestroyedWindows ();
 		}
 
+		/// <summary>
+		/// Binds every window under the root first, then shows those that are active, so a window
+		/// that looks others up as it shows finds them all.
+		/// </summary>
 		static void Bind (GameObject root) {
+			var shown = new List<Window> ();
 			foreach (var window in root.GetComponentsInChildren<Window> (true)) {
 				if (hierarchy.Windows.Contains (window)) {
 					continue;
 				}
-				bool shown = window.gameObject.activeInHierarchy;
-				hierarchy.Bind (window, Layer);
-				if (shown) {
-					window.ShowAtStart ();
+				if (window.gameObject.activeInHierarchy) {
+					shown.Add (window);
 				}
+				hierarchy.Bind (window, Layer);
+			}
+			foreach (var window in shown) {
+				window.ShowAtStart ();
 			}
 		}
 

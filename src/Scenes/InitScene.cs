@@ -3,7 +3,8 @@ using UnityEngine.Hosting;
 using Valtanix.Core;
 
 /// <summary>
-/// The first scene of the build: the object that starts the framework.
+/// The first scene of the build: the object that starts the framework and the game's managers,
+/// which live as long as the game (the states load their scenes beside this one).
 /// </summary>
 public static class InitScene
 {
@@ -11,5 +12,62 @@ public static class InitScene
 	static void Build()
 	{
 		new GameObject("Core").AddComponent<CoreBootstrap>();
+		var root = new GameObject("Managers").transform;
+
+		var utility = View.Add<GUtility>(root, "GUtility");
+		utility.EMode = ModeSettings.Build();
+		utility.Achievements = new System.Collections.Generic.List<Achievement>();
+		utility.LineRend = View.Add<LineRenderer>(utility.transform, "LineRend");
+		utility.BlockImage = new GameObject("BlockImage").transform;
+		utility.BlockImage.SetParent(utility.transform, false);
+
+		var sounds = View.Fill(View.Add<SoundsManager>(root, "SoundsManager"));
+		sounds.gameSounds.Add(SoundsManager.GameSoundsTypes.MergeTiles, new SoundsManager.GameSound { defaultSound = "MergeTiles", uniqueModeSound = new SoundsManager.GameModesSoundsDictionary() });
+		sounds.gameSounds.Add(SoundsManager.GameSoundsTypes.ComboMerge, new SoundsManager.GameSound { defaultSound = "ComboMerge", uniqueModeSound = new SoundsManager.GameModesSoundsDictionary() });
+		View.Add<bTween>(root, "bTween");
+		View.Fill(View.Add<PrefabsFactory>(root, "PrefabsFactory"));
+		View.Add<ResourcesHandler>(root, "ResourcesHandler");
+		View.Fill(View.Add<ObjectPools>(root, "ObjectPools"));
+		View.Add<ModeManager>(root, "ModeManager").requiredLevels.Add(GameModes.Challenge, 2);
+		View.Add<AchievementManager>(root, "AchievementManager");
+		View.Add<HighscoreHandler>(root, "HighscoreHandler");
+		View.Add<NotificationCentre>(root, "NotificationCentre");
+		View.Add<BrawlsDataHandler>(root, "BrawlsDataHandler");
+		Particles(View.Add<CustomParticlesHandler>(root, "CustomParticlesHandler"));
+		Backgrounds(View.Add<GameBackgroundsHandler>(root, "GameBackgroundsHandler"));
+
+		EconomyViews.BuildInit(root);
+		MultiplayerViews.BuildInit(root);
+	}
+
+	/// <summary>
+	/// The particle samples; the animated score text needs its text mesh and trail.
+	/// </summary>
+	static void Particles(CustomParticlesHandler particles)
+	{
+		View.Fill(particles);
+		particles.AnimTextMesh.AddComponent<TextMesh>();
+		particles.AnimTextMesh.AddComponent<TrailRenderer>();
+		particles.AnimTextMesh.SetActive(false);
+	}
+
+	/// <summary>
+	/// The backgrounds behind the gameplay, with their camera and canvas.
+	/// </summary>
+	static void Backgrounds(GameBackgroundsHandler backgrounds)
+	{
+		View.Fill(backgrounds);
+		backgrounds.camera.AddComponent<Camera>();
+		backgrounds.aslGradient.AddComponent<SpriteRenderer>();
+		foreach (GameBackgroundsHandler.BackgroundType type in System.Enum.GetValues(typeof(GameBackgroundsHandler.BackgroundType)))
+		{
+			var go = new GameObject(type + "Background");
+			go.transform.SetParent(backgrounds.canvas.transform, false);
+			go.SetActive(false);
+			backgrounds.backgroundsParameters.Add(new GameBackgroundsHandler.BackgroundParameters { type = type, backgrougGO = go, bgCamDepth = GameBackgroundsHandler.DepthType.UnderAll, gpCamFlag = CameraClearFlags.Depth, background = true });
+		}
+		backgrounds.depthDictionary.Add(GameBackgroundsHandler.DepthType.UnderAll, -10f);
+		backgrounds.depthDictionary.Add(GameBackgroundsHandler.DepthType.AboveGameplay, 5f);
+		backgrounds.depthDictionary.Add(GameBackgroundsHandler.DepthType.AboveAll, 50f);
 	}
 }

@@ -20,7 +20,8 @@ public static class View
 
 	/// <summary>
 	/// Gives each empty serialized reference of the script (a component or a GameObject) a blank
-	/// child of the field's type, named after the field; returns the script.
+	/// child of the field's type, named after the field, and each empty serialized list, array or
+	/// plain serializable class a blank value, as the editor does; returns the script.
 	/// </summary>
 	public static T Fill<T>(T script) where T : Component
 	{
@@ -44,9 +45,47 @@ public static class View
 					child.transform.SetParent(script.transform, false);
 					field.SetValue(script, child.AddComponent(field.FieldType));
 				}
+				else if (field.GetValue(script) == null)
+				{
+					field.SetValue(script, Blank(field.FieldType, 3));
+				}
 			}
 		}
 		return script;
+	}
+
+	/// <summary>
+	/// The editor's blank value of a serialized list, array or plain serializable class (whose own
+	/// such fields get blank values too), or null for a type the editor does not serialize.
+	/// </summary>
+	static object Blank(System.Type type, int depth)
+	{
+		if (depth == 0 || type == typeof(string))
+		{
+			return type == typeof(string) ? string.Empty : null;
+		}
+		if (type.IsArray)
+		{
+			return System.Array.CreateInstance(type.GetElementType(), 0);
+		}
+		bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>);
+		if (!list && (!type.IsClass || type.IsAbstract || !type.IsSerializable || typeof(Object).IsAssignableFrom(type)
+			|| (type.Assembly != typeof(View).Assembly && type.Assembly != typeof(Object).Assembly) || type.GetConstructor(System.Type.EmptyTypes) == null))
+		{
+			return null;
+		}
+		var value = System.Activator.CreateInstance(type);
+		for (var t = type; !list && t != null && t != typeof(object); t = t.BaseType)
+		{
+			foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsNotSerialized && !field.FieldType.IsValueType && field.GetValue(value) == null && !typeof(Object).IsAssignableFrom(field.FieldType))
+				{
+					field.SetValue(value, Blank(field.FieldType, depth - 1));
+				}
+			}
+		}
+		return value;
 	}
 
 	/// <summary>

@@ -16,6 +16,9 @@ namespace UnityEngine.Events
 	{
 		public Object target;
 		public string methodName;
+		/// <summary>The inspector's fixed argument, when the call has one.</summary>
+		public object argument;
+		public bool hasArgument;
 	}
 
 	[Serializable]
@@ -37,13 +40,19 @@ namespace UnityEngine.Events
 			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
 		}
 
+		/// <summary>Wires a handler with the fixed argument that the inspector gives it.</summary>
+		public void AddPersistentListener(Object target, string methodName, object argument)
+		{
+			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
+		}
+
 		public void RemoveAllListeners() { runtimeCalls = null; }
 
 		/// <summary>Calls the wired handlers, then each listener; what one throws is logged and the rest still run.</summary>
 		internal void InvokeAll<TCall>(object arg, bool withArg, Action<TCall> invoke) where TCall : Delegate
 		{
 			foreach (var call in persistentCalls.ToArray())
-				if (call.target) Messages.Send(call.target, call.methodName, arg, withArg);
+				if (call.target) Messages.Send(call.target, call.methodName, call.hasArgument ? call.argument : arg, call.hasArgument || withArg);
 			if (runtimeCalls == null) return;
 			foreach (TCall d in runtimeCalls.GetInvocationList())
 				Messages.Guard(() => invoke(d));

@@ -1,0 +1,80 @@
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.UI;
+using Button = Valtanix.UI.Button;
+using Valtanix.UI;
+
+/// <summary>
+/// The scene of the "menu" state: the background, the main menu with its mode tiles and the
+/// ranking window that a tile opens.
+/// </summary>
+public static class MenuScene
+{
+	[SceneBuilder("Menu", 2)]
+	static void Build()
+	{
+		var canvas = new GameObject("UIMenu").AddComponent<Canvas>().transform;
+		View.Window<HudWindow>(canvas, AppModule.BackgroundHUDName, true);
+
+		var menu = View.Window<MainMenuWindow>(canvas, "MainMenuWindow", true);
+		menu.animatedIconPlaceholder = View.Add<RectTransform>(menu.transform, "animatedIconPlaceholder");
+		menu.levelsManager = View.Add<LevelsManager>(menu.transform, "Levels");
+		menu.levelsManager.queueLevels = new System.Collections.Generic.List<LevelsManager.eLevelsType>
+		{
+			LevelsManager.eLevelsType.Classic, LevelsManager.eLevelsType.Extreme, LevelsManager.eLevelsType.Multiplayer,
+			LevelsManager.eLevelsType.BlockLock, LevelsManager.eLevelsType.Brawls
+		};
+		menu.levelsManager.levelsList = new System.Collections.Generic.List<LevelElement>();
+		foreach (var type in menu.levelsManager.queueLevels)
+		{
+			menu.levelsManager.levelsList.Add(Level(menu.levelsManager.transform, type == LevelsManager.eLevelsType.Extreme ? "Challenge" : type.ToString()));
+		}
+
+		var ranking = View.Window<RankingWindow>(canvas, "RankingWindow");
+		ranking.leaderboard = View.Add<CareerWindowView>(ranking.transform, "leaderboard").gameObject;
+		ranking.playButtonGO = View.Button<Button>(ranking.transform, "Play", ranking, "StartGame").gameObject;
+		ranking.gameIcon = GameIconPrefab(ranking.transform);
+		View.Fill(ranking);
+		View.Fill(ranking.leaderboard.GetComponent<CareerWindowView>());
+
+		SettingsViews.BuildMenu(canvas);
+		EconomyViews.BuildMenu(canvas);
+		MultiplayerViews.BuildMenu(canvas);
+		if (canvas.GetComponentInChildren<FreeCoinsHUD>(true) == null)
+		{
+			// The main menu shows and hides the free-coins HUD without a check; the economy's views
+			// build it, and a bare one stands in until they do.
+			View.Fill(View.Window<FreeCoinsHUD>(canvas, "FreeCoinsHUD"));
+		}
+	}
+
+	/// <summary>
+	/// A mode tile: its button ("Play") starts the mode, the other parts show its name, best score
+	/// and lock.
+	/// </summary>
+	static LevelElement Level(Transform parent, string name)
+	{
+		var level = View.Add<RectTransform>(parent, name).gameObject.AddComponent<LevelElement>();
+		level.unlockedButton = View.Button<Button>(level.transform, "Play", level, "StartGame");
+		level.unlockedButton.gameObject.AddComponent<Image>();
+		level.gameIcon = GameIconPrefab(level.transform);
+		level.gameIconLocked = GameIconPrefab(level.transform);
+		level.gameIconPref = GameIconPrefab(level.transform).gameObject;
+		level.gameIconPref.SetActive(false);
+		View.Fill(level);
+		level.UnlockedGameIconPlaceholder.AddComponent<RectTransform>();
+		level.gameIconLockedPlaceholder.AddComponent<RectTransform>();
+		View.Fill(level.UnlockedInfoBottomLabel.gameObject.AddComponent<BrawlsTimer>());
+		return level;
+	}
+
+	/// <summary>
+	/// A mode's icon.
+	/// </summary>
+	static GameIcon GameIconPrefab(Transform parent)
+	{
+		var icon = View.Add<RectTransform>(parent, "GameIcon").gameObject.AddComponent<GameIcon>();
+		icon.image = View.Add<Image>(icon.transform, "image");
+		return icon;
+	}
+}
