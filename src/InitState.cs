@@ -6,6 +6,10 @@ using Valtanix.States;
 /// </summary>
 public class InitState : State
 {
+	/// <summary>
+	/// Set once the init state's scene has loaded, and kept for the rest of the run: the tutorial
+	/// waits for it.
+	/// </summary>
 	public static bool isStateLoaded;
 	public static bool isFileLoaded;
 	public static bool isTutorialFromFile;
@@ -28,11 +32,6 @@ public class InitState : State
 	{
 		isStateLoaded = true;
 		LeaveInitState();
-	}
-
-	protected override void OnExit()
-	{
-		isStateLoaded = false;
 	}
 
 	/// <summary>

@@ -14,7 +14,7 @@ public static class GameScene
 	static void Build()
 	{
 		var initializer = new GameObject("GameplayInitializer").AddComponent<GameplayInitializer>();
-		initializer.elrilio = Board().gameObject;
+		initializer.elrilio = Board();
 		initializer.elrilio2 = new GameObject("elrilio2");
 		initializer.elrilio2.SetActive(false);
 		var canvas = new GameObject("UIGame").AddComponent<Canvas>().transform;
@@ -24,6 +24,7 @@ public static class GameScene
 		Hud(canvas);
 		GameOver(canvas);
 		Popup(canvas);
+		Tutorial(canvas);
 		View.Fill(View.Window<CurrencyHud>(canvas, AppModule.CurrencyHUDName));
 
 		BlockLockView.BuildGame(initializer.elrilio2.transform, canvas);
@@ -35,7 +36,7 @@ public static class GameScene
 	/// The classic board, hidden until the initializer shows it: its camera, the tile prefab and the
 	/// next-values bar.
 	/// </summary>
-	static BoardBehaviour Board()
+	static GameObject Board()
 	{
 		var elrilio = new GameObject("elrilio");
 		elrilio.SetActive(false);
@@ -53,7 +54,7 @@ public static class GameScene
 		View.Fill(board);
 		board.TutHand.AddComponent<SpriteRenderer>();
 		board.TutHand.SetActive(false);
-		return board;
+		return elrilio;
 	}
 
 	/// <summary>
@@ -124,21 +125,73 @@ public static class GameScene
 	}
 
 	/// <summary>
-	/// The popup dialog of power-ups and tutorials.
+	/// The popup dialog of power-ups and tutorials: title, text, and a row of buttons (pay in coins,
+	/// watch a video, the content's own buttons copied from the sample), a cancel button and the
+	/// background.
 	/// </summary>
 	static void Popup(Transform canvas)
 	{
 		var popup = View.Window<PopupWindow>(canvas, AppModule.PopupWindowName);
-		popup.buttonSample = View.Add<PopupButton>(popup.transform, "buttonSample").gameObject;
-		View.Fill(popup.buttonSample.GetComponent<PopupButton>());
-		popup.buttonSample.SetActive(false);
-		View.Fill(popup);
-		popup.background.gameObject.AddComponent<CheeseBackgroundScript>();
+		popup.background = View.Add<Image>(popup.transform, "background");
+		Cheese(popup.background);
 		popup.background.gameObject.AddComponent<Valtanix.Effects.Effect>();
+		popup.backgroundButton = PopupButton(popup.background.transform, "Background", global::PopupButton.eButtonType.Cancel);
+		popup.popupContent = View.Add<RectTransform>(popup.transform, "popupContent").gameObject;
 		popup.popupContent.AddComponent<Valtanix.Effects.Effect>();
-		foreach (var button in new[] { popup.dummyButton, popup.forCoinsButton, popup.forVideoButton, popup.backgroundButton })
-		{
-			View.Fill(button);
-		}
+		var content = popup.popupContent.transform;
+		popup.titleLabel = View.Label(content, "Title");
+		popup.titleGO = popup.titleLabel.gameObject;
+		popup.textLabel = View.Label(content, "Text");
+		popup.textGO = popup.textLabel.gameObject;
+		popup.cancelButtonGO = PopupButton(content, "Cancel", global::PopupButton.eButtonType.Cancel).gameObject;
+		popup.buttonsGO = new GameObject("Buttons");
+		popup.buttonsGO.transform.SetParent(content, false);
+		popup.forCoinsButton = PopupButton(popup.buttonsGO.transform, "ForCoins", global::PopupButton.eButtonType.ForCoins);
+		popup.forCoinsLabel = popup.forCoinsButton.GetComponentInChildren<Label>();
+		popup.forVideoButton = PopupButton(popup.buttonsGO.transform, "ForVideo", global::PopupButton.eButtonType.ForVideo);
+		popup.buttonSample = PopupButton(popup.transform, "Button", global::PopupButton.eButtonType.Custom).gameObject;
+		popup.buttonSample.SetActive(false);
+		popup.dummyButton = PopupButton(popup.transform, "dummyButton", global::PopupButton.eButtonType.Cancel);
+		popup.dummyButton.gameObject.SetActive(false);
+		View.Fill(popup);
+	}
+
+	/// <summary>
+	/// The tutorial's message panel, its skip button and the dimmed screen with holes.
+	/// </summary>
+	static void Tutorial(Transform canvas)
+	{
+		var hud = View.Window<TutorialHUD>(canvas, "TutorialHUD");
+		hud.panel = View.Button<Button>(hud.transform, "Panel", hud, "OnPanelPressed").gameObject.AddComponent<RectTransform>();
+		hud.messageLabel = View.Label(hud.panel, "Message");
+		hud.closeButton = View.Button<Button>(hud.panel, "Close", hud, "OnPanelPressed").gameObject;
+		hud.nextButton = View.Button<Button>(hud.panel, "Next", hud, "OnNextPressed").gameObject;
+		hud.background = Cheese(View.Add<Image>(hud.transform, "background"));
+
+		var skip = View.Window<SkipHud>(canvas, SkipHud.windowKey);
+		View.Button<Button>(skip.transform, "Skip", skip, "SkipButton");
+
+		var cheese = View.Window<CheeseWindow>(canvas, AppModule.CheeseWindowName);
+		cheese.background = Cheese(View.Add<Image>(cheese.transform, "background"));
+		var hole = View.Button<CheeseButton>(cheese.background.transform, "Hole");
+		hole.onClick.AddPersistentListener(hole, "ButtonPressed");
+	}
+
+	/// <summary>
+	/// The shader background that cuts holes in the image.
+	/// </summary>
+	static CheeseBackgroundScript Cheese(Image image)
+	{
+		var cheese = image.gameObject.AddComponent<CheeseBackgroundScript>();
+		cheese.image = image;
+		return cheese;
+	}
+
+	static PopupButton PopupButton(Transform parent, string name, PopupButton.eButtonType type)
+	{
+		var button = View.Button<PopupButton>(parent, name);
+		button.onClick.AddPersistentListener(button, "ButtonPressed");
+		button.buttonType = type;
+		return View.Fill(button);
 	}
 }
