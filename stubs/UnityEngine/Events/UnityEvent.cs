@@ -16,6 +16,7 @@ namespace UnityEngine.Events
 	{
 		public Object target;
 		public string methodName;
+		public Object argument;
 	}
 
 	[Serializable]
@@ -37,13 +38,19 @@ namespace UnityEngine.Events
 			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
 		}
 
+		/// <summary>Wires a handler that the scene gives an object to: the method is called with that object.</summary>
+		public void AddPersistentListener(Object target, string methodName, Object argument)
+		{
+			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+		}
+
 		public void RemoveAllListeners() { runtimeCalls = null; }
 
 		/// <summary>Calls the wired handlers, then each listener; what one throws is logged and the rest still run.</summary>
 		internal void InvokeAll<TCall>(object arg, bool withArg, Action<TCall> invoke) where TCall : Delegate
 		{
 			foreach (var call in persistentCalls.ToArray())
-				if (call.target) Messages.Send(call.target, call.methodName, arg, withArg);
+				if (call.target) Messages.Send(call.target, call.methodName, call.argument ? call.argument : arg, withArg || call.argument);
 			if (runtimeCalls == null) return;
 			foreach (TCall d in runtimeCalls.GetInvocationList())
 				Messages.Guard(() => invoke(d));
