@@ -67,16 +67,18 @@ public static partial class Core {
 			hierarchy.RemoveDestroyedWindows ();
 		}
 
+		/// <summary>
+		/// Binds every new window first, then shows those that are active, so a window shown at
+		/// start finds the windows of its scene.
+		/// </summary>
 		static void Bind (GameObject root) {
-			foreach (var window in root.GetComponentsInChildren<Window> (true)) {
-				if (hierarchy.Windows.Contains (window)) {
-					continue;
-				}
-				bool shown = window.gameObject.activeInHierarchy;
+			var windows = root.GetComponentsInChildren<Window> (true).Where (window => !hierarchy.Windows.Contains (window)).ToList ();
+			var shown = windows.Where (window => window.gameObject.activeInHierarchy).ToList ();
+			foreach (var window in windows) {
 				hierarchy.Bind (window, Layer);
-				if (shown) {
-					window.ShowAtStart ();
-				}
+			}
+			foreach (var window in shown) {
+				window.ShowAtStart ();
 			}
 		}
 

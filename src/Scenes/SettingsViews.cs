@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Image = UnityEngine.UI.Image;
 using ScrollRect = UnityEngine.UI.ScrollRect;
@@ -19,8 +20,23 @@ public static class SettingsViews
 		RateMe(canvas);
 		Top(canvas);
 		Currencies(canvas);
+		FreeCoins(canvas);
 		var back = View.Window<BackHud>(canvas, BackHud.windowKey);
 		View.Button<Button>(back.transform, "Back", back, "BackButton");
+	}
+
+	/// <summary>
+	/// GUtility's achievements: those that the code grants by id (the Facebook login, 50 and 250
+	/// games played).
+	/// </summary>
+	public static List<Achievement> Achievements()
+	{
+		var achievements = new List<Achievement>();
+		foreach (var id in new[] { "Achi_Social_Facebook", "Achi_Gameplay_Talent", "Achi_Gameplay_HexMaster" })
+		{
+			achievements.Add(new Achievement(0, id, 0, id, string.Empty, string.Empty) { AType = AchievementType.Other });
+		}
+		return achievements;
 	}
 
 	/// <summary>
@@ -135,6 +151,19 @@ public static class SettingsViews
 		hud.cardsAnimation = cards.gameObject.AddComponent<SmoothShake>();
 		hud.cardsAnimation.animateOnEnable = false;
 		View.Button<Button>(hud.transform, "Profile", hud, "ShowPersonalizationWindow");
+	}
+
+	/// <summary>
+	/// The free coins button: the claim face or the countdown face.
+	/// </summary>
+	static void FreeCoins(Transform canvas)
+	{
+		var hud = View.Window<FreeCoinsHUD>(canvas, "FreeCoinsHUD");
+		hud.freeCoins = new GameObject("FreeCoins");
+		hud.freeCoins.transform.SetParent(hud.transform, false);
+		hud.freeCoinsAvailable = View.Button<Button>(hud.freeCoins.transform, "Claim", hud, "ClaimFreeCoins").gameObject;
+		hud.freeCoinsWaiting = Icon(hud.freeCoins, "Waiting");
+		hud.freeCoinsWaitingLabel = View.Label(hud.freeCoinsWaiting.transform, "Time");
 	}
 
 	static void Currency(Transform parent, string currencyId)

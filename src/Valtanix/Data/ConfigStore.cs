@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Valtanix.Data.Serialization;
 
 namespace Valtanix.Data {
 	/// <summary>
-	/// Core.Config: the config containers, one JSON text asset per key in Resources.
+	/// Core.Config: the config containers, one JSON text asset per key in Resources. A file
+	/// &lt;key&gt;.json in the data folder takes its place, as a config the phone downloaded would.
 	/// </summary>
 	public class ConfigStore {
 		readonly Dictionary<string, Container> containers = new Dictionary<string, Container> ();
@@ -28,7 +30,8 @@ namespace Valtanix.Data {
 		}
 
 		static Container Read (string key) {
-			var asset = Resources.Load<TextAsset> (key);
+			string downloaded = Path.Combine (Application.persistentDataPath, key + ".json");
+			var asset = File.Exists (downloaded) ? new TextAsset (File.ReadAllText (downloaded)) : Resources.Load<TextAsset> (key);
 			if (asset == null) {
 				return null;
 			}
