@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -69,18 +68,13 @@ public static partial class Core {
 		}
 
 		/// <summary>
-		/// Binds every window under the root first, then shows those that are active, so a window
-		/// that looks others up as it shows finds them all.
+		/// Binds every new window first, then shows those that are active, so a window shown at
+		/// start finds the windows of its scene.
 		/// </summary>
 		static void Bind (GameObject root) {
-			var shown = new List<Window> ();
-			foreach (var window in root.GetComponentsInChildren<Window> (true)) {
-				if (hierarchy.Windows.Contains (window)) {
-					continue;
-				}
-				if (window.gameObject.activeInHierarchy) {
-					shown.Add (window);
-				}
+			var windows = root.GetComponentsInChildren<Window> (true).Where (window => !hierarchy.Windows.Contains (window)).ToList ();
+			var shown = windows.Where (window => window.gameObject.activeInHierarchy).ToList ();
+			foreach (var window in windows) {
 				hierarchy.Bind (window, Layer);
 			}
 			foreach (var window in shown) {
