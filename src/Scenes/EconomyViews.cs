@@ -1,4 +1,9 @@
 using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.UI;
+using Valtanix.UI;
+using Button = UnityEngine.UI.Button;
+using WildCards;
 
 /// <summary>
 /// The views of the economy: wild cards, chests, shop, rewards, daily bonus, free coins, level-up
@@ -6,11 +11,26 @@ using UnityEngine;
 /// </summary>
 public static class EconomyViews
 {
+	const string CardRewardPrefab = "Prefabs/ChestCardReward";
+	const string AvatarRewardPrefab = "Prefabs/ChestAvatarReward";
+
 	/// <summary>
-	/// Builds the economy's objects that live across scenes, under the Init scene's root.
+	/// Builds the economy's objects that live across scenes, under the Init scene's root: the card
+	/// handler with its samples and render camera, and the windows that the menu and the game
+	/// both open (card store, choose board, shop, chest, rewards, level-up, zoom).
 	/// </summary>
 	public static void BuildInit(Transform root)
 	{
+		BuildCards(root);
+		var canvas = View.Add<Canvas>(root, "EconomyCanvas").transform;
+		BuildCardsStore(canvas);
+		BuildChooseBoard(canvas);
+		BuildOpenChest(canvas);
+		BuildShop(canvas);
+		View.Fill(View.Window<RewardPopup>(canvas, "RewardPopup"));
+		View.Fill(View.Window<ZoomWildCardWindow>(canvas, "ZoomWildCardWindow"));
+		BuildLevelUp(canvas);
+		BuildShare(root);
 	}
 
 	/// <summary>
@@ -18,12 +38,229 @@ public static class EconomyViews
 	/// </summary>
 	public static void BuildMenu(Transform canvas)
 	{
+		BuildDailyBonus(canvas);
+		BuildFreeCoins(canvas);
 	}
 
 	/// <summary>
 	/// Builds the economy's windows under the game scene's canvas.
 	/// </summary>
 	public static void BuildGame(Transform canvas)
+	{
+		var hud = View.Window<PickACardHud>(canvas, AppModule.PickACardHUDName);
+		hud.gameObject.AddComponent<RectTransform>();
+		hud.visibleDuration = 10f;
+		hud.topDownDecayMaterial = new Material((Shader)null);
+		hud.timer = View.Label(hud.transform, "Timer");
+		hud.defaultUI = UIElements(hud.transform, "Default");
+		hud.multiplayerUI = UIElements(hud.transform, "Multiplayer");
+		// The HUD is the button that opens the choose board.
+		View.Button<Button>(hud.defaultUI.mainObject.transform, "PickACard", Core.UI.GetWindow<WildCardChooseBoard>() as Object, "Show");
+	}
+
+	static PickACardHud.UIElements UIElements(Transform parent, string name)
+	{
+		var main = new GameObject(name);
+		main.transform.SetParent(parent, false);
+		main.SetActive(false);
+		return new PickACardHud.UIElements {
+			mainObject = main,
+			title = View.Label(main.transform, "Title", "PickACard"),
+			timer = View.Label(main.transform, "Timer"),
+			selectedCardIcon = View.Add<RawImage>(main.transform, "SelectedCardIcon"),
+			defaultCardIcon = View.Add<Image>(main.transform, "DefaultCardIcon").gameObject,
+			rarityBar = View.Add<Image>(main.transform, "RarityBar")
+		};
+	}
+
+	static void BuildCards(Transform root)
+	{
+		var render = View.Add<RenderUiTexture>(root, "RenderUiTexture");
+		render.renderCamera = View.Add<Camera>(render.transform, "RenderCamera");
+		render.renderCamera.gameObject.SetActive(false);
+		render.renderCanvas = View.Add<Canvas>(render.transform, "RenderCanvas");
+		render.renderCanvasScaler = render.renderCanvas.gameObject.AddComponent<CanvasScaler>();
+		render.renderCanvasScaler.referenceResolution = new Vector2(1080f, 1920f);
+		render.renderCanvas.gameObject.SetActive(false);
+
+		var handler = View.Add<WildCardsHandler>(root, "WildCardsHandler");
+		handler.cardSample = CardSample(handler.transform, "CardSample", new Vector2(300f, 420f), out handler.sampleRectTransform);
+		handler.smallCardSample = CardSample(handler.transform, "SmallCardSample", new Vector2(150f, 210f), out handler.smallSampleRectTransform);
+		handler.cardIconSample = CardSample(handler.transform, "CardIconSample", new Vector2(100f, 100f), out handler.iconSampleRectTransform);
+	}
+
+	static CardScript CardSample(Transform parent, string name, Vector2 size, out RectTransform rect)
+	{
+		rect = View.Add<RectTransform>(parent, name);
+		rect.sizeDelta = size;
+		var card = View.Fill(rect.gameObject.AddComponent<CardScript>());
+		card.bars = new[] { View.Add<Image>(card.transform, "Bar") };
+		rect.gameObject.SetActive(false);
+		return card;
+	}
+
+	static WildCardScroller Scroller(Transform parent)
+	{
+		var scroller = View.Add<WildCardScroller>(parent, "WildCardScroller");
+		scroller.scrollRectSnap = View.Add<ScrollRectSnap>(scroller.transform, "Scroll");
+		View.Fill(scroller.scrollRectSnap);
+		var sample = View.Add<WildCardScrollElement>(scroller.transform, "Card");
+		sample.gameObject.AddComponent<RectTransform>();
+		sample.wildCardImage = sample.gameObject.AddComponent<RawImage>();
+		sample.gameObject.SetActive(false);
+		scroller.elementSample = sample;
+
+		scroller.filtersContainer = View.Add<FiltersContainer>(scroller.transform, "Filters");
+		scroller.filtersContainer.listFilterButtons = new System.Collections.Generic.List<FilterButton>();
+		for (var mode = eCardMode.Classic; mode < eCardMode.JokerMode; mode++)
+		{
+			Filter(scroller.filtersContainer, mode.ToString(), mode, eRarity.None);
+		}
+		for (var rarity = eRarity.Bronze; rarity < eRarity.Diamond; rarity++)
+		{
+			Filter(scroller.filtersContainer, rarity.ToString(), eCardMode.None, rarity);
+		}
+		return scroller;
+	}
+
+	static void Filter(FiltersContainer container, string name, eCardMode mode, eRarity rarity)
+	{
+		// The button sits in its own holder: EnableFilter switches the parent.
+		var holder = new GameObject(name);
+		holder.transform.SetParent(container.transform, false);
+		var button = View.Button<FilterButton>(holder.transform, "Filter" + name);
+		button.onClick.AddPersistentListener(button, "ButtonPressed");
+		button.filterType1 = mode;
+		button.filterType2 = rarity;
+		button.selectImage = View.Add<Image>(button.transform, "Selected");
+		container.listFilterButtons.Add(button);
+	}
+
+	static void BuildCardsStore(Transform canvas)
+	{
+		var store = View.Window<CardsStoreModal>(canvas, "cardsStore");
+		store.wildCardScroller = Scroller(store.transform);
+		store.chests = new ChestShopElement[4];
+		for (int i = 0; i < store.chests.Length; i++)
+		{
+			var chest = View.Add<ChestShopElement>(store.transform, "Chest" + i);
+			chest.ItemType = "chest_0" + i;
+			chest.ID = i;
+			chest.DefaultCurreny = "coins";
+			View.Fill(chest);
+			View.Button<Button>(chest.transform, "Buy", chest, "Click");
+			store.chests[i] = chest;
+		}
+		View.Button<Button>(store.transform, "Close", store, "Close");
+	}
+
+	static void BuildChooseBoard(Transform canvas)
+	{
+		var board = View.Window<WildCardChooseBoard>(canvas, "WildCardChooseBoard");
+		board.wildCardScroller = Scroller(board.transform);
+		board.dropArea = View.Add<DropRectTransform>(board.transform, "DropArea");
+		board.dropArea.gameObject.AddComponent<RectTransform>();
+		board.prefDragSelectedCard = DragSelectedCardPrefab(board.transform);
+		board.cardsNumber = View.Label(board.transform, "CardsNumber");
+		board.gameModeNameLabel = View.Label(board.transform, "GameModeName");
+		View.Button<Button>(board.transform, "StartGame", board, "StartGameButton");
+		View.Button<Button>(board.transform, "OpenCardsStore", board, "OpenCardsStoreButton");
+	}
+
+	static GameObject DragSelectedCardPrefab(Transform parent)
+	{
+		var card = View.Add<DragSelectedCard>(parent, "DragSelectedCard");
+		card.gameObject.AddComponent<RectTransform>();
+		card.cardImage = card.gameObject.AddComponent<RawImage>();
+		card.gameObject.SetActive(false);
+		return card.gameObject;
+	}
+
+	static void BuildOpenChest(Transform canvas)
+	{
+		var chest = View.Window<OpenChestWindow>(canvas, "openChest");
+		chest.cardRewardPrefab = CardRewardPrefab;
+		chest.avatarRewardPrefab = AvatarRewardPrefab;
+		View.Fill(chest);
+		chest.BoosterSprites = new Sprite[5];
+		for (int i = 0; i < chest.BoosterSprites.Length; i++)
+		{
+			chest.BoosterSprites[i] = Resources.Load<Sprite>("Sprites/Items/booster_" + (i + 1));
+		}
+		chest.flash.gameObject.SetActive(false);
+	}
+
+	[ResourceBuilder(CardRewardPrefab)]
+	static GameObject CardReward()
+	{
+		return ChestRewardPrefab("CardReward");
+	}
+
+	[ResourceBuilder(AvatarRewardPrefab)]
+	static GameObject AvatarReward()
+	{
+		return ChestRewardPrefab("AvatarReward");
+	}
+
+	static GameObject ChestRewardPrefab(string name)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		var reward = go.AddComponent<ChestReward>();
+		View.Fill(reward);
+		reward.renderer = reward.rotableContent.AddComponent<MeshRenderer>();
+		reward.renderer.material = new Material((Shader)null);
+		reward.button = View.Button<Valtanix.UI.Button>(reward.rotableContent.transform, "Open", reward, "Open");
+		go.SetActive(true);
+		return go;
+	}
+
+	static void BuildShop(Transform canvas)
+	{
+		var shop = View.Window<InAppShopWindow>(canvas, "SoftShop");
+		shop.WatchVideoValue = View.Label(shop.transform, "WatchVideoValue");
+		shop.videoButton = View.Button<Button>(shop.transform, "WatchVideo", shop, "VideoButton").gameObject;
+		shop.coinsPanel = CurrencyPanel(shop, "Coins", "coins_pack_0", "coins");
+		shop.gemsPanel = CurrencyPanel(shop, "Gems", "gems_pack_0", "gems");
+		View.Button<Button>(shop.transform, "CoinsTab", shop, "ShowCoinsPanel");
+		View.Button<Button>(shop.transform, "GemsTab", shop, "ShowGemsPanel");
+		View.Button<Button>(shop.transform, "CloseShop", shop, "Hide");
+		View.Fill(shop);
+	}
+
+	static InAppShopWindow.CurrencyPanel CurrencyPanel(InAppShopWindow shop, string name, string itemPrefix, string currency)
+	{
+		var main = new GameObject(name + "Panel");
+		main.transform.SetParent(shop.transform, false);
+		var selection = new GameObject(name + "Selection");
+		selection.transform.SetParent(shop.transform, false);
+		var buttons = new GameObject[5];
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			var iap = View.Add<Valtaro.IapButton>(main.transform, itemPrefix + (i + 1));
+			iap.itemKey = itemPrefix + (i + 1);
+			iap.DefaultCurreny = currency;
+			iap.productValueLabel = View.Label(iap.transform, "Value");
+			iap.productPriceLabel = View.Label(iap.transform, "Price");
+			iap.currencyIcon = View.Add<Image>(iap.transform, "Icon");
+			buttons[i] = iap.gameObject;
+		}
+		return new InAppShopWindow.CurrencyPanel { mainObject = main, selection = selection, priceButtons = buttons, inappsDimmer = new GameObject[0] };
+	}
+
+	static void BuildLevelUp(Transform canvas)
+	{
+	}
+
+	static void BuildDailyBonus(Transform canvas)
+	{
+	}
+
+	static void BuildFreeCoins(Transform canvas)
+	{
+	}
+
+	static void BuildShare(Transform root)
 	{
 	}
 }
