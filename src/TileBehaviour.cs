@@ -33,7 +33,23 @@ public class TileBehaviour : MonoBehaviour
 	/// </summary>
 	private int frozenValue;
 
-	public Model.Tile Tile { get; set; }
+	private Model.Tile tile;
+
+	/// <summary>
+	/// The board's cell; the object takes the cell's name ("Tile 3,4"), by which a touch finds it.
+	/// </summary>
+	public Model.Tile Tile
+	{
+		get { return tile; }
+		set
+		{
+			tile = value;
+			if (value != null)
+			{
+				name = "Tile " + value.X + "," + value.Y;
+			}
+		}
+	}
 
 	public bool BlockInputs { get; set; }
 

@@ -51,8 +51,9 @@ public static class GameScene
 		board.NextVals.imagePrefab = View.Add<Image>(board.NextVals.transform, "NextValue").gameObject;
 		board.NextVals.imagePrefab.SetActive(false);
 		View.Fill(board.NextVals);
-		View.Fill(board);
-		board.TutHand.AddComponent<SpriteRenderer>();
+		board.ScoreTransform = new GameObject("ScoreTransform").transform;
+		board.ScoreTransform.SetParent(elrilio.transform, false);
+		board.TutHand = View.Add<SpriteRenderer>(elrilio.transform, "TutHand").gameObject;
 		board.TutHand.SetActive(false);
 		return elrilio;
 	}

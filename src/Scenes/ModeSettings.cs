@@ -38,7 +38,7 @@ public static class ModeSettings
 			ScoreBonusAtEvery = 100,
 			BGColor = new Color32(40, 40, 60, 255),
 			CmnMenuBGColor = new Color32(40, 40, 60, 255),
-			gameplayCameraProperties = new[] { new CamGameplayProperties { type = eCamPropertiesType.Default, camOrtographicSize = 6f, camPosition = new Vector3(0f, 0f, -10f) } },
+			gameplayCameraProperties = new[] { new CamGameplayProperties { type = eCamPropertiesType.Default, camOrtographicSize = 6f, camPosition = new Vector3((column - 1) * 0.5f, (row - 1) * 0.55f, -10f) } },
 			Bonuses = new List<BonusSetting> { new BonusSetting { BonusAt = 4096, BonusValue = 0, BonusEffect = BonusSetting.eBonusEffect.ClearNeighbours, EffectParam = 1 } },
 			TileToClear = new List<int> { 1, 4 },
 			ValueGen = new List<GenrateableValue>

@@ -45,11 +45,11 @@ namespace Player
 					Show();
 					break;
 				case "press":
-					var button = words.Length == 2 ? UIInput.FindActive(words[1]) : null;
+					var button = words.Length >= 2 ? UIInput.FindActive(Name(words, 1, words.Length)) : null;
 					if (button == null || !UIInput.Click(button)) Console.WriteLine("press: nothing active to press named " + string.Join(" ", words.Skip(1)));
 					break;
 				case "tap":
-					var target = words.Length == 2 ? WorldInput.FindActive(words[1]) : null;
+					var target = words.Length >= 2 ? WorldInput.FindActive(Name(words, 1, words.Length)) : null;
 					if (target != null) WorldInput.Tap(target);
 					else Console.WriteLine("tap: nothing active named " + string.Join(" ", words.Skip(1)));
 					break;
@@ -65,14 +65,25 @@ namespace Player
 					break;
 			}
 		}
+		/// <summary>The words from start to end (exclusive) as one name: names may hold spaces ("Tile 3,4").</summary>
+		static string Name(string[] words, int start, int end)
+		{
+			return string.Join(" ", words, start, end - start);
+		}
+
+		/// <summary>Drags from one named object to another; the first split of the words into two names that both exist is taken.</summary>
 		static void Drag(string[] words)
 		{
-			if (words.Length != 3) { Console.WriteLine("usage: drag NAME TO"); return; }
-			GameObject uiFrom = UIInput.FindActive(words[1]), worldFrom = WorldInput.FindActive(words[1]);
-			if (uiFrom != null && UIInput.Drag(uiFrom, UIInput.FindActive(words[2]) ?? WorldInput.FindActive(words[2]), 10)) return;
-			var to = WorldInput.FindActive(words[2]);
-			if (worldFrom != null && to != null) WorldInput.Drag(worldFrom, to);
-			else Console.WriteLine("drag: nothing active named " + (worldFrom == null ? words[1] : words[2]));
+			if (words.Length < 3) { Console.WriteLine("usage: drag NAME TO"); return; }
+			for (int split = 2; split < words.Length; split++)
+			{
+				string fromName = Name(words, 1, split), toName = Name(words, split, words.Length);
+				GameObject uiFrom = UIInput.FindActive(fromName), worldFrom = WorldInput.FindActive(fromName);
+				GameObject uiTo = UIInput.FindActive(toName), worldTo = WorldInput.FindActive(toName);
+				if (uiFrom != null && (uiTo ?? worldTo) != null && UIInput.Drag(uiFrom, uiTo ?? worldTo, 10)) return;
+				if (worldFrom != null && worldTo != null) { WorldInput.Drag(worldFrom, worldTo); return; }
+			}
+			Console.WriteLine("drag: nothing active named " + Name(words, 1, words.Length));
 		}
 
 		/// <summary>The visible windows from the bottom up, and the texts on screen.</summary>

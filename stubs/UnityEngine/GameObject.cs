@@ -105,7 +105,7 @@ namespace UnityEngine
 			if (type == typeof(RectTransform)) { SwapToRectTransform(); return transformComponent; }
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+					if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			Lifecycle.ComponentAdded(c);
