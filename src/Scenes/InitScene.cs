@@ -57,7 +57,7 @@ public static class InitScene
 	static void Backgrounds(GameBackgroundsHandler backgrounds)
 	{
 		View.Fill(backgrounds);
-		backgrounds.camera.AddComponent<Camera>();
+		backgrounds.camera.AddComponent<Camera>().cullingMask = 1 << UIRoot.UILayer;
 		backgrounds.aslGradient.AddComponent<SpriteRenderer>();
 		foreach (GameBackgroundsHandler.BackgroundType type in System.Enum.GetValues(typeof(GameBackgroundsHandler.BackgroundType)))
 		{

@@ -20,7 +20,7 @@ public static class ModeSettings
 	}
 
 	/// <summary>
-	/// A board of the given size, whose values grow by four at each merge of three: 1, 4, 16, 64 ...
+	/// A board of the given size, whose values grow by four at each merge of four: 1, 4, 16, 64 ...
 	/// </summary>
 	static Mode Board(GameModes mode, int column, int row)
 	{
@@ -83,14 +83,17 @@ public static class ModeSettings
 
 	/// <summary>
 	/// The classic tutorial's steps: the cells each step sets, its message and the cell to touch.
+	/// A first move (which never merges), then four 1s merging into a 4; step 2 runs on by itself.
 	/// </summary>
 	static List<TutorialFeed> Tutorial()
 	{
 		return new List<TutorialFeed>
 		{
-			new TutorialFeed(new List<TutorialCell> { new TutorialCell(1, 2, 1), new TutorialCell(2, 2, 1), new TutorialCell(3, 4, 1) }, "Tutorial1", new Vector2(3, 4)),
-			new TutorialFeed(new List<TutorialCell>(), "Tutorial2", new Vector2(3, 2)),
-			new TutorialFeed(new List<TutorialCell>(), "Tutorial3")
+			new TutorialFeed(new List<TutorialCell> { new TutorialCell(3, 4, 1) }, "Tutorial1", new Vector2(3, 4)),
+			new TutorialFeed(new List<TutorialCell>(), "Tutorial2", new Vector2(2, 4)),
+			new TutorialFeed(new List<TutorialCell> { new TutorialCell(1, 2, 1), new TutorialCell(2, 2, 1), new TutorialCell(2, 1, 1) }, "Tutorial3"),
+			new TutorialFeed(new List<TutorialCell>(), "Tutorial4", new Vector2(2, 4)),
+			new TutorialFeed(new List<TutorialCell>(), "Tutorial5", new Vector2(3, 2))
 		};
 	}
 }

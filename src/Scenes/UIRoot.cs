@@ -10,12 +10,18 @@ using Valtanix.UI.DefinedWindows;
 /// </summary>
 public static class UIRoot
 {
+	/// <summary>
+	/// The layer of the UI, the only one the UI camera draws.
+	/// </summary>
+	public const int UILayer = 5;
+
 	[ResourceBuilder("Valtanix/UIRoot")]
 	static GameObject Build()
 	{
 		var root = new GameObject("UIRoot");
 		root.AddComponent<EventSystem>();
 		var camera = View.Add<Camera>(root.transform, "UICamera");
+		camera.cullingMask = 1 << UILayer;
 		var canvas = root.AddComponent<Canvas>();
 		canvas.renderMode = RenderMode.ScreenSpaceCamera;
 		canvas.worldCamera = camera;
