@@ -40,6 +40,10 @@ public static class BlockLockView
 		{
 			game.GamePlayCellColors.Add(Color.Lerp(Color.yellow, Color.red, i / 10f));
 		}
+		game.OptionRing = new GameObject("Ring");
+		game.OptionRing.transform.SetParent(prefabs.transform, false);
+		game.OptionRing.AddComponent<SpriteRenderer>();
+		game.OptionRing.AddComponent<BlockLockPieceTargets>();
 		game.ScoreTransform = new GameObject("ScoreTarget").transform;
 		game.ScoreTransform.SetParent(root, false);
 		game.ScoreTransform.localPosition = new Vector3(0f, 7f, 0f);
@@ -88,10 +92,6 @@ public static class BlockLockView
 		View.Add<SpriteRenderer>(cell.transform, "Hover").gameObject.layer = BoardLayer;
 		cell.AddComponent<GamePlayCell>();
 		cell.AddComponent<CircleCollider2D>().radius = DragAndMatchScript.DefaultColliderRadius / 2f;
-		var drop = new GameObject("Drop");
-		drop.layer = BoardLayer;
-		drop.transform.SetParent(cell.transform, false);
-		drop.transform.localPosition = new Vector3(0f, -1.5f / 1.05f, 0f);
 		return cell;
 	}
 

@@ -31,7 +31,7 @@ namespace UnityEngine.Hosting
 			Engine.Frame();
 		}
 
-		/// <summary>Presses on one object, moves to the other over some frames, releases there.</summary>
+		/// <summary>Presses on one object, moves to the other over some frames, rests there a moment as a finger does, and releases.</summary>
 		public static void Drag(GameObject from, GameObject to)
 		{
 			Vector2 start = ScreenPoint(from), end = ScreenPoint(to);
@@ -43,6 +43,7 @@ namespace UnityEngine.Hosting
 				InputState.Move(Vector2.Lerp(start, end, (float)i / steps));
 				Engine.Frame();
 			}
+			Engine.Run(0.3f);
 			InputState.Release();
 			Engine.Frame();
 		}
