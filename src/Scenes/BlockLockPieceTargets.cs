@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The points a finger is dragged to so that the piece lands on the board: a piece is held above
 /// the finger, so "At_RC" is where the finger must lift for the piece's first cell (in ring order
-/// from the left, or its only cell) to come to rest on "Cell_RC". It sits on the piece's ring.
+/// from the left, or its only cell) to come to rest on "Cell_RC". The piece's ring keeps them
+/// in place.
 /// </summary>
 public class BlockLockPieceTargets : MonoBehaviour
 {
@@ -40,11 +41,11 @@ public class BlockLockPieceTargets : MonoBehaviour
 					continue;
 				}
 				string name = "At_" + cell.RowNumber + cell.ColumnNumber;
-				var target = transform.Find(name);
+				var target = piece.transform.Find(name);
 				if (target == null)
 				{
 					target = new GameObject(name).transform;
-					target.SetParent(transform, false);
+					target.SetParent(piece.transform, false);
 				}
 				var position = cell.transform.position - HeldAbove - anchor;
 				target.position = new Vector3(position.x, position.y, 0f);

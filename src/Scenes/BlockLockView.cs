@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ElriLio2;
 using UnityEngine;
+using Valtanix.UI;
 
 /// <summary>
 /// The views of Block Lock: its board, cells, pieces, popups and tutorial.
@@ -60,6 +61,53 @@ public static class BlockLockView
 	/// </summary>
 	public static void BuildMenu(Transform canvas)
 	{
+		var window = View.Window<TutorialUIWindow>(canvas, "TutorialUIWindow");
+		window.background = Spotlight(window.transform);
+		window.parent = window.transform;
+		Window stake = canvas.GetComponentInChildren<ZENVINIA.ChooseStakeWindowControlExtension>(true);
+		Window cards = canvas.GetComponentInChildren<WildCardChooseBoard>(true);
+		window.tutorialParameters = new List<TutorialUIWindow.TutorialUIStepParameters>
+		{
+			Step(TutorialUIWindow.eSteps.OpenStoreCards, null),
+			Step(TutorialUIWindow.eSteps.OpenPack, null),
+			Step(TutorialUIWindow.eSteps.RewardForFirstLevel, null),
+			Step(TutorialUIWindow.eSteps.PressPickACard, stake),
+			Step(TutorialUIWindow.eSteps.SelectMultiplayerCard, cards),
+			Step(TutorialUIWindow.eSteps.PerfectNowGetBack, cards)
+		};
+		if (canvas.GetComponentInChildren<TutorialHUD>(true) == null)
+		{
+			var hud = View.Window<TutorialHUD>(canvas, "TutorialHUD");
+			hud.background = Spotlight(hud.transform).GetComponent<CheeseBackgroundScript>();
+			View.Fill(hud);
+		}
+	}
+
+	/// <summary>
+	/// A step of the menu's hint tutorial: its message and, where it points at a window, the
+	/// window it waits for and the hole over it.
+	/// </summary>
+	static TutorialUIWindow.TutorialUIStepParameters Step(TutorialUIWindow.eSteps step, Window window)
+	{
+		return new TutorialUIWindow.TutorialUIStepParameters
+		{
+			tutorialUIStep = step,
+			msgKey = "TutorialUI" + step,
+			window = window,
+			holePosition = window != null ? window.transform : null,
+			heightFraction = 0.1f,
+			owlPosition = 0.5f
+		};
+	}
+
+	/// <summary>
+	/// The darkened background with a hole over what the tutorial points at.
+	/// </summary>
+	static UnityEngine.UI.Image Spotlight(Transform parent)
+	{
+		var image = View.Add<UnityEngine.UI.Image>(parent, "background");
+		image.gameObject.AddComponent<CheeseBackgroundScript>().image = image;
+		return image;
 	}
 
 	/// <summary>

@@ -1,0 +1,247 @@
+using System.Collections.Generic;
+using System.Linq;
+using ElriLio2;
+using ElriLio2.IxlaVel.Gaming.Engine;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+namespace GameTests
+{
+	public class BlockLockTests : TestGame
+	{
+		static GamePlayScriptElriLio2 Game { get { return GamePlayScriptElriLio2.Instance; } }
+
+		static PlayerPrefrence Progress { get { return GUtilityForElriLio2.Me.PProgress; } }
+
+		/// <summary>An empty board (-1 in every cell) with the given colour indexes at "RC" cells.</summary>
+		static List<List<int>> Board(params (string cell, int color)[] tiles)
+		{
+			var board = Enumerable.Range(0, 6).Select(i => Enumerable.Repeat(-1, 6).ToList()).ToList();
+			foreach (var t in tiles) board[t.cell[0] - '0'][t.cell[1] - '0'] = t.color;
+			return board;
+		}
+
+		/// <summary>A piece of one cell of this colour index.</summary>
+		static OptionProperties Single(int color)
+		{
+			var piece = new OptionProperties { NumberOfCells = 1 };
+			for (int i = 0; i < 6; i++)
+			{
+				piece.ColorIndexesAtPosition.Add(i == 0 ? color : -1);
+				piece.ColorObjectsPositions.Add(i == 0 ? Vector3.zero : new Vector3(-1, -1, -1));
+			}
+			return piece;
+		}
+
+		/// <summary>A piece of cells on ring slots (left, upper left, ... clockwise), -1 for none.</summary>
+		static OptionProperties Ring(params int[] colors)
+		{
+			var piece = new OptionProperties { NumberOfCells = colors.Count(c => c >= 0) };
+			for (int i = 0; i < 6; i++)
+			{
+				piece.ColorIndexesAtPosition.Add(colors[i]);
+				piece.ColorObjectsPositions.Add(colors[i] >= 0 ? OptionScript.Positions[i] : new Vector3(-1, -1, -1));
+			}
+			return piece;
+		}
+
+		/// <summary>Writes Block Lock's save before the game starts: the hex tutorial done unless asked, and the given board and pieces.</summary>
+		static void Save(List<List<int>> board = null, OptionProperties[] pieces = null, bool tutorial = false, int score = 0)
+		{
+			var progress = new PlayerPrefrence { IsTutorial = tutorial, IsPowerHelpPopUpCalled = true, SavedClassicScore = score };
+			if (board != null) progress.SavedBoardClassic = board;
+			if (pieces != null) progress.OptionsForClassic = pieces.ToList();
+			GameEngine.SavePlayerData("Config", GameEngine.Serialize(typeof(PlayerPrefrence), progress, SerializationType.XML));
+		}
+
+		/// <summary>Boots to the menu with the classic tutorial done and the coins given, and opens Block Lock from its tile.</summary>
+		void StartBlockLock(int coins = 0)
+		{
+			Engine.Boot("Init");
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("BlockLock/Play") != null, 20));
+			Core.Data.GetProperty<bool>("tutorial_is_finished", Valtanix.Data.Preferences.Persistence.Cloud).Value = true;
+			if (coins > 0) Core.Store.AddCurrency(coins);
+			Press("BlockLock/Play");
+			Engine.Run(1f);
+			Press("Play");
+			Assert.True(Engine.RunUntil(() => Game != null && Game.GeneratedOptions.All(o => o != null), 20));
+			Engine.Run(2f);
+		}
+
+		static void Press(string name)
+		{
+			Assert.True(UIInput.Click(UIInput.FindActive(name)), "nothing to press named " + name);
+		}
+
+		static GamePlayCell Cell(string rc)
+		{
+			return Game.GeneratedCells[rc[0] - '0'][rc[1] - '0'];
+		}
+
+		static string Value(string rc)
+		{
+			var tile = Cell(rc).LinkedObject;
+			return tile != null ? tile.GetComponentInChildren<exSpriteFont>().text : null;
+		}
+
+		/// <summary>Drags the piece in slot 0..2 so that its first cell comes to rest on the cell "RC", as a finger would.</summary>
+		static void DragPiece(int slot, string rc)
+		{
+			var piece = Game.GeneratedOptions[slot];
+			WorldInput.Drag(piece, WorldInput.FindActive(piece.name + "/At_" + rc));
+			Engine.Run(2f);
+		}
+
+		[Fact]
+		public void StartingBlockLockFromTheMenuMakesANewBoardWithThreePieces()
+		{
+			Save();
+			StartBlockLock();
+			int tiles = Game.GeneratedCells.Sum(r => r.Count(c => c.LinkedObject != null));
+			Assert.InRange(tiles, 1, 10);
+			Assert.Equal(36, Game.GeneratedCells.Sum(r => r.Count));
+			Assert.True(Cell("50").IsDisabled && Cell("05").IsDisabled);
+			Assert.NotNull(WorldInput.FindActive("Cell_23"));
+			Assert.True(Core.UI.GetWindow("StandardGameHUD").IsVisible);
+		}
+
+		[Fact]
+		public void StartingBlockLockRestoresTheSavedBoardPiecesAndScore()
+		{
+			Save(Board(("11", 3), ("42", 1)), new[] { Single(2), Single(0), Ring(1, -1, 2, -1, -1, -1) }, score: 40);
+			StartBlockLock();
+			Assert.Equal("8", Value("11"));
+			Assert.Equal("2", Value("42"));
+			Assert.Equal(40, Game.CurrentScore);
+			Assert.Equal(new[] { 1, 1, 2 }, Game.GeneratedOptions.Select(o => o.GetComponent<OptionScript>().NumberOfCellsIncluded));
+		}
+
+		[Fact]
+		public void APieceDroppedOnFreeCellsIsPlacedAndANewOneOfferedButOnATileItGoesBack()
+		{
+			Save(Board(("11", 3)), new[] { Single(2), Single(0), Single(1) });
+			StartBlockLock();
+			var first = Game.GeneratedOptions[0];
+
+			DragPiece(0, "11");
+			Assert.Equal("8", Value("11"));
+			Assert.Same(first, Game.GeneratedOptions[0]);
+			Assert.Equal(first.transform.position, DragAndMatchScript.Instance.ClassicOptionPositions[0]);
+
+			DragPiece(0, "33");
+			Assert.Equal("4", Value("33"));
+			Assert.True(first == null);
+			Assert.True(Game.GeneratedOptions.All(o => o != null));
+			Assert.Equal(3, Progress.OptionsForClassic.Count(o => o.ColorIndexesAtPosition.Any(c => c >= 0)));
+		}
+
+		[Fact]
+		public void TappingAPieceOfSeveralCellsTurnsItClockwise()
+		{
+			Save(Board(("11", 3)), new[] { Ring(1, -1, 2, -1, -1, -1), Single(0), Single(1) });
+			StartBlockLock();
+			var piece = Game.GeneratedOptions[0].GetComponent<OptionScript>();
+			var left = piece.ObjectsAtPositions[0];
+
+			WorldInput.Tap(piece.gameObject);
+			Engine.Run(0.5f);
+			Assert.Same(left, piece.ObjectsAtPositions[1]);
+			Assert.Equal("UpperLeft", left.name);
+		}
+
+		[Fact]
+		public void ThreeEqualTilesMergeIntoTheDroppedOneAndScoreItsValueThenTheCascadeGoesOn()
+		{
+			Save(Board(("22", 0), ("23", 0), ("14", 2), ("34", 2)), new[] { Single(0), Single(3), Single(3) });
+			StartBlockLock();
+
+			DragPiece(0, "24");
+			Engine.Run(3f);
+			Assert.Null(Value("22"));
+			Assert.Null(Value("23"));
+			// 1 + 1 + 1 make 4 on the dropped cell (4 points), which meets the two 4s: 16 (16 points).
+			Assert.Equal(20, Game.CurrentScore);
+			Assert.Equal(1, Game.GeneratedCells.Sum(r => r.Count(c => c.LinkedObject != null)));
+			Assert.Contains(Game.GeneratedCells.SelectMany(r => r), c => c.LinkedObject != null && Value(c.RowNumber + "" + c.ColumnNumber) == "16");
+		}
+
+		[Fact]
+		public void ATileOf256IsABonusThatScoresAndLeavesTheBoard()
+		{
+			Save(Board(("22", 6), ("23", 6), ("00", 0)), new[] { Single(6), Single(3), Single(3) });
+			StartBlockLock();
+
+			DragPiece(0, "24");
+			Engine.Run(4f);
+			Assert.Equal(256 + 744, Game.CurrentScore);
+			Assert.Null(Value("24"));
+			Assert.Equal(1000, Progress.BestScoreClassic);
+		}
+
+		/// <summary>A full board where no three equal tiles touch: rows of 1 2 4 8 16 32 shifted by two per row.</summary>
+		static List<List<int>> FullBoard()
+		{
+			var board = Enumerable.Range(0, 6).Select(i => Enumerable.Range(0, 6).Select(j => (j + 2 * i) % 6).ToList()).ToList();
+			board[5][0] = -1;
+			board[0][5] = -1;
+			return board;
+		}
+
+		[Fact]
+		public void WhenNoPieceFitsTheGameIsOverAndTheGameOverWindowShowsTheScore()
+		{
+			Save(FullBoard(), new[] { Single(7), Single(7), Single(7) }, score: 600);
+			StartBlockLock();
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverPopUpName).IsVisible, 10));
+			Press("EndGame");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10));
+			Assert.Empty(Progress.SavedBoardClassic);
+		}
+
+		[Fact]
+		public void LeavingKeepsTheBoardAndPiecesForTheNextStartAlsoAfterARestart()
+		{
+			Save(Board(("11", 3)), new[] { Single(2), Single(0), Single(1) });
+			StartBlockLock();
+			DragPiece(0, "33");
+			var pieces = Game.GeneratedOptions.Select(o => o.GetComponentsInChildren<OptionCell>().Select(c => c.ColorIndex).Sum()).ToList();
+
+			Press("Back");
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("BlockLock/Play") != null, 10));
+			Assert.Equal(3, Progress.SavedBoardClassic[1][1]);
+			Assert.Equal(2, Progress.SavedBoardClassic[3][3]);
+
+			Engine.Quit();
+			StartBlockLock();
+			Assert.Equal("8", Value("11"));
+			Assert.Equal("4", Value("33"));
+			Assert.Equal(pieces, Game.GeneratedOptions.Select(o => o.GetComponentsInChildren<OptionCell>().Select(c => c.ColorIndex).Sum()));
+		}
+
+		[Fact]
+		public void TheHexTutorialRunsOnTheFirstGameToItsEnd()
+		{
+			Save(tutorial: true);
+			StartBlockLock();
+			Assert.Equal("1_Option", Game.GeneratedOptions[0].name);
+			Assert.Equal("2_Option", Game.GeneratedOptions[1].name);
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible, 5));
+			Engine.Run(12f);
+			Assert.Equal(TutorialStates.MessageSecondDone, Game.CurrentState);
+			Engine.Run(11f);
+
+			DragPiece(0, "23");
+			Assert.Equal(TutorialStates.None, Game.CurrentState == TutorialStates.PlacedOne ? TutorialStates.None : Game.CurrentState);
+			Engine.Run(12f);
+			WorldInput.Tap(Game.GeneratedOptions[1]);
+			Engine.Run(0.5f);
+			Assert.Equal(TutorialStates.RotatedSecondOption, Game.CurrentState);
+			Engine.Run(11f);
+			DragPiece(1, "02");
+			Assert.Equal(TutorialStates.TutorialFinished, Game.CurrentState);
+			Engine.Run(14f);
+			Assert.False(Progress.IsTutorial);
+		}
+	}
+}
