@@ -33,33 +33,61 @@ public static class MenuScene
 		var ranking = View.Window<RankingWindow>(canvas, "RankingWindow");
 		ranking.leaderboard = View.Add<CareerWindowView>(ranking.transform, "leaderboard").gameObject;
 		ranking.playButtonGO = View.Button<Button>(ranking.transform, "Play", ranking, "StartGame").gameObject;
+		ranking.playButtonGO.AddComponent<Image>();
+		ranking.modeName = View.Label(ranking.transform, "Mode");
+		ranking.highscoreLabel = View.Label(ranking.transform, "HighscoreLabel");
+		ranking.highscoreNumber = View.Label(ranking.transform, "Highscore");
 		ranking.gameIcon = GameIconPrefab(ranking.transform);
 		View.Fill(ranking);
 		View.Fill(ranking.leaderboard.GetComponent<CareerWindowView>());
 
 		SettingsViews.BuildMenu(canvas);
+		BlockLockView.BuildMenu(canvas);
 		EconomyViews.BuildMenu(canvas);
 		MultiplayerViews.BuildMenu(canvas);
 	}
 
 	/// <summary>
-	/// A mode tile: its button ("Play") starts the mode, the other parts show its name, best score
-	/// and lock.
+	/// A mode tile: its button ("Play") starts the mode; its open side shows the best score, its
+	/// closed side the padlock with the level it needs.
 	/// </summary>
 	static LevelElement Level(Transform parent, string name)
 	{
 		var level = View.Add<RectTransform>(parent, name).gameObject.AddComponent<LevelElement>();
 		level.unlockedButton = View.Button<Button>(level.transform, "Play", level, "StartGame");
 		level.unlockedButton.gameObject.AddComponent<Image>();
-		level.gameIcon = GameIconPrefab(level.transform);
-		level.gameIconLocked = GameIconPrefab(level.transform);
+		level.LevelNameLabel = View.Label(level.transform, "Name");
+
+		var open = Container(level.transform, "Open");
+		level.unlockedContainer = open.gameObject;
+		level.UnlockedHighscoreLabel = View.Label(open, "HighscoreLabel");
+		level.UnlockedHighscoreNumber = View.Label(open, "Highscore");
+		level.UnlockedGameIconPlaceholder = Container(open, "IconPlaceholder").gameObject;
+		level.gameIcon = GameIconPrefab(open);
+		level.UnlockedInfoBottomBar = Container(open, "InfoBar");
+		level.UnlockedInfoBottomLabel = View.Label(level.UnlockedInfoBottomBar, "Info");
+		View.Fill(level.UnlockedInfoBottomLabel.gameObject.AddComponent<BrawlsTimer>());
+		level.UnlockedInfoButton = View.Button<Button>(open, "InfoButton").gameObject;
+
+		var locked = Container(level.transform, "Locked");
+		level.lockedContainer = locked.gameObject;
+		level.gameIconLockedPlaceholder = Container(locked, "IconPlaceholder").gameObject;
+		level.gameIconLocked = GameIconPrefab(locked);
+		level.LockedPadlock = Container(locked, "Padlock").gameObject;
+		level.requiredLevelLabel = View.Label(level.LockedPadlock.transform, "RequiredLevel");
+		level.LockedInfoBottomBar = Container(locked, "InfoBar");
+		level.LockedInfoBottomLabel = View.Label(level.LockedInfoBottomBar, "Info");
+		level.LockedInfoButton = View.Button<Button>(locked, "InfoButton").gameObject;
+
 		level.gameIconPref = GameIconPrefab(level.transform).gameObject;
 		level.gameIconPref.SetActive(false);
 		View.Fill(level);
-		level.UnlockedGameIconPlaceholder.AddComponent<RectTransform>();
-		level.gameIconLockedPlaceholder.AddComponent<RectTransform>();
-		View.Fill(level.UnlockedInfoBottomLabel.gameObject.AddComponent<BrawlsTimer>());
 		return level;
+	}
+
+	static RectTransform Container(Transform parent, string name)
+	{
+		return View.Add<RectTransform>(parent, name);
 	}
 
 	/// <summary>
