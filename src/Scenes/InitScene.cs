@@ -28,7 +28,9 @@ public static class InitScene
 		View.Fill(View.Add<PrefabsFactory>(root, "PrefabsFactory"));
 		View.Add<ResourcesHandler>(root, "ResourcesHandler");
 		View.Fill(View.Add<ObjectPools>(root, "ObjectPools"));
-		View.Add<ModeManager>(root, "ModeManager").requiredLevels.Add(GameModes.Challenge, 2);
+		var modes = View.Add<ModeManager>(root, "ModeManager");
+		modes.requiredLevels.Add(GameModes.Challenge, 2);
+		modes.extremeUnlockScore = 300;
 		View.Add<AchievementManager>(root, "AchievementManager");
 		View.Add<HighscoreHandler>(root, "HighscoreHandler");
 		View.Add<NotificationCentre>(root, "NotificationCentre");

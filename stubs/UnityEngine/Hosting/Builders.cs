@@ -64,6 +64,9 @@ namespace UnityEngine.Hosting
 
 		internal static int SceneCount { get { Scan(); return scenes.Count; } }
 
+		/// <summary>The assemblies that hold the game's scenes.</summary>
+		internal static IEnumerable<Assembly> GameAssemblies { get { Scan(); return scenes.Select(s => s.Item2.DeclaringType.Assembly).Distinct(); } }
+
 		internal static MethodInfo Resource(string path)
 		{
 			Scan();

@@ -65,6 +65,7 @@ namespace UnityEngine.Hosting
 		public static void Boot(string firstScene)
 		{
 			Shutdown();
+			Statics.Record();
 			SceneManager.LoadScene(firstScene);
 			Frame();
 		}
@@ -152,7 +153,7 @@ namespace UnityEngine.Hosting
 			Shutdown();
 		}
 
-		/// <summary>Destroys every object and resets the clock, as at a new start of the player.</summary>
+		/// <summary>Destroys every object and resets the clock and the game's static fields, as at a new start of the player.</summary>
 		public static void Shutdown()
 		{
 			foreach (var go in objects.Where(o => o.transform.parent == null).ToList()) if (!go.destroyed) go.DestroyNow();
@@ -171,6 +172,7 @@ namespace UnityEngine.Hosting
 			PlayerPrefs.Unload();
 			InputState.Reset();
 			Resources.Reset();
+			Statics.Restore();
 		}
 	}
 }
