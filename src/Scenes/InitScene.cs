@@ -20,6 +20,7 @@ public static class InitScene
 		utility.LineRend = View.Add<LineRenderer>(utility.transform, "LineRend");
 		utility.BlockImage = new GameObject("BlockImage").transform;
 		utility.BlockImage.SetParent(utility.transform, false);
+		View.Fill(utility);
 
 		var sounds = View.Fill(View.Add<SoundsManager>(root, "SoundsManager"));
 		sounds.gameSounds.Add(SoundsManager.GameSoundsTypes.MergeTiles, new SoundsManager.GameSound { defaultSound = "MergeTiles", uniqueModeSound = new SoundsManager.GameModesSoundsDictionary() });
@@ -43,14 +44,31 @@ public static class InitScene
 	}
 
 	/// <summary>
-	/// The particle samples; the animated score text needs its text mesh and trail.
+	/// The particle samples: the texts and icons that fly from the board are custom particles with
+	/// their text mesh and sprite, the others particle systems; the animated score text needs its
+	/// text mesh and trail.
 	/// </summary>
 	static void Particles(CustomParticlesHandler particles)
 	{
 		View.Fill(particles);
+		foreach (var text in new[] { particles.floatingTextParticle, particles.growingNumberParticle, particles.growingSpriteParticle, particles.floatingTextParticleCC2,
+			particles.growingNumberParticleCC2, particles.timesUpParticle, particles.energyGainParticle })
+		{
+			var particle = text.AddComponent<CustomParticle>();
+			particle.transform = particle.GetComponent<Transform>();
+			particle.duration = 0.5f;
+			View.Fill(particle);
+		}
+		foreach (var system in new[] { particles.coinGainParticle, particles.coinGainParticleBig, particles.explosionParticles, particles.multiplayerExplosion })
+		{
+			system.AddComponent<ParticleSystem>();
+		}
 		particles.AnimTextMesh.AddComponent<TextMesh>();
 		particles.AnimTextMesh.AddComponent<TrailRenderer>();
-		particles.AnimTextMesh.SetActive(false);
+		foreach (Transform sample in particles.transform)
+		{
+			sample.gameObject.SetActive(false);
+		}
 	}
 
 	/// <summary>

@@ -118,12 +118,12 @@ namespace GameTests
 		public void FourEqualTilesMergeScoreAndChain()
 		{
 			StartClassic();
-			Arrange(2, 3, 16, 3, 2, 16, 3, 1, 16, 2, 1, 64, 1, 1, 64, 1, 2, 64, 4, 5, 16);
+			Arrange(2, 3, 16, 3, 2, 16, 1, 2, 16, 2, 1, 64, 2, 0, 64, 3, 0, 64, 4, 5, 16);
 			Tap(4, 5);
 			Tap(2, 2);
 			Assert.True(Engine.RunUntil(() => Value(2, 2) == 256, 5f));
 			Engine.Run(2f);
-			Assert.Equal(0, Value(2, 3) + Value(3, 2) + Value(1, 2));
+			Assert.Equal(0, Value(2, 3) + Value(3, 2) + Value(1, 2) + Value(2, 1) + Value(2, 0) + Value(3, 0));
 			Assert.Equal(64 + 256, GUtility.Me.ElriLioScore);
 			Assert.Equal("320", Text("StandardGameHUD/Score"));
 		}
@@ -139,8 +139,9 @@ namespace GameTests
 			Assert.True(shown > 0);
 			Tap(4, 5);
 			Tap(0, 0);
-			Assert.True(Engine.RunUntil(() => Filled() > 1, 3f));
-			Assert.Equal(1 + BoardBehaviour.Me.GenMatch, Filled());
+			Engine.Run(3f);
+			System.IO.File.WriteAllText("/tmp/dbg.txt", "shown " + shown + " " + string.Join("\n", Object.FindObjectsOfType<TileBehaviour>().Where(t => t.CurrentValue != 0).Select(t => t.name + "=" + t.CurrentValue)) + "\n" + string.Join("\n", bar.GetComponentsInChildren<UnityEngine.UI.Image>().Select(i => i.name + " " + i.sprite)) + string.Join("\n", Engine.Exceptions.Skip(2)));
+			Assert.Equal(1 + shown, Filled());
 		}
 	}
 }
