@@ -51,6 +51,10 @@ public static class GameScene
 		board.NextVals.imagePrefab = View.Add<Image>(board.NextVals.transform, "NextValue").gameObject;
 		board.NextVals.imagePrefab.SetActive(false);
 		View.Fill(board.NextVals);
+		foreach (int value in new[] { 1, 4, 16 })
+		{
+			board.NextVals.valuesImages.Add(value, Resources.Load<Sprite>("NextValues/" + value));
+		}
 		board.ScoreTransform = new GameObject("ScoreTransform").transform;
 		board.ScoreTransform.SetParent(elrilio.transform, false);
 		board.TutHand = View.Add<SpriteRenderer>(elrilio.transform, "TutHand").gameObject;

@@ -134,14 +134,13 @@ namespace GameTests
 			StartClassic();
 			Arrange(4, 5, 1);
 			Engine.Run(0.5f);
-			var bar = BoardBehaviour.Me.NextVals;
-			int shown = bar.GetComponentsInChildren<UnityEngine.UI.Image>().Length;
-			Assert.True(shown > 0);
+			var next = BoardBehaviour.Me.NextVals.GetComponentsInChildren<UnityEngine.UI.Image>().Select(i => i.sprite.name.Split('/')[1]).OrderBy(v => v).ToList();
+			Assert.NotEmpty(next);
 			Tap(4, 5);
 			Tap(0, 0);
 			Engine.Run(3f);
-			System.IO.File.WriteAllText("/tmp/dbg.txt", "shown " + shown + " " + string.Join("\n", Object.FindObjectsOfType<TileBehaviour>().Where(t => t.CurrentValue != 0).Select(t => t.name + "=" + t.CurrentValue)) + "\n" + string.Join("\n", bar.GetComponentsInChildren<UnityEngine.UI.Image>().Select(i => i.name + " " + i.sprite)) + string.Join("\n", Engine.Exceptions.Skip(2)));
-			Assert.Equal(1 + shown, Filled());
+			var spawned = Object.FindObjectsOfType<TileBehaviour>().Where(t => t.CurrentValue > 0 && t.name != "Tile 0,0").Select(t => t.CurrentValue.ToString()).OrderBy(v => v);
+			Assert.Equal(next, spawned);
 		}
 	}
 }
