@@ -2,8 +2,8 @@ using System;
 using Valtanix.States;
 
 /// <summary>
-/// The game-over screen over the gameplay ("gameoversub"). The background shows while it is on
-/// (SetGameOverBackgroundState(true)) and goes when it is left (false).
+/// The game-over screen over the gameplay ("gameoversub"): the game-over window and its background
+/// show while it is on (SetGameOverBackgroundState(true)) and go when it is left (false).
 /// </summary>
 public class GameOverSubState : State
 {
@@ -15,11 +15,13 @@ public class GameOverSubState : State
 	{
 		if (SetGameOverBackgroundState != null)
 			SetGameOverBackgroundState(true);
+		Core.UI.ShowWindow(AppModule.GameOverWindowName);
 	}
 
 	protected override void OnExit()
 	{
 		if (SetGameOverBackgroundState != null)
 			SetGameOverBackgroundState(false);
+		Core.UI.HideWindow(AppModule.GameOverWindowName);
 	}
 }

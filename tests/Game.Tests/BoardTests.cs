@@ -67,6 +67,31 @@ namespace GameTests
 				BoardBehaviour.Me.SetTile(cells[i], cells[i + 1], cells[i + 2]);
 		}
 
+		/// <summary>Four 16s and four 64s around (2, 2): the move from (4, 5) merges twice, for 64 + 256 points.</summary>
+		static void MergeTwice()
+		{
+			Arrange(2, 3, 16, 3, 2, 16, 1, 2, 16, 2, 1, 64, 2, 0, 64, 3, 0, 64, 4, 5, 16);
+			Tap(4, 5);
+			Tap(2, 2);
+			Assert.True(Engine.RunUntil(() => Value(2, 2) == 256 && !BoardBehaviour.Me.IsAction(), 5f));
+			Engine.Run(1f);
+		}
+
+		/// <summary>Every cell filled but (4, 4) and (4, 5), no two neighbours equal; the move from (3, 5) to (4, 5) leaves two free cells for the next values.</summary>
+		static void FillTheBoard()
+		{
+			var values = new[] { 1, 4, 16, 64 };
+			var cells = new System.Collections.Generic.List<int>();
+			for (int x = 0; x < 5; x++)
+				for (int y = 0; y < 6; y++)
+					if (x != 4 || y < 4) cells.AddRange(new[] { x, y, values[(x + 2 * y) % 4] });
+			Arrange(cells.ToArray());
+			Engine.Run(0.5f);
+			Tap(3, 5);
+			Tap(4, 5);
+			Assert.True(Engine.RunUntil(() => Visible("GameOverPopUp"), 5f));
+		}
+
 		static int Filled()
 		{
 			return Object.FindObjectsOfType<TileBehaviour>().Count(t => t.CurrentValue > 0);
@@ -118,11 +143,7 @@ namespace GameTests
 		public void FourEqualTilesMergeScoreAndChain()
 		{
 			StartClassic();
-			Arrange(2, 3, 16, 3, 2, 16, 1, 2, 16, 2, 1, 64, 2, 0, 64, 3, 0, 64, 4, 5, 16);
-			Tap(4, 5);
-			Tap(2, 2);
-			Assert.True(Engine.RunUntil(() => Value(2, 2) == 256, 5f));
-			Engine.Run(2f);
+			MergeTwice();
 			Assert.Equal(0, Value(2, 3) + Value(3, 2) + Value(1, 2) + Value(2, 1) + Value(2, 0) + Value(3, 0));
 			Assert.Equal(64 + 256, GUtility.Me.ElriLioScore);
 			Assert.Equal("320", Text("StandardGameHUD/Score"));
@@ -141,6 +162,30 @@ namespace GameTests
 			Engine.Run(3f);
 			var spawned = Object.FindObjectsOfType<TileBehaviour>().Where(t => t.CurrentValue > 0 && t.name != "Tile 0,0").Select(t => t.CurrentValue.ToString()).OrderBy(v => v);
 			Assert.Equal(next, spawned);
+		}
+	
+		[Fact]
+		public void AFullBoardOffersToContinueThenEndsInTheGameOverWindow()
+		{
+			StartClassic();
+			MergeTwice();
+			FillTheBoard();
+			Assert.Equal(GamePlayState.Gameover, GUtility.Me.GameStatus);
+
+			Core.Store.AddCurrency(50);
+			Press("GameOverPopUp/content/RemoveTiles");
+			Press("PopupWindow/popupContent/Buttons/ForCoins");
+			Assert.True(Engine.RunUntil(() => !Visible("GameOverPopUp") && Filled() == 30 - 5, 5f));
+			Assert.Equal(GamePlayState.Gameplay, GUtility.Me.GameStatus);
+			Assert.Equal(40, Core.Store.GetCurrencyCount());
+
+			FillTheBoard();
+			Press("GameOverPopUp/content/EndGame");
+			Assert.True(Engine.RunUntil(() => Visible("GameOverWindow"), 10f));
+			Engine.Run(3f);
+			Assert.Equal(40 + 3, Core.Store.GetCurrencyCount());
+			Assert.Equal(320, GUtility.Me.PProgress.Modes[(int)GameModes.Classic].BestScore);
+			Assert.Equal("320", Text("GameOverWindow/scoreLabel"));
 		}
 	}
 }
