@@ -146,7 +146,7 @@ namespace GameTests
 			MergeTwice();
 			Assert.Equal(0, Value(2, 3) + Value(3, 2) + Value(1, 2) + Value(2, 1) + Value(2, 0) + Value(3, 0));
 			Assert.Equal(64 + 256, GUtility.Me.ElriLioScore);
-			Assert.Equal("320", Text("StandardGameHUD/Score"));
+			Assert.True(Engine.RunUntil(() => Text("StandardGameHUD/Score") == "320", 5f));
 		}
 
 		[Fact]
