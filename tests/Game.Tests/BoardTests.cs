@@ -123,20 +123,20 @@ namespace GameTests
 		public void TileMovesAlongAFreePathAndABlockedMoveIsRefused()
 		{
 			StartClassic();
-			Arrange(4, 5, 1, 0, 1, 4, 1, 0, 16);
+			Arrange(4, 5, 1);
 			Tap(4, 5);
 			Tap(2, 2);
 			Assert.True(Engine.RunUntil(() => !BoardBehaviour.Me.IsAction(), 3f));
 			Assert.Equal(0, Value(4, 5));
 			Assert.Equal(1, Value(2, 2));
 
-			int filled = Filled();
+			Arrange(2, 2, 1, 0, 1, 4, 1, 0, 16);
 			Tap(2, 2);
 			Tap(0, 0);
 			Engine.Run(1f);
 			Assert.Equal(1, Value(2, 2));
 			Assert.Equal(0, Value(0, 0));
-			Assert.Equal(filled, Filled());
+			Assert.Equal(3, Filled());
 		}
 
 		[Fact]
