@@ -29,6 +29,7 @@ namespace GameTests
 		public WindowTests()
 		{
 			Engine.Boot("Init");
+			Engine.RunUntil(() => Core.States.Active is MenuState && Core.States.Active.IsLoaded, 5f);
 			SceneManager.LoadScene("WindowTest", LoadSceneMode.Additive);
 			Engine.Run(0.5f);
 		}
