@@ -62,6 +62,23 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void MusicPausesDuringAVideoAndResumesAfterIt()
+		{
+			Engine.Boot("Init");
+			Engine.Run(2f);
+			var music = Core.Audio.GetAudioSource("MusicClassic");
+			Assert.False(music.IsPaused);
+			bool pausedDuringVideo = false;
+			Core.Plugins.Ads.Video.ShowingStart += variant => pausedDuringVideo = music.IsPaused;
+
+			Assert.True(AppModule.TryShowWideoAd());
+			Engine.Run(1f);
+
+			Assert.True(pausedDuringVideo);
+			Assert.False(music.IsPaused);
+		}
+
+		[Fact]
 		public void MutedSoundTypeStaysMutedAfterARestart()
 		{
 			Engine.Boot("Init");
