@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.Hosting;
 
 /// <summary>
-/// The Resources asset "GUIConfig": each mode's colour, the power-up button prefabs and the
-/// popup templates.
+/// The Resources asset "GUIConfig": each mode's colour and the popup templates.
 /// </summary>
 public static class GUIConfigAsset
 {
@@ -21,13 +20,13 @@ public static class GUIConfigAsset
 	}
 
 	/// <summary>
-	/// A power-up's confirmation (pay in coins or with a video) and the message when it can't be used.
+	/// A power-up's confirmation (pay in coins) and the message when it can't be used.
 	/// </summary>
 	static PopupWindow.PowerupContents PowerUp(string key)
 	{
 		return new PopupWindow.PowerupContents
 		{
-			confirmContent = new PopupWindow.PopupContent { title = key + "Title", text = key + "Text", forCoinsButton = true, forVideoButton = true },
+			confirmContent = new PopupWindow.PopupContent { title = key + "Title", text = key + "Text", forCoinsButton = true },
 			failContent = new PopupWindow.PopupContent { title = key + "Title", text = key + "Unavailable", buttons = new[] { "ok" } }
 		};
 	}

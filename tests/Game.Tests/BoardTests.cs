@@ -92,6 +92,12 @@ namespace GameTests
 			Assert.True(Engine.RunUntil(() => Visible("GameOverPopUp"), 5f));
 		}
 
+		/// <summary>The board's values, column by column.</summary>
+		static string Board()
+		{
+			return string.Join(",", Enumerable.Range(0, 5).SelectMany(x => Enumerable.Range(0, 6).Select(y => Value(x, y))));
+		}
+
 		static int Filled()
 		{
 			return Object.FindObjectsOfType<TileBehaviour>().Count(t => t.CurrentValue > 0);
@@ -186,6 +192,143 @@ namespace GameTests
 			Assert.Equal(40 + 3, Core.Store.GetCurrencyCount());
 			Assert.Equal(320, GUtility.Me.PProgress.Modes[(int)GameModes.Classic].BestScore);
 			Assert.Equal("320", Text("GameOverWindow/scoreLabel"));
+		}
+	
+		[Fact]
+		public void UndoAndRemoveTilesArePaidInCoinsAndRefusedWithout()
+		{
+			StartClassic();
+			Arrange(4, 5, 1);
+			Engine.Run(0.5f);
+			GUtility.Me.SavePProgres(true);
+			string before = Board();
+			Tap(4, 5);
+			Tap(0, 0);
+			Engine.Run(2f);
+			string after = Board();
+
+			Press("StandardGameHUD/Undo");
+			Assert.True(Visible("PopupWindow"));
+			Assert.Equal("NotEnoughCoins", Text("PopupWindow/popupContent/Title"));
+			Press("PopupWindow/popupContent/Cancel");
+			Assert.Equal(after, Board());
+
+			Core.Store.AddCurrency(30);
+			Press("StandardGameHUD/Undo");
+			Press("PopupWindow/popupContent/Buttons/ForCoins");
+			Assert.True(Engine.RunUntil(() => Board() == before, 3f));
+			Assert.Equal(30 - 4, Core.Store.GetCurrencyCount());
+
+			var cells = new System.Collections.Generic.List<int>();
+			for (int x = 0; x < 3; x++)
+				for (int y = 0; y < 6; y++)
+					cells.AddRange(new[] { x, y, new[] { 1, 4, 16, 64 }[(x + 2 * y) % 4] });
+			Arrange(cells.ToArray());
+			Engine.Run(1f);
+			Press("StandardGameHUD/RemoveTiles");
+			Press("PopupWindow/popupContent/Buttons/ForCoins");
+			Assert.True(Engine.RunUntil(() => Filled() == 18 - 5, 3f));
+			Assert.Equal(26 - 10, Core.Store.GetCurrencyCount());
+		}
+
+		[Fact]
+		public void RestartInGameAndAfterGameOver()
+		{
+			StartClassic();
+			MergeTwice();
+			Press("StandardGameHUD/Restart");
+			Press("MessageDialog/Button1");
+			Assert.True(Engine.RunUntil(() => !BoardBehaviour.Me.IsAction() && Filled() == 4, 5f));
+			Assert.Equal(0, GUtility.Me.ElriLioScore);
+
+			FillTheBoard();
+			Press("GameOverPopUp/content/EndGame");
+			Assert.True(Engine.RunUntil(() => Visible("GameOverWindow"), 10f));
+			Press("GameOverWindow/Restart");
+			Assert.True(Engine.RunUntil(() => !Visible("GameOverWindow") && Visible("StandardGameHUD") && Filled() == 4, 5f));
+			Assert.True(Core.States.Active is GameState);
+		}
+
+		[Fact]
+		public void TheBoardIsKeptWhenLeavingToTheMenuAndAfterQuitting()
+		{
+			StartClassic();
+			Arrange(4, 5, 1, 2, 2, 4);
+			Tap(4, 5);
+			Tap(0, 0);
+			Engine.Run(2f);
+			string board = Board();
+
+			Press("StandardGameHUD/Back");
+			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
+			Press("Classic/Play");
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 5f));
+			Assert.Equal(board, Board());
+
+			Engine.Quit();
+			Boot();
+			Press("Classic/Play");
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 5f));
+			Assert.Equal(board, Board());
+		}
+
+		[Fact]
+		public void TheFirstRunPlaysTheClassicTutorialToItsEnd()
+		{
+			Boot();
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => Visible("TutorialHUD"), 3f));
+			Assert.Equal("Tutorial1", Text("TutorialHUD/Panel/Message"));
+			Tap(3, 4);
+			Tap(2, 4);
+			Engine.Run(2f);
+			Tap(2, 4);
+			Tap(3, 2);
+			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 5f));
+			Assert.Equal(4, Value(3, 2));
+			Assert.False(BoardBehaviour.IsTutorial);
+			Assert.Equal(5, PlayerPrefs.GetInt("TutorialCompleted"));
+		}
+
+		[Fact]
+		public void TheTutorialCanBeSkippedAndIsNotShownAgain()
+		{
+			Boot();
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => Visible("SkipHUD"), 3f));
+			Press("Skip");
+			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 3f));
+			Assert.False(BoardBehaviour.IsTutorial);
+			Engine.Quit();
+			Boot();
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => Visible("RankingWindow"), 3f));
+		}
+
+		[Fact]
+		public void ChallengeOpensOnceUnlockedOnItsOwnBoard()
+		{
+			StartClassic();
+			Press("StandardGameHUD/Back");
+			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
+			Press("Challenge/Play");
+			Assert.True(Visible("MessageDialog"));
+			Press("MessageDialog/Button0");
+
+			Press("Classic/Play");
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD") && !BoardBehaviour.Me.IsAction(), 5f));
+			MergeTwice();
+			Press("StandardGameHUD/Back");
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("Challenge/Open/Highscore") != null, 5f));
+			Press("Challenge/Play");
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 5f));
+			Assert.Equal(GameModes.Challenge, GUtility.Me.gameMode);
+			Assert.Equal(-1, Object.FindObjectsOfType<TileBehaviour>().First(t => t.name == "Tile 2,3").CurrentValue);
+			Assert.Equal(6 * 7, Object.FindObjectsOfType<TileBehaviour>().Length);
 		}
 	}
 }
