@@ -49,7 +49,7 @@ public static class MenuScene
 
 	/// <summary>
 	/// A mode tile: its button ("Play") starts the mode; its open side shows the best score, its
-	/// closed side the padlock with the level it needs.
+	/// closed side the padlock with the level it needs and a button ("Locked/Play") that tells so.
 	/// </summary>
 	static LevelElement Level(Transform parent, string name)
 	{
@@ -78,6 +78,7 @@ public static class MenuScene
 		level.LockedInfoBottomBar = Container(locked, "InfoBar");
 		level.LockedInfoBottomLabel = View.Label(level.LockedInfoBottomBar, "Info");
 		level.LockedInfoButton = View.Button<Button>(locked, "InfoButton").gameObject;
+		View.Button<Button>(locked, "Play", level, "StartGame");
 
 		level.gameIconPref = GameIconPrefab(level.transform).gameObject;
 		level.gameIconPref.SetActive(false);

@@ -52,7 +52,13 @@ namespace GameTests
 			Press("Skip");
 			Press("StandardGameHUD/Back");
 			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
-			Press("Classic/Play");
+			Open("Classic");
+		}
+
+		/// <summary>From the menu: the mode's tile, then play in the ranking window.</summary>
+		static void Open(string mode)
+		{
+			Press(mode + "/Play");
 			Assert.True(Engine.RunUntil(() => Visible("RankingWindow"), 3f));
 			Press("RankingWindow/Play");
 			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD") && !BoardBehaviour.Me.IsAction(), 5f));
@@ -199,13 +205,15 @@ namespace GameTests
 		{
 			StartClassic();
 			Arrange(4, 5, 1);
-			Engine.Run(0.5f);
-			GUtility.Me.SavePProgres(true);
-			string before = Board();
 			Tap(4, 5);
 			Tap(0, 0);
 			Engine.Run(2f);
+			string before = Board();
+			Tap(0, 0);
+			Tap(4, 5);
+			Engine.Run(2f);
 			string after = Board();
+			Assert.NotEqual(before, after);
 
 			Press("StandardGameHUD/Undo");
 			Assert.True(Visible("PopupWindow"));
@@ -261,16 +269,12 @@ namespace GameTests
 
 			Press("StandardGameHUD/Back");
 			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
-			Press("Classic/Play");
-			Press("RankingWindow/Play");
-			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 5f));
+			Open("Classic");
 			Assert.Equal(board, Board());
 
 			Engine.Quit();
 			Boot();
-			Press("Classic/Play");
-			Press("RankingWindow/Play");
-			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 5f));
+			Open("Classic");
 			Assert.Equal(board, Board());
 		}
 
@@ -313,19 +317,15 @@ namespace GameTests
 			StartClassic();
 			Press("StandardGameHUD/Back");
 			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
-			Press("Challenge/Play");
-			Assert.True(Visible("MessageDialog"));
+			Press("Challenge/Locked/Play");
+			Assert.True(Engine.RunUntil(() => Visible("MessageDialog"), 2f));
 			Press("MessageDialog/Button0");
 
-			Press("Classic/Play");
-			Press("RankingWindow/Play");
-			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD") && !BoardBehaviour.Me.IsAction(), 5f));
+			Open("Classic");
 			MergeTwice();
 			Press("StandardGameHUD/Back");
 			Assert.True(Engine.RunUntil(() => UIInput.FindActive("Challenge/Open/Highscore") != null, 5f));
-			Press("Challenge/Play");
-			Press("RankingWindow/Play");
-			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 5f));
+			Open("Challenge");
 			Assert.Equal(GameModes.Challenge, GUtility.Me.gameMode);
 			Assert.Equal(-1, Object.FindObjectsOfType<TileBehaviour>().First(t => t.name == "Tile 2,3").CurrentValue);
 			Assert.Equal(6 * 7, Object.FindObjectsOfType<TileBehaviour>().Length);

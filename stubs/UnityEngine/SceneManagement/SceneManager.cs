@@ -126,7 +126,8 @@ namespace UnityEngine.SceneManagement
 			try { Engine.Load(() => { build.Invoke(null, null); return 0; }); }
 			catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			finally { building = default(Scene); }
-			Time.LevelLoadTime = Time.time;
+			// The game keeps deadlines on this clock across its additive loads, so only a single load restarts it.
+			if (mode == LoadSceneMode.Single) Time.LevelLoadTime = Time.time;
 			sceneLoaded?.Invoke(scene, mode);
 		}
 
