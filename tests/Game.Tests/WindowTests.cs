@@ -29,7 +29,7 @@ namespace GameTests
 		public WindowTests()
 		{
 			Engine.Boot("Init");
-			Engine.RunUntil(() => Core.States.Active is MenuState && Core.States.Active.IsLoaded, 5f);
+			Engine.Run(2f);
 			SceneManager.LoadScene("WindowTest", LoadSceneMode.Additive);
 			Engine.Run(0.5f);
 		}
