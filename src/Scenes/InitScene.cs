@@ -16,7 +16,7 @@ public static class InitScene
 
 		var utility = View.Add<GUtility>(root, "GUtility");
 		utility.EMode = ModeSettings.Build();
-		utility.Achievements = new System.Collections.Generic.List<Achievement>();
+		utility.Achievements = SettingsViews.Achievements();
 		utility.LineRend = View.Add<LineRenderer>(utility.transform, "LineRend");
 		utility.BlockImage = new GameObject("BlockImage").transform;
 		utility.BlockImage.SetParent(utility.transform, false);

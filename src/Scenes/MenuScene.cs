@@ -40,12 +40,6 @@ public static class MenuScene
 		SettingsViews.BuildMenu(canvas);
 		EconomyViews.BuildMenu(canvas);
 		MultiplayerViews.BuildMenu(canvas);
-		if (canvas.GetComponentInChildren<FreeCoinsHUD>(true) == null)
-		{
-			// The main menu shows and hides the free-coins HUD without a check; the economy's views
-			// build it, and a bare one stands in until they do.
-			View.Fill(View.Window<FreeCoinsHUD>(canvas, "FreeCoinsHUD"));
-		}
 	}
 
 	/// <summary>
