@@ -62,7 +62,12 @@ public static class MultiplayerViews
 		mailBox.prefScrollGO = View.Add<RectTransform>(mailBox.transform, "Page").gameObject;
 		mailBox.prefScrollGO.SetActive(false);
 		View.Fill(mailBox);
-		View.Button<Button>(canvas.Find("MainMenuWindow"), "MailButton", mailBox, "Show");
+		// The top HUD's mail button opens the box.
+		var mailButton = canvas.Find("TopHud/Mail");
+		if (mailButton != null)
+		{
+			mailButton.GetComponent<Button>().onClick.AddPersistentListener(mailBox, "Show");
+		}
 
 		var stake = View.Window<ChooseStakeWindowControlExtension>(canvas, "ChooseStakeWindow");
 		for (int i = 0; i < BettingManager.bettingConfig.stakeLevels.Count; i++)
@@ -83,14 +88,6 @@ public static class MultiplayerViews
 	{
 		var initializer = Object.FindObjectOfType<GameplayInitializer>();
 		var hud = canvas.Find("StandardGameHUD");
-		if (canvas.GetComponentInChildren<TutorialHUD>(true) == null)
-		{
-			TutorialHud(canvas);
-		}
-		if (canvas.GetComponentInChildren<SkipHud>(true) == null)
-		{
-			View.Button<Button>(View.Window<SkipHud>(canvas, SkipHud.windowKey).transform, "Skip").onClick.AddPersistentListener(canvas.Find(SkipHud.windowKey).GetComponent<SkipHud>(), "SkipButton");
-		}
 
 		// The match HUD shows with the game HUD, once the board exists.
 		var match = View.Add<RectTransform>(hud, "Multiplayer").gameObject;
@@ -150,18 +147,6 @@ public static class MultiplayerViews
 	{
 		var bar = View.Add<RectTransform>(parent, name);
 		return new LeaderboardHandler.LeaderboardBar { icon = View.Add<Image>(bar, "Icon"), gainIcon = View.Add<Image>(bar, "Gain"), rank = View.Label(bar, "Rank"), rankChange = View.Label(bar, "Change") };
-	}
-
-	static void TutorialHud(Transform canvas)
-	{
-		var tutorialHud = View.Window<TutorialHUD>(canvas, "TutorialHUD");
-		tutorialHud.panel = View.Button<Button>(tutorialHud.transform, "Panel", tutorialHud, "OnPanelPressed").GetComponent<RectTransform>();
-		tutorialHud.messageLabel = View.Label(tutorialHud.panel, "Message");
-		tutorialHud.nextButton = View.Button<Button>(tutorialHud.transform, "Next", tutorialHud, "OnNextPressed").gameObject;
-		tutorialHud.closeButton = View.Button<Button>(tutorialHud.transform, "Close", tutorialHud, "OnPanelPressed").gameObject;
-		tutorialHud.background = View.Add<CheeseBackgroundScript>(tutorialHud.transform, "Background");
-		View.Fill(tutorialHud.background);
-		View.Fill(tutorialHud);
 	}
 
 	/// <summary>
