@@ -21,14 +21,19 @@ public static class MultiplayerViews
 	public static void BuildInit(Transform root)
 	{
 		// The tutorial's guided moves reach the cells (6,7) and (3,6): the multiplayer board is 7 by 8.
-		var modes = root.GetComponentInChildren<GUtility>(true).EMode;
+		var utility = root.GetComponentInChildren<GUtility>(true);
+		var modes = utility.EMode;
+		// A serialized mode is never null: the brawl timers read the current one before any game.
+		if (utility.CurEMode == null)
+		{
+			utility.CurEMode = new Mode();
+		}
 		modes[(int)GameModes.Multiplayer].Column = 7;
 		modes[(int)GameModes.Multiplayer].Row = 8;
 
 		var brawls = root.GetComponentInChildren<BrawlsDataHandler>(true);
 		brawls.newBrawlMail = BrawlMailPath;
 		brawls.brawlsColors = new Color[7];
-		View.Add<BrawlsTimersHandler>(root, "BrawlsTimersHandler");
 		View.Add<ServerTime>(root, "ServerTime");
 		if (Object.FindObjectOfType<RenderUiTexture>() == null)
 		{
@@ -56,6 +61,7 @@ public static class MultiplayerViews
 	/// </summary>
 	public static void BuildMenu(Transform canvas)
 	{
+		View.Add<BrawlsTimersHandler>(canvas, "BrawlsTimersHandler");
 		var mailBox = View.Window<MailBoxWindow>(canvas, MailBoxWindow.windowKey);
 		mailBox.scroller = View.Add<ScrollRectSnap>(mailBox.transform, "scroller");
 		View.Fill(mailBox.scroller);
@@ -88,13 +94,15 @@ public static class MultiplayerViews
 	{
 		var initializer = Object.FindObjectOfType<GameplayInitializer>();
 		var hud = canvas.Find("StandardGameHUD");
+		View.Add<BrawlsTimersHandler>(canvas, "BrawlsTimersHandler");
 
-		// The match HUD shows with the game HUD, once the board exists.
-		var match = View.Add<RectTransform>(hud, "Multiplayer").gameObject;
+		// The match HUD shows with the board; its timer wakes once the board's cells exist.
+		var match = View.Add<RectTransform>(canvas, "Multiplayer").gameObject;
 		match.SetActive(false);
 		var scores = Scores(match.transform);
 		Avatars(match.transform);
 		var timer = MatchTimer(match.transform);
+		timer.gameObject.SetActive(false);
 		View.Add<EnergyHandler>(match.transform, "Energy");
 		var powerUps = PowerUps(match.transform);
 		var bot = View.Add<BotScript>(match.transform, "Bot");
