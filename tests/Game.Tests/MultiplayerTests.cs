@@ -63,5 +63,16 @@ namespace GameTests
 			Assert.True(UIInput.FindActive("MessageDialog") != null);
 			Assert.Equal(coins, Core.Store.GetCurrencyCount("coins"));
 		}
+	
+		[Fact]
+		public void BrawlOfTheWeekAndItsCountdownFromTheDate()
+		{
+			Engine.Boot("Init");
+			Engine.Run(3f);
+			Assert.Equal(GameModesHandler.GetBrawlNumber(ZENVINIA.MultiplayerState.weekMode), BrawlsDataHandler.mode);
+			Assert.Matches(@"^(\d+d )?(\d+h )?(\d+m )?(\d+s)?$", Text("Brawls/UnlockedInfoBottomLabel/timeLeftText"));
+			Assert.InRange(BrawlsDataHandler.TimeLeft, 1, 7 * 24 * 3600);
+			Assert.True(BrawlsTimersHandler.timeToCloseServer == BrawlsTimersHandler.timeToNextBrawl - 300);
+		}
 	}
 }
