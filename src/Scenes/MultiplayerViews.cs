@@ -35,10 +35,6 @@ public static class MultiplayerViews
 		brawls.newBrawlMail = BrawlMailPath;
 		brawls.brawlsColors = new Color[7];
 		View.Add<ServerTime>(root, "ServerTime");
-		if (Object.FindObjectOfType<RenderUiTexture>() == null)
-		{
-			View.Add<RenderUiTexture>(root, "RenderUiTexture");
-		}
 
 		// The mail system reads its list in Awake: the object wakes once the list is set.
 		var mailGO = new GameObject("MailSystem");
@@ -230,6 +226,10 @@ public static class MultiplayerViews
 			var button = View.Add<RectTransform>(powerUps.multiplayersPowerUps.transform, type.ToString()).gameObject.AddComponent<Multiplayer.PowerUpButton>();
 			button.powerUpID = type;
 			button.gameObject.AddComponent<Button>().onClick.AddPersistentListener(button, "UsePowerUp");
+			// The active look is rendered into the texture of the particles that fly to the opponent.
+			var active = View.Add<RectTransform>(button.transform, "powerUpActiveImages");
+			active.sizeDelta = new Vector2(100f, 100f);
+			typeof(Multiplayer.PowerUpButton).GetField("powerUpActiveImages", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(button, active.gameObject);
 			View.Fill(button);
 		}
 		return powerUps;
