@@ -31,6 +31,30 @@ public static class MultiplayerViews
 		modes[(int)GameModes.Multiplayer].Column = 7;
 		modes[(int)GameModes.Multiplayer].Row = 8;
 
+		// The match's effects: the growing score and combo text of a merge, the countdown of a time-out, and the
+		// background's stripes that light up on a big merge.
+		var particles = root.GetComponentInChildren<CustomParticlesHandler>(true);
+		foreach (var particle in new[] { particles.growingNumberParticle, particles.floatingTextParticle, particles.timesUpParticle })
+		{
+			var text = particle.GetComponent<CustomParticle>() ?? particle.AddComponent<CustomParticle>();
+			text.valueFont = particle.GetComponent<TextMesh>() ?? particle.AddComponent<TextMesh>();
+			text.duration = 0.5f;
+		}
+		foreach (var particle in new[] { particles.explosionParticles, particles.multiplayerExplosion, particles.bombThrowParticle, particles.bombExplodeParticle, particles.attack1x5Particle, particles.freezeBombThrowParticle, particles.freezeParticle })
+		{
+			if (particle.GetComponent<ParticleSystem>() == null) particle.AddComponent<ParticleSystem>();
+		}
+		// The images that a used power-up's button sends flying.
+		var pools = root.GetComponentInChildren<ObjectPools>(true);
+		if (pools.imagesPool.imageSample == null)
+		{
+			pools.imagesPool.imageSample = View.Add<Image>(pools.transform, "imageSample").gameObject;
+			pools.imagesPool.imageSample.SetActive(false);
+			pools.imagesPool.imagesWarehouse = View.Add<RectTransform>(pools.transform, "imagesWarehouse").gameObject;
+		}
+		var backgrounds = root.GetComponentInChildren<GameBackgroundsHandler>(true);
+		backgrounds.aslGradient.GetComponent<SpriteRenderer>().sharedMaterial = Resources.Load<Material>("Materials/ASLine");
+
 		var brawls = root.GetComponentInChildren<BrawlsDataHandler>(true);
 		brawls.newBrawlMail = BrawlMailPath;
 		brawls.brawlsColors = new Color[7];
@@ -229,6 +253,7 @@ public static class MultiplayerViews
 			// The active look is rendered into the texture of the particles that fly to the opponent.
 			var active = View.Add<RectTransform>(button.transform, "powerUpActiveImages");
 			active.sizeDelta = new Vector2(100f, 100f);
+			typeof(Multiplayer.PowerUpButton).GetField("particlesMaterial", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(button, Resources.Load<Material>("Materials/PowerUpParticles"));
 			typeof(Multiplayer.PowerUpButton).GetField("powerUpActiveImages", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(button, active.gameObject);
 			View.Fill(button);
 		}
@@ -247,6 +272,27 @@ public static class MultiplayerViews
 		View.Fill(battery);
 		battery.gameObject.SetActive(false);
 		return battery.gameObject;
+	}
+
+	/// <summary>
+	/// The power-ups' flights from the opponent's avatar to the changed cells: freeze, ones, bomb.
+	/// </summary>
+	[ResourceBuilder("Multiplayer/FreezeAnimation")]
+	static GameObject FreezeAnimation()
+	{
+		return View.Add<Image>(null, "FreezeAnimation").gameObject;
+	}
+
+	[ResourceBuilder("Multiplayer/OnesAnimation")]
+	static GameObject OnesAnimation()
+	{
+		return View.Add<Image>(null, "OnesAnimation").gameObject;
+	}
+
+	[ResourceBuilder("Multiplayer/BombAnimation")]
+	static GameObject BombAnimation()
+	{
+		return View.Add<Image>(null, "BombAnimation").gameObject;
 	}
 
 	/// <summary>

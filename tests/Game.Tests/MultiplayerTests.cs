@@ -1,3 +1,4 @@
+using System.Linq;
 using Multiplayer;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -31,23 +32,111 @@ namespace GameTests
 			}, seconds);
 		}
 
-		[Fact]
-		public void TutorialFromSettingsAgainstTheScriptedOpponent()
+		static void Tap(int x, int y)
+		{
+			WorldInput.Tap(WorldInput.FindActive("Tile " + x + "," + y));
+			Engine.Run(0.5f);
+		}
+
+		/// <summary>Starts the game, skips the classic tutorial and comes back to the menu, where the other modes open.</summary>
+		static void BootPastTheClassicTutorial()
 		{
 			Engine.Boot("Init");
 			Engine.Run(3f);
-			// The settings offer the tutorial again once it was played.
-			Core.Data.GetProperty("TutorialMultiplayer_Done", false, Valtanix.Data.Preferences.Persistence.Cloud).Value = true;
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("Skip") != null, 5f));
+			Press("Skip");
+			Press("StandardGameHUD/Back");
+			Engine.Run(2f);
+		}
+
+		/// <summary>Four 16s meet when the tile at (4,5) moves to (2,2): 64 points.</summary>
+		static void MergeFour()
+		{
+			BoardBehaviour.Me.RemoveAllTiles();
+			Engine.Run(0.2f);
+			int[] cells = { 2, 3, 3, 2, 3, 1, 4, 5 };
+			for (int i = 0; i < cells.Length; i += 2)
+				BoardBehaviour.Me.SetTile(cells[i], cells[i + 1], 16);
+			Tap(4, 5);
+			Tap(2, 2);
+			Engine.Run(2f);
+		}
+
+		/// <summary>Opens the tutorial from the settings and plays it through; returns the power-ups each player threw.</summary>
+		static int[] PlayTutorial(bool rewarded)
+		{
+			int[] thrown = new int[3];
+			System.Action<RewardsConfig.RewardType, int> reward = (type, value) => thrown[2] += type == RewardsConfig.RewardType.MultiplayerCard ? 1 : 0;
+			RewardPopup.OnRewardShow += reward;
+			System.Action<int, System.Collections.Generic.Dictionary<string, int>> mine = (id, p) => thrown[0]++, theirs = (id, p) => thrown[1]++;
+			MessagesHandler.OnPlayerPowerupUse += mine;
+			MessagesHandler.OnEnemyPowerupUse += theirs;
 			Press("TopHud/Settings");
 			Engine.Run(1f);
 			Press("TutorialMultiplayer");
 
-			Assert.True(RunTutorialTo("YourOpponentIs", 20f));
+			// The opponent's score comes in beside the player's; the player makes 100, then wins a timed round.
 			Assert.True(RunTutorialTo("WaitFor100", 30f));
 			Engine.Run(2f);
-			Assert.True(TutorialMultiplayer.IsTutorialMultiplayer);
 			Assert.Equal("50", Text("Scores/Player/Score"));
 			Assert.Equal("100", Text("Scores/Enemy/Score"));
+			MergeFour();
+			Assert.True(RunTutorialTo("PlayerPlay", 20f));
+			Assert.Equal("00:30", Text("Timer/TimeLeft"));
+			MergeFour();
+			Engine.Run(5f);
+			Assert.NotEqual("00:30", Text("Timer/TimeLeft"));
+
+			// The guided move joins seven cells.
+			Assert.True(RunTutorialTo("ToGetPowersFaster", 40f));
+			Engine.Run(6f);
+			Tap(0, 4);
+			Engine.Run(1f);
+			Tap(3, 6);
+
+			// The opponent's freeze, ones and bomb, then the last round: the player throws a freeze and wins.
+			Assert.True(RunTutorialTo("WaitForWin60s", 80f));
+			Press("Buttons/Freeze");
+			for (int i = 0; i < 5; i++) MergeFour();
+			Assert.True(RunTutorialTo("EndTutorial", 90f));
+			if (rewarded)
+			{
+				for (int i = 0; i < 3; i++)
+				{
+					Assert.True(Engine.RunUntil(() => Core.UI.GetWindow<RewardPopup>().IsVisible, 5f));
+					InputState.Key(KeyCode.Escape);
+					Engine.Run(1f);
+				}
+			}
+			Assert.True(Engine.RunUntil(() =>
+			{
+				var next = UIInput.FindActive("Panel/Next");
+				if (next != null) UIInput.Click(next);
+				return Core.States.Active.Key == "menu";
+			}, 10f));
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("TopHud/Settings") != null, 5f));
+			MessagesHandler.OnPlayerPowerupUse -= mine;
+			MessagesHandler.OnEnemyPowerupUse -= theirs;
+			RewardPopup.OnRewardShow -= reward;
+			return thrown;
+		}
+
+		[Fact]
+		public void TutorialFromSettingsAgainstTheScriptedOpponent()
+		{
+			BootPastTheClassicTutorial();
+			// The multiplayer tutorial was played before: the settings offer it again.
+			Core.Data.GetProperty("TutorialMultiplayer_Done", false, Valtanix.Data.Preferences.Persistence.Cloud).Value = true;
+
+			int[] thrown = PlayTutorial(true);
+			Assert.True(thrown[0] >= 1 && thrown[1] >= 3, thrown[0] + " " + thrown[1]);
+			Assert.False(TutorialMultiplayer.IsTutorialMultiplayer);
+			Assert.Equal(3, thrown[2]);
+			Assert.NotEmpty(WildCards.WildCardsHandler.instance.GetModeWildCards(WildCards.eCardMode.Multiplayer));
+
+			// The cards are given once.
+			Assert.Equal(0, PlayTutorial(false)[2]);
 		}
 
 		[Fact]
@@ -67,10 +156,10 @@ namespace GameTests
 		[Fact]
 		public void BrawlOfTheWeekAndItsCountdownFromTheDate()
 		{
-			Engine.Boot("Init");
-			Engine.Run(3f);
+			BootPastTheClassicTutorial();
 			Assert.Equal(GameModesHandler.GetBrawlNumber(ZENVINIA.MultiplayerState.weekMode), BrawlsDataHandler.mode);
-			Assert.Matches(@"^(\d+d )?(\d+h )?(\d+m )?(\d+s)?$", Text("Brawls/UnlockedInfoBottomLabel/timeLeftText"));
+			var tile = System.Array.Find(Object.FindObjectsOfType<LevelElement>(), l => l.name == "Brawls");
+			Assert.Matches(@"^(\d+d )?(\d+h )?(\d+m )?(\d+s)?$", tile.GetComponentInChildren<BrawlsTimer>().timeLeftText.text);
 			Assert.InRange(BrawlsDataHandler.TimeLeft, 1, 7 * 24 * 3600);
 			Assert.True(BrawlsTimersHandler.timeToCloseServer == BrawlsTimersHandler.timeToNextBrawl - 300);
 		}
