@@ -1,5 +1,7 @@
-// Stand-in for the online service's weekly state: the week, its brawl and the time to its end, worked out from the date.
+// Stand-in for the online service's weekly state: the week, its brawl and the time to its end, worked out from the date (or from the date that ZENVINIA_DATE names, running on with the game's clock).
 using System;
+using System.Globalization;
+using UnityEngine;
 
 namespace ZENVINIA
 {
@@ -14,10 +16,21 @@ namespace ZENVINIA
 		/// <summary>The player whose result the last match reports; a match against the bot has none.</summary>
 		public static string manualEloRankingOpponent;
 
+		/// <summary>The service's time: now, or the date that ZENVINIA_DATE names plus the time the game has run.</summary>
+		static DateTime now
+		{
+			get
+			{
+				string date = Environment.GetEnvironmentVariable("ZENVINIA_DATE");
+				if (string.IsNullOrEmpty(date)) return DateTime.UtcNow;
+				return DateTime.Parse(date, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal).AddSeconds(Time.realtimeSinceStartup);
+			}
+		}
+
 		/// <summary>The number of the current week.</summary>
 		public static int week
 		{
-			get { return (int)((DateTime.UtcNow - firstWeekStart).TotalDays / 7); }
+			get { return (int)((now - firstWeekStart).TotalDays / 7); }
 		}
 
 		/// <summary>The ranking category of this week's brawl.</summary>
@@ -31,9 +44,9 @@ namespace ZENVINIA
 		{
 			get
 			{
-				DateTime now = DateTime.UtcNow;
-				DateTime weekEnd = firstWeekStart.AddDays(7 * ((int)((now - firstWeekStart).TotalDays / 7) + 1));
-				return (int)(weekEnd - now).TotalSeconds;
+				DateTime time = now;
+				DateTime weekEnd = firstWeekStart.AddDays(7 * ((int)((time - firstWeekStart).TotalDays / 7) + 1));
+				return (int)(weekEnd - time).TotalSeconds;
 			}
 		}
 	}
