@@ -23,11 +23,12 @@ public static partial class Core {
 	public static AdvertsManager Adverts { get; private set; }
 
 	/// <summary>
-	/// A "back" step, as the phone's back key asks for.
+	/// A "back" step, as the phone's back key asks for: the top window of the history hides and
+	/// the one under it shows again; with none under it, the game is asked to close.
 	/// </summary>
 	public static void RequestBack () {
 		var top = UI.GetTopHistoryWindow ();
-		if (top != null && top.IsVisible && !top.IsHiding) {
+		if (top != null && UI.Hierarchy.CanStepBack && top.IsVisible && !top.IsHiding) {
 			top.Hide ();
 		} else {
 			AndroidStaff.BackButtonManager.Back ();

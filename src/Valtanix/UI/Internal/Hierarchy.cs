@@ -34,6 +34,11 @@ namespace Valtanix.UI.Internal {
 
 		public IHistoryTrigger TopHistoryWindow { get { return history.Count > 0 ? history[0] : null; } }
 
+		/// <summary>
+		/// Whether a window of the history lies under the top one, for a step back to show.
+		/// </summary>
+		public bool CanStepBack { get { return history.Count > 1; } }
+
 		public bool IsLockedByModal { get { return locks > 0; } }
 
 		/// <summary>
