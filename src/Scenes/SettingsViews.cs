@@ -22,6 +22,7 @@ public static class SettingsViews
 		Currencies(canvas);
 		FreeCoins(canvas);
 		var back = View.Window<BackHud>(canvas, BackHud.windowKey);
+		back.hudLayer = HudWindow.HudLayer.OverModal;
 		View.Button<Button>(back.transform, "Back", back, "BackButton");
 	}
 
@@ -82,6 +83,9 @@ public static class SettingsViews
 		window.choosedFlag = View.Add<Image>(Row(rows, "Flag", window, "ChangeFlag").transform, "Flag").gameObject;
 		window.reedemButton = Row(rows, "Redeem", window, "RedeemButton");
 		window.showAdmobMediationTestSuiteButton = Row(rows, "MediationTestSuite", window, "ShowAdmobMediationTestSuite");
+		// The remote switches show these two; the list is measured before the test suite's switch is read.
+		window.reedemButton.SetActive(false);
+		window.showAdmobMediationTestSuiteButton.SetActive(false);
 	}
 
 	/// <summary>
@@ -134,11 +138,12 @@ public static class SettingsViews
 
 	/// <summary>
 	/// The menu's currency bar: coins and gems with their shop buttons, the cards button with its
-	/// count, and the profile button.
+	/// count, and the profile button; the shops show it over themselves.
 	/// </summary>
 	static void Currencies(Transform canvas)
 	{
 		var hud = View.Window<ExtendedCurrencyHUD>(canvas, "ExtendedCurrencyHUD");
+		hud.hudLayer = HudWindow.HudLayer.OverModal;
 		var coins = View.Button<Button>(hud.transform, "Coins", hud, "ShowCoinsShop");
 		hud.coinsIcon = View.Add<Image>(coins.transform, "Icon");
 		Currency(coins.transform, "coins");

@@ -228,6 +228,37 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void LeaderboardsAndAchievementsOpenFromTheMenu()
+		{
+			BootToMenu();
+			Press("AchievementsButton");
+			Assert.Contains("PluginManager: the achievements would show", log);
+			OpenSettings();
+			Press("Leaderboards");
+			Assert.Contains("PluginManager: the leaderboards (all) would show", log);
+		}
+
+		[Fact]
+		public void TheSettingsListIsAsTallAsItsActiveRowsAndScrollsFrom1600()
+		{
+			BootToMenu();
+			OpenSettings();
+			var settings = Core.UI.GetWindow<SettingsWindow>();
+			Assert.False(settings.reedemButton.activeSelf);
+			int rows = Enumerable.Range(0, settings.container.childCount).Count(i => settings.container.GetChild(i).gameObject.activeSelf);
+			Assert.Equal(35f + 155f * rows, settings.content.sizeDelta.y);
+			Assert.True(settings.scrollRect.enabled);
+
+			foreach (var row in new[] { "Twitter", "Share", "RestorePurchases", "Tutorial", "About", "Flag", "RateUs" })
+			{
+				settings.container.Find(row).gameObject.SetActive(false);
+			}
+			settings.SetContentSize();
+			Assert.Equal(35f + 155f * (rows - 7), settings.content.sizeDelta.y);
+			Assert.Equal(settings.content.sizeDelta.y >= 1600f, settings.scrollRect.enabled);
+		}
+
+		[Fact]
 		public void TheFiftiethGameEarnsItsAchievement()
 		{
 			BootAfterTutorial();
