@@ -16,7 +16,8 @@ namespace UnityEngine.Events
 	{
 		public Object target;
 		public string methodName;
-		public Object argument;
+		/// <summary>The inspector's fixed argument (an object, a bool ...), when the call has one.</summary>
+		public object argument;
 	}
 
 	[Serializable]
@@ -38,8 +39,8 @@ namespace UnityEngine.Events
 			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
 		}
 
-		/// <summary>Wires a handler that the scene gives an object to: the method is called with that object.</summary>
-		public void AddPersistentListener(Object target, string methodName, Object argument)
+		/// <summary>Wires a handler that the scene gives a fixed argument to: the method is called with that argument.</summary>
+		public void AddPersistentListener(Object target, string methodName, object argument)
 		{
 			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 		}
@@ -50,7 +51,7 @@ namespace UnityEngine.Events
 		internal void InvokeAll<TCall>(object arg, bool withArg, Action<TCall> invoke) where TCall : Delegate
 		{
 			foreach (var call in persistentCalls.ToArray())
-				if (call.target) Messages.Send(call.target, call.methodName, call.argument ? call.argument : arg, withArg || call.argument);
+				if (call.target) Messages.Send(call.target, call.methodName, call.argument ?? arg, withArg || call.argument != null);
 			if (runtimeCalls == null) return;
 			foreach (TCall d in runtimeCalls.GetInvocationList())
 				Messages.Guard(() => invoke(d));
