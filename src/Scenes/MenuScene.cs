@@ -38,6 +38,7 @@ public static class MenuScene
 		View.Fill(ranking.leaderboard.GetComponent<CareerWindowView>());
 
 		SettingsViews.BuildMenu(canvas);
+		BlockLockView.BuildMenu(canvas);
 		EconomyViews.BuildMenu(canvas);
 		MultiplayerViews.BuildMenu(canvas);
 	}
