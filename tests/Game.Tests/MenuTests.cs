@@ -259,6 +259,19 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void TheMenuMusicPausesWhileAVideoPlays()
+		{
+			BootToMenu();
+			var music = Core.Audio.GetAudioSource("MusicClassic");
+			Assert.False(music.IsPaused);
+			Press("Coins");
+			Assert.True(UIInput.Click(UIInput.FindActive("WatchVideo")));
+			Assert.True(music.IsPaused);
+			Engine.Run(1f);
+			Assert.False(music.IsPaused);
+		}
+
+		[Fact]
 		public void TheFiftiethGameEarnsItsAchievement()
 		{
 			BootAfterTutorial();
