@@ -224,7 +224,6 @@ namespace GameTests
 			InputState.Key(KeyCode.Escape);
 			Engine.Run(0.2f);
 			Assert.Contains("TapAgaintoExitGame", log.Last(l => l.StartsWith("Toast: ")));
-			typeof(AndroidStaff.BackButtonManager).GetField("timeToastShowed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -100f);
 		}
 
 		[Fact]
