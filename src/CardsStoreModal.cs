@@ -3,9 +3,10 @@ using WildCards;
 
 /// <summary>
 /// The card store: the player's cards under the mode and rarity filters, and the chests to buy or
-/// open.
+/// open. A standard window: the opened chest (a standard window too) takes its place and hands it
+/// back, which a modal would block.
 /// </summary>
-public class CardsStoreModal : ModalWindow
+public class CardsStoreModal : StandardWindow
 {
     public WildCardScroller wildCardScroller;
     public ChestShopElement[] chests;

@@ -169,11 +169,11 @@ public static class EconomyViews
 
 	static GameObject DragSelectedCardPrefab(Transform parent)
 	{
-		var card = View.Add<DragSelectedCard>(parent, "DragSelectedCard");
-		card.gameObject.AddComponent<RectTransform>();
-		card.cardImage = card.gameObject.AddComponent<RawImage>();
-		card.gameObject.SetActive(false);
-		return card.gameObject;
+		var image = View.Add<RawImage>(parent, "DragSelectedCard");
+		image.gameObject.AddComponent<RectTransform>();
+		image.gameObject.AddComponent<DragSelectedCard>().cardImage = image;
+		image.gameObject.SetActive(false);
+		return image.gameObject;
 	}
 
 	static void BuildOpenChest(Transform canvas)

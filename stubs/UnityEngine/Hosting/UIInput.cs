@@ -15,7 +15,7 @@ namespace UnityEngine.Hosting
 			return go != null && go.activeInHierarchy && CanvasGroup.Allows(go, g => g.blocksRaycasts);
 		}
 
-		/// <summary>The active object with this name (or ending in this "parent/child" path) that a touch can reach; of several, the one drawn on top.</summary>
+		/// <summary>The active object with this name (or ending in this "parent/child" path) that a touch can reach; of several, the one drawn on top, a live button before a dead one.</summary>
 		public static GameObject FindActive(string name)
 		{
 			// Drawn later (deeper in the tree walk) means on top, within the same sorting order.
@@ -23,7 +23,8 @@ namespace UnityEngine.Hosting
 				.SelectMany(root => root.Subtree(false))
 				.Select((g, drawn) => new { g, drawn })
 				.Where(x => Matches(x.g, name) && Reachable(x.g))
-				.OrderByDescending(x => SortingOrder(x.g)).ThenByDescending(x => x.drawn)
+				.OrderBy(x => x.g.GetComponents<UI.Selectable>().Any(s => !s.IsActive() || !s.IsInteractable()))
+				.ThenByDescending(x => SortingOrder(x.g)).ThenByDescending(x => x.drawn)
 				.Select(x => x.g).FirstOrDefault();
 		}
 
