@@ -16,6 +16,8 @@ namespace UnityEngine.Events
 	{
 		public Object target;
 		public string methodName;
+		/// <summary>The inspector's fixed argument (an object, a bool ...), when the call has one.</summary>
+		public object argument;
 	}
 
 	[Serializable]
@@ -37,13 +39,19 @@ namespace UnityEngine.Events
 			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
 		}
 
+		/// <summary>Wires a handler that the scene gives a fixed argument to: the method is called with that argument.</summary>
+		public void AddPersistentListener(Object target, string methodName, object argument)
+		{
+			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+		}
+
 		public void RemoveAllListeners() { runtimeCalls = null; }
 
 		/// <summary>Calls the wired handlers, then each listener; what one throws is logged and the rest still run.</summary>
 		internal void InvokeAll<TCall>(object arg, bool withArg, Action<TCall> invoke) where TCall : Delegate
 		{
 			foreach (var call in persistentCalls.ToArray())
-				if (call.target) Messages.Send(call.target, call.methodName, arg, withArg);
+				if (call.target) Messages.Send(call.target, call.methodName, call.argument ?? arg, withArg || call.argument != null);
 			if (runtimeCalls == null) return;
 			foreach (TCall d in runtimeCalls.GetInvocationList())
 				Messages.Guard(() => invoke(d));
