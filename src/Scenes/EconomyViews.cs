@@ -34,12 +34,13 @@ public static class EconomyViews
 	}
 
 	/// <summary>
-	/// Builds the economy's windows under the menu scene's canvas.
+	/// Builds the economy's windows under the menu scene's canvas: the coins HUD that the shop
+	/// hides under itself, and the daily bonus.
 	/// </summary>
 	public static void BuildMenu(Transform canvas)
 	{
+		View.Fill(View.Window<CurrencyHud>(canvas, AppModule.CurrencyHUDName));
 		BuildDailyBonus(canvas);
-		BuildFreeCoins(canvas);
 	}
 
 	/// <summary>
@@ -253,10 +254,6 @@ public static class EconomyViews
 	}
 
 	static void BuildDailyBonus(Transform canvas)
-	{
-	}
-
-	static void BuildFreeCoins(Transform canvas)
 	{
 	}
 

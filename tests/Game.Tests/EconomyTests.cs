@@ -67,5 +67,25 @@ namespace GameTests
 			Assert.Equal(5, Cards.GetTotalUserCardsCount());
 			Assert.Equal(0, Core.Store.GetItemCount("chest_00"));
 		}
+
+		[Fact]
+		public void WithoutCoinsAChestOpensTheShopWhereAPaidPackStaysUnpaidAndAVideoCreditsItsCoins()
+		{
+			Boot();
+			Press("CardsStore");
+			Engine.Run(1f);
+			Press("Chest0/Buy");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("SoftShop").IsVisible, 3f));
+			Assert.Equal(0, Core.Store.GetItemCount("chest_00"));
+
+			Press("coins_pack_01");
+			Engine.Run(2f);
+			Assert.Equal(0, Core.Store.GetCurrencyCount("coins"));
+
+			Press("WatchVideo");
+			Engine.Run(5f);
+			Assert.Equal(200, Core.Store.GetCurrencyCount("coins"));
+			Assert.Equal("200", UIInput.FindActive("ExtendedCurrencyHUD/Coins/Count").GetComponent<Valtanix.UI.Label>().text);
+		}
 	}
 }
