@@ -104,7 +104,7 @@ public static class EconomyViews
 	{
 		var scroller = View.Add<WildCardScroller>(parent, "WildCardScroller");
 		scroller.scrollRectSnap = View.Add<ScrollRectSnap>(scroller.transform, "Scroll");
-		View.Fill(scroller.scrollRectSnap);
+		scroller.scrollRectSnap.gameObject.AddComponent<RectTransform>();
 		var sample = View.Add<WildCardScrollElement>(scroller.transform, "Card");
 		sample.gameObject.AddComponent<RectTransform>();
 		sample.wildCardImage = sample.gameObject.AddComponent<RawImage>();
@@ -130,6 +130,7 @@ public static class EconomyViews
 		var holder = new GameObject(name);
 		holder.transform.SetParent(container.transform, false);
 		var button = View.Button<FilterButton>(holder.transform, "Filter" + name);
+		button.transform.Find("Label").GetComponent<Label>().SetText(name);
 		button.onClick.AddPersistentListener(button, "ButtonPressed");
 		button.filterType1 = mode;
 		button.filterType2 = rarity;
@@ -148,7 +149,10 @@ public static class EconomyViews
 			chest.ItemType = "chest_0" + i;
 			chest.ID = i;
 			chest.DefaultCurreny = "coins";
-			View.Fill(chest);
+			chest.AvailableContent = new GameObject("AvailableContent");
+			chest.AvailableContent.transform.SetParent(chest.transform, false);
+			chest.AvailableAmount = View.Label(chest.AvailableContent.transform, "AvailableAmount");
+			chest.Price = View.Label(chest.transform, "Price");
 			View.Button<Button>(chest.transform, "Buy", chest, "Click");
 			store.chests[i] = chest;
 		}

@@ -87,5 +87,57 @@ namespace GameTests
 			Assert.Equal(200, Core.Store.GetCurrencyCount("coins"));
 			Assert.Equal("200", UIInput.FindActive("ExtendedCurrencyHUD/Coins/Count").GetComponent<Valtanix.UI.Label>().text);
 		}
+
+		static bool Visible(string key)
+		{
+			var window = Core.UI.GetWindow(key);
+			return window != null && window.IsVisible;
+		}
+
+		/// <summary>Classic after the tutorial was skipped once, started from its tile and the ranking window.</summary>
+		static void StartClassic()
+		{
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => Visible("SkipHUD"), 3f));
+			Press("Skip");
+			Press("StandardGameHUD/Back");
+			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => Visible("RankingWindow"), 3f));
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD") && !BoardBehaviour.Me.IsAction(), 5f));
+		}
+
+		[Fact]
+		public void ACardIsOfferedAtGameStartAndPickedFromTheChooseBoard()
+		{
+			Boot();
+			Cards.AddWildCard(new UserWildCard(eCardType.ScoreGain, eCardMode.Classic, eRarity.Gold, 2));
+			StartClassic();
+			Assert.True(Visible(AppModule.PickACardHUDName));
+			Press("PickACard");
+			Assert.True(Engine.RunUntil(() => Visible("WildCardChooseBoard"), 3f));
+			Assert.True(UIInput.Drag(UIInput.FindActive("DragSelectedCard(Clone)"), UIInput.FindActive("DropArea"), 10));
+			Engine.Run(0.5f);
+			Press("StartGame");
+			Assert.True(Engine.RunUntil(() => !Visible("WildCardChooseBoard"), 3f));
+			var card = new UserWildCard(eCardType.ScoreGain, eCardMode.Classic, eRarity.Gold, 0);
+			Assert.Equal(card, GUtility.Me.CurPMode.usedWildCard);
+			Assert.Equal(1, Cards.userWildCards.wildCards.Single().uses);
+
+			// A gold score card adds 15%: four 16s make 64, scored 64 + 10.
+			BoardBehaviour.Me.RemoveAllTiles();
+			Engine.Run(0.2f);
+			BoardBehaviour.Me.SetTile(2, 3, 16);
+			BoardBehaviour.Me.SetTile(3, 2, 16);
+			BoardBehaviour.Me.SetTile(3, 1, 16);
+			BoardBehaviour.Me.SetTile(4, 5, 16);
+			WorldInput.Tap(WorldInput.FindActive("Tile 4,5"));
+			Engine.Run(0.5f);
+			WorldInput.Tap(WorldInput.FindActive("Tile 2,2"));
+			Assert.True(Engine.RunUntil(() => BoardBehaviour.Me.GetTileBehaviour(2, 2).CurrentValue == 64, 5f));
+			Engine.Run(1f);
+			Assert.Equal(74, GUtility.Me.ElriLioScore);
+		}
 	}
 }
