@@ -13,6 +13,8 @@ public static class EconomyViews
 {
 	const string CardRewardPrefab = "Prefabs/ChestCardReward";
 	const string AvatarRewardPrefab = "Prefabs/ChestAvatarReward";
+	const string LevelUpElement = "Prefabs/LevelUpReward";
+	const string DailyBonusMail = "Mails/DailyBonus";
 
 	/// <summary>
 	/// Builds the economy's objects that live across scenes, under the Init scene's root: the card
@@ -22,12 +24,22 @@ public static class EconomyViews
 	public static void BuildInit(Transform root)
 	{
 		BuildCards(root);
+		var rewardsConfig = View.Add<RewardsConfig>(root, "RewardsConfig");
+		rewardsConfig.rewardsIcon = new RewardsConfig.RewardsIconsDictionary();
+		foreach (RewardsConfig.RewardType type in System.Enum.GetValues(typeof(RewardsConfig.RewardType)))
+		{
+			rewardsConfig.rewardsIcon.Add(type, new RewardsConfig.RewardSprite { sprite = Resources.Load<Sprite>("Sprites/Rewards/" + type), prefAspect = 1f, prefScale = 1f });
+		}
+		View.Add<DailyBonusWrapper>(root, "DailyBonusMail").prefab = DailyBonusMail;
 		var canvas = View.Add<Canvas>(root, "EconomyCanvas").transform;
 		BuildCardsStore(canvas);
 		BuildChooseBoard(canvas);
 		BuildOpenChest(canvas);
 		BuildShop(canvas);
-		View.Fill(View.Window<RewardPopup>(canvas, "RewardPopup"));
+		var popup = View.Window<RewardPopup>(canvas, "RewardPopup");
+		popup.text = View.Label(popup.transform, "Text", "Reward");
+		View.Fill(popup);
+		View.Button<Button>(popup.transform, "Claim", popup, "Hide");
 		View.Fill(View.Window<ZoomWildCardWindow>(canvas, "ZoomWildCardWindow"));
 		BuildLevelUp(canvas);
 		BuildShare(root);
@@ -255,13 +267,77 @@ public static class EconomyViews
 
 	static void BuildLevelUp(Transform canvas)
 	{
+		var window = View.Window<LevelUpWindow>(canvas, "LevelUpWindow");
+		window.predefinedRewards = new LevelUpWindow.LevelRewardsDictionary();
+		window.levelUpElement = LevelUpElement;
+		window.dimmerEffect = View.Add<Valtanix.Effects.Effect>(window.transform, "Dimmer");
+		View.Fill(window);
+		View.Button<Button>(window.transform, "OK", window, "OKButton");
+		View.Button<Button>(window.transform, "CollectAndShare", window, "CollectAndShareButton");
 	}
 
+	[ResourceBuilder(LevelUpElement)]
+	static GameObject LevelUpReward()
+	{
+		var reward = View.Add<RectTransform>(null, "LevelUpReward").gameObject.AddComponent<LevelUpReward>();
+		reward.label = View.Label(reward.transform, "Label");
+		reward.icon = View.Add<Image>(reward.transform, "Icon");
+		return reward.gameObject;
+	}
+
+	/// <summary>
+	/// The week of daily rewards with the claim button: the window that the menu shows when the
+	/// bonus is due, and the same content as a mail.
+	/// </summary>
 	static void BuildDailyBonus(Transform canvas)
 	{
+		DailyBonus(View.Window<HudWindow>(canvas, AppModule.DailyBonusWindowName).transform);
 	}
 
+	[ResourceBuilder(DailyBonusMail)]
+	static GameObject DailyBonusMailPrefab()
+	{
+		var mail = View.Add<RectTransform>(null, "DailyBonus");
+		DailyBonus(mail);
+		return mail.gameObject;
+	}
+
+	static void DailyBonus(Transform parent)
+	{
+		var holder = new GameObject("Days");
+		holder.SetActive(false);
+		holder.transform.SetParent(parent, false);
+		var manager = holder.AddComponent<DailyBonusManager>();
+		manager.mask = new GameObject[7];
+		manager.frame = new GameObject[7];
+		manager.check = new GameObject[7];
+		for (int i = 0; i < 7; i++)
+		{
+			var day = View.Label(holder.transform, "Day" + (i + 1));
+			day.SetTextDirectly((i + 1).ToString());
+			manager.mask[i] = View.Add<Image>(day.transform, "Mask").gameObject;
+			manager.frame[i] = View.Label(day.transform, "Today", "Today").gameObject;
+			manager.check[i] = View.Label(day.transform, "Claimed", "Claimed").gameObject;
+		}
+		manager.claimButton = View.Button<Valtanix.UI.Button>(holder.transform, "ClaimDailyBonus", manager, "ClaimButton");
+		holder.SetActive(true);
+	}
+
+	/// <summary>
+	/// The share manager with the game over layout (version 2: the board's screenshot and the
+	/// score), drawn by its own camera.
+	/// </summary>
 	static void BuildShare(Transform root)
 	{
+		var share = View.Add<ShareManager>(root, "ShareManager");
+		var layout = View.Add<ShareGameplayLayout>(share.transform, "GameOverLayout");
+		layout.layoutVersion = 2;
+		layout.scoreLabel = View.Label(layout.transform, "Score");
+		layout.camera = View.Add<Camera>(layout.transform, "Camera");
+		layout.canvas = View.Add<Canvas>(layout.transform, "Canvas");
+		layout.background = View.Add<Image>(layout.canvas.transform, "Background");
+		layout.gameplayScreenshotImage = View.Add<Image>(layout.canvas.transform, "Gameplay");
+		layout.gameObject.SetActive(false);
+		share.shareLayouts = new System.Collections.Generic.List<ShareLayout> { layout };
 	}
 }
