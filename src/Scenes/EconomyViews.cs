@@ -39,7 +39,7 @@ public static class EconomyViews
 		var popup = View.Window<RewardPopup>(canvas, "RewardPopup");
 		popup.text = View.Label(popup.transform, "Text", "Reward");
 		View.Fill(popup);
-		View.Button<Button>(popup.transform, "Claim", popup, "Hide");
+		View.Button<Button>(popup.transform, "ClaimReward", popup, "Hide");
 		View.Fill(View.Window<ZoomWildCardWindow>(canvas, "ZoomWildCardWindow"));
 		BuildLevelUp(canvas);
 		BuildShare(root);
@@ -67,6 +67,13 @@ public static class EconomyViews
 		hud.timer = View.Label(hud.transform, "Timer");
 		hud.defaultUI = UIElements(hud.transform, "Default");
 		hud.multiplayerUI = UIElements(hud.transform, "Multiplayer");
+		// The game over window's share button.
+		var gameOver = canvas.Find(AppModule.GameOverWindowName);
+		if (gameOver != null)
+		{
+			var share = View.Add<Valtanix.Effects.Effect>(gameOver, "Share").gameObject.AddComponent<ShareButton>();
+			share.onClick.AddPersistentListener(share, "ButtonPressed");
+		}
 		// The HUD is the button that opens the choose board.
 		View.Button<Button>(hud.defaultUI.mainObject.transform, "PickACard", Core.UI.GetWindow<WildCardChooseBoard>() as Object, "Show");
 	}

@@ -139,5 +139,157 @@ namespace GameTests
 			Engine.Run(1f);
 			Assert.Equal(74, GUtility.Me.ElriLioScore);
 		}
+
+		/// <summary>The first start's tutorial skipped and back in the menu, where the daily bonus and the like show.</summary>
+		static void SkipTutorial()
+		{
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => Visible("SkipHUD"), 3f));
+			Press("Skip");
+			Press("StandardGameHUD/Back");
+			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
+			Engine.Run(1f);
+		}
+
+		static void ClaimDailyBonus(int day, int coins)
+		{
+			Assert.True(Engine.RunUntil(() => Visible(AppModule.DailyBonusWindowName), 3f));
+			Assert.NotNull(UIInput.FindActive("Day" + day + "/Today"));
+			Press("ClaimDailyBonus");
+			Assert.True(Engine.RunUntil(() => Visible("RewardPopup"), 3f));
+			Press("ClaimReward");
+			Engine.Run(1f);
+			Assert.Equal(coins, Core.Store.GetCurrencyCount("coins"));
+		}
+
+		static void Restart()
+		{
+			Engine.Quit();
+			Boot();
+		}
+
+		[Fact]
+		public void TheDailyBonusGivesTheDaysRewardAndStartsOverAfterAMissedDay()
+		{
+			Boot();
+			SkipTutorial();
+			ClaimDailyBonus(1, 200);
+			Restart();
+			Assert.False(Visible(AppModule.DailyBonusWindowName));
+
+			// The clock moved a day on: the second day's reward.
+			DailyBonusManager.LastDailyBonus = DailyBonusManager.LastDailyBonus.AddDays(-1).AddMinutes(-1);
+			Core.Data.SaveAll();
+			Restart();
+			ClaimDailyBonus(2, 200 + 750);
+
+			// Two days on: the streak starts over.
+			DailyBonusManager.LastDailyBonus = DailyBonusManager.LastDailyBonus.AddDays(-2);
+			Core.Data.SaveAll();
+			Restart();
+			ClaimDailyBonus(1, 200 + 750 + 200);
+		}
+
+		[Fact]
+		public void FreeCoinsAreClaimedWhenTheIntervalHasPassedWithACountdownBefore()
+		{
+			Boot();
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("FreeCoinsHUD/FreeCoins/Claim") != null, 3f));
+			Press("FreeCoinsHUD/FreeCoins/Claim");
+			Assert.True(Engine.RunUntil(() => Visible("RewardPopup"), 3f));
+			Press("ClaimReward");
+			Assert.Equal(250, Core.Store.GetCurrencyCount("coins"));
+			Assert.Null(UIInput.FindActive("FreeCoinsHUD/FreeCoins/Claim"));
+			Assert.NotNull(UIInput.FindActive("FreeCoinsHUD/FreeCoins/Waiting"));
+			Assert.InRange(FreeCoinsManager.CheckStatus().secondsToNextFreeCoins, 3500, 3600);
+		}
+
+		[Fact]
+		public void EachRewardTypeOfThePopupIsCredited()
+		{
+			Boot();
+			var popup = Core.UI.GetWindow<RewardPopup>();
+			popup.Show(RewardsConfig.RewardType.Coins, 30);
+			Engine.Run(1f);
+			Assert.True(popup.IsVisible);
+			Assert.True(popup.coinsImage.activeSelf);
+			Press("ClaimReward");
+			Assert.Equal(30, Core.Store.GetCurrencyCount("coins"));
+			Assert.False(popup.coinsImage.activeSelf);
+
+			popup.ClaimReward(RewardsConfig.RewardType.Gems, 2, false);
+			Assert.Equal(2, Core.Store.GetCurrencyCount("gems"));
+			popup.ClaimReward(RewardsConfig.RewardType.Chest, 2, false);
+			Assert.Equal(1, Core.Store.GetItemCount("chest_01"));
+			popup.ClaimReward(RewardsConfig.RewardType.Card, (int)eRarity.Silver, false);
+			popup.ClaimReward(RewardsConfig.RewardType.MultiplayerCard, (int)eRarity.Gold, false);
+			Assert.Contains(Cards.userWildCards.wildCards, c => c.rarity == eRarity.Silver && c.mode != eCardMode.Multiplayer);
+			Assert.Contains(Cards.userWildCards.wildCards, c => c.rarity == eRarity.Gold && c.mode == eCardMode.Multiplayer);
+			popup.ClaimReward(RewardsConfig.RewardType.Avatar, (int)eRarity.Epic, false);
+			Assert.True(ZENVINIA.VanityItemsManager.IsVanityItemUnlocked("avatars", 4));
+		}
+
+		[Fact]
+		public void TheLevelUpWindowGivesItsLevelsRewards()
+		{
+			Boot();
+			ZENVINIA.LevellingManager.AddExperience(100000);
+			ZENVINIA.Betting.CheckLevelUp();
+			Assert.True(Engine.RunUntil(() => Visible("LevelUpWindow"), 3f));
+			var level = int.Parse(UIInput.FindActive("LevelUpWindow/lvlLabel").GetComponent<Valtanix.UI.Label>().text);
+			Assert.True(level > 1);
+			Press("LevelUpWindow/OK");
+			Engine.Run(1f);
+			Assert.True(Core.Store.GetCurrencyCount("gems") >= 1);
+			Assert.True(Core.Store.GetCurrencyCount("coins") >= 1000);
+		}
+
+		[Fact]
+		public void AfterAGameOverTheScreenshotIsWrittenAndSharedWithTheScore()
+		{
+			var shared = new System.Collections.Generic.List<string>();
+			Engine.Logged += (type, text) => { if (text.StartsWith("PluginManager: share panel")) shared.Add(text); };
+			Boot();
+			StartClassic();
+			BoardBehaviour.Me.StartCoroutine(BoardBehaviour.Me.GameOver(true, GameOverReason.BoardFill));
+			Engine.Run(1f);
+			Press("EndGame");
+			Assert.True(Engine.RunUntil(() => Visible(AppModule.GameOverWindowName), 10f));
+			Assert.True(Engine.RunUntil(() => System.IO.File.Exists(System.IO.Path.Combine(DataDir, "share_gameover_image.png")), 5f));
+			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(DataDir, "share_gameplay.png")));
+			Press("GameOverWindow/Share");
+			Engine.Run(1f);
+			Assert.Single(shared);
+		}
+
+		[Fact]
+		public void TheFiltersShowTheCardsOfOneModeAndRarityAndACardZooms()
+		{
+			Boot();
+			Cards.AddWildCard(new UserWildCard(eCardType.ScoreGain, eCardMode.Classic, eRarity.Gold, 1));
+			Cards.AddWildCard(new UserWildCard(eCardType.FreeUndos, eCardMode.Classic, eRarity.Bronze, 1));
+			Cards.AddWildCard(new UserWildCard(eCardType.FreeBomb, eCardMode.Multiplayer, eRarity.Bronze, 1));
+			Press("CardsStore");
+			Assert.True(Engine.RunUntil(() => Visible("cardsStore"), 3f));
+			Assert.Null(UIInput.FindActive("FilterExtreme"));
+			Press("FilterMultiplayer");
+			Assert.Null(UIInput.FindActive("FilterGold"));
+			Assert.Equal(new[] { eCardType.FreeBomb }, Scrolled());
+			Press("FilterClassic");
+			Press("FilterGold");
+			Assert.Equal(new[] { eCardType.ScoreGain }, Scrolled());
+			Assert.True(FiltersContainer.GetFilterState(eCardMode.None, eRarity.Gold));
+
+			Press("Card(Clone)");
+			Assert.True(Visible("ZoomWildCardWindow"));
+			Assert.NotNull(Core.UI.GetWindow<ZoomWildCardWindow>().zoomedWildCard.texture);
+			Press("Card(Clone)");
+			Assert.True(Engine.RunUntil(() => !Visible("ZoomWildCardWindow"), 3f));
+		}
+
+		static eCardType[] Scrolled()
+		{
+			return Object.FindObjectsOfType<WildCardScrollElement>().Where(e => e.gameObject.activeInHierarchy && e.userWildCard != null).Select(e => e.userWildCard.type).ToArray();
+		}
 	}
 }
