@@ -49,6 +49,7 @@ public static class BlockLockView
 		game.ScoreTransform.SetParent(root, false);
 		game.ScoreTransform.localPosition = new Vector3(0f, 7f, 0f);
 
+		View.Add<MSOnPSManager>(root, "MSOnPSManager").dust = View.Add<SpriteRenderer>(prefabs.transform, "Dust").gameObject;
 		View.Add<CC2Tutorial>(root, "CC2Tutorial");
 		var hand = new GameObject("TutorialHand");
 		hand.transform.SetParent(root, false);

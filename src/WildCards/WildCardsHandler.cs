@@ -125,13 +125,14 @@ namespace WildCards
 
         /// <summary>
         /// Restores the card saved in the current mode's progress. ElriLio2 keeps its own
-        /// progress object, and Multiplayer is skipped.
+        /// progress object, which is loaded only once the Block Lock board wakes, after the game
+        /// state is entered; until then there is none to read. Multiplayer is skipped.
         /// </summary>
         private void SetBoardCard()
         {
             if (GUtility.Me.gameMode == GameModes.ElriLio2)
             {
-                if (ElriLio2.GUtilityForElriLio2.Me.PProgress.usedWildCard != null)
+                if (ElriLio2.GUtilityForElriLio2.Me != null && ElriLio2.GUtilityForElriLio2.Me.PProgress.usedWildCard != null)
                 {
                     usedWildCard = ElriLio2.GUtilityForElriLio2.Me.PProgress.usedWildCard;
                     // usedWildCard is set before this check, so a card the config rejects stays
