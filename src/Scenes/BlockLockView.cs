@@ -55,6 +55,14 @@ public static class BlockLockView
 		hand.transform.SetParent(root, false);
 		View.Add<SpriteRenderer>(hand.transform, "Hand");
 		hand.AddComponent<AnimateHand>();
+
+		if (canvas.GetComponentInChildren<CheeseWindow>(true) == null)
+		{
+			var cheese = View.Window<CheeseWindow>(canvas, AppModule.CheeseWindowName);
+			cheese.background = Spotlight(cheese.transform).GetComponent<CheeseBackgroundScript>();
+			var close = cheese.background.gameObject.AddComponent<CheeseButton>();
+			close.onClick.AddPersistentListener(close, "ButtonPressed");
+		}
 	}
 
 	/// <summary>

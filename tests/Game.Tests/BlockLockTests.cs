@@ -193,9 +193,11 @@ namespace GameTests
 		{
 			Save(FullBoard(), new[] { Single(7), Single(7), Single(7) }, score: 600);
 			StartBlockLock();
-			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverPopUpName).IsVisible, 10));
-			Press("EndGame");
+			// The board-full offer may come first: the player ends the game there.
+			Engine.RunUntil(() => UIInput.FindActive("EndGame") != null || Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10);
+			if (UIInput.FindActive("EndGame") != null) Press("EndGame");
 			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10));
+			Assert.Equal(2, Game.EarnedCoins);
 			Assert.Empty(Progress.SavedBoardClassic);
 		}
 
@@ -224,24 +226,25 @@ namespace GameTests
 		{
 			Save(tutorial: true);
 			StartBlockLock();
-			Assert.Equal("1_Option", Game.GeneratedOptions[0].name);
-			Assert.Equal("2_Option", Game.GeneratedOptions[1].name);
-			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible, 5));
-			Engine.Run(12f);
+			Assert.Equal(new[] { "1_Option", "2_Option" }, Game.GeneratedOptions.Take(2).Select(o => o.name));
+			Assert.True(Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible);
+			Engine.Run(11f);
 			Assert.Equal(TutorialStates.MessageSecondDone, Game.CurrentState);
-			Engine.Run(11f);
 
+			// The single 1 joins the two 1s on the board: a 4.
 			DragPiece(0, "23");
-			Assert.Equal(TutorialStates.None, Game.CurrentState == TutorialStates.PlacedOne ? TutorialStates.None : Game.CurrentState);
-			Engine.Run(12f);
-			WorldInput.Tap(Game.GeneratedOptions[1]);
-			Engine.Run(0.5f);
+			Engine.Run(2f);
+			Assert.Equal("4", Value("23"));
+			Assert.Equal(TutorialStates.PlacedOne, Game.CurrentState);
+
+			WorldInput.Tap(GameObject.Find("2_Option"));
+			Engine.Run(1f);
 			Assert.Equal(TutorialStates.RotatedSecondOption, Game.CurrentState);
-			Engine.Run(11f);
 			DragPiece(1, "02");
 			Assert.Equal(TutorialStates.TutorialFinished, Game.CurrentState);
-			Engine.Run(14f);
-			Assert.False(Progress.IsTutorial);
+			Assert.True(Engine.RunUntil(() => !Progress.IsTutorial, 15));
+			Engine.Run(2f);
+			Assert.True(Core.UI.GetWindow("StandardGameHUD").IsVisible);
 		}
 	}
 }
