@@ -14,6 +14,22 @@ public static class BlockLockView
 	const int BoardLayer = 12;
 
 	/// <summary>
+	/// Gives the Init scene's particle handler the samples of Block Lock's merges: the growing
+	/// number and the combo text.
+	/// </summary>
+	public static void BuildInit(Transform root)
+	{
+		var particles = root.GetComponentInChildren<CustomParticlesHandler>(true);
+		foreach (var sample in new[] { particles.growingNumberParticleCC2, particles.floatingTextParticleCC2 })
+		{
+			var particle = sample.AddComponent<CustomParticle>();
+			particle.valueFont = sample.AddComponent<TextMesh>();
+			particle.duration = 0.5f;
+			sample.SetActive(false);
+		}
+	}
+
+	/// <summary>
 	/// Builds the Block Lock game under the game scene's "elrilio2" object, and its windows under
 	/// the game scene's canvas.
 	/// </summary>

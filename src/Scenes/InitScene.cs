@@ -38,6 +38,7 @@ public static class InitScene
 		Particles(View.Add<CustomParticlesHandler>(root, "CustomParticlesHandler"));
 		Backgrounds(View.Add<GameBackgroundsHandler>(root, "GameBackgroundsHandler"));
 
+		BlockLockView.BuildInit(root);
 		EconomyViews.BuildInit(root);
 		MultiplayerViews.BuildInit(root);
 	}

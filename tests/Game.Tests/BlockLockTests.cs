@@ -46,21 +46,21 @@ namespace GameTests
 			return piece;
 		}
 
-		/// <summary>Writes Block Lock's save before the game starts: the hex tutorial done unless asked, and the given board and pieces.</summary>
+		/// <summary>Writes the saves before the game starts: the classic tutorial done; Block Lock's hex tutorial done unless asked, and its board and pieces.</summary>
 		static void Save(List<List<int>> board = null, OptionProperties[] pieces = null, bool tutorial = false, int score = 0)
 		{
 			var progress = new PlayerPrefrence { IsTutorial = tutorial, IsPowerHelpPopUpCalled = true, SavedClassicScore = score };
 			if (board != null) progress.SavedBoardClassic = board;
 			if (pieces != null) progress.OptionsForClassic = pieces.ToList();
 			GameEngine.SavePlayerData("Config", GameEngine.Serialize(typeof(PlayerPrefrence), progress, SerializationType.XML));
+			GameEngine.SavePlayerData("Settings", GameEngine.Serialize(typeof(PlayerPrefrence), new PlayerPrefrence { IsTutorial = false }, SerializationType.XML));
 		}
 
-		/// <summary>Boots to the menu with the classic tutorial done and the coins given, and opens Block Lock from its tile.</summary>
+		/// <summary>Boots to the menu with the coins given, and opens Block Lock from its tile.</summary>
 		void StartBlockLock(int coins = 0)
 		{
 			Engine.Boot("Init");
 			Assert.True(Engine.RunUntil(() => UIInput.FindActive("BlockLock/Play") != null, 20));
-			Core.Data.GetProperty<bool>("tutorial_is_finished", Valtanix.Data.Preferences.Persistence.Cloud).Value = true;
 			if (coins > 0) Core.Store.AddCurrency(coins);
 			Press("BlockLock/Play");
 			Engine.Run(1f);
