@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Valtanix.Audio;
@@ -70,13 +71,14 @@ namespace GameTests
 			return window != null && window.IsVisible;
 		}
 
-		void GivePluginSettings(string loginResult, string facebookReward)
+		/// <summary>The test plugins' settings as the phone would download them: the shipped ones with a parameter and the Facebook login's answer changed.</summary>
+		void GivePluginSettings(string parameter, string value, string loginResult = "Success")
 		{
+			var settings = JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "testPlugins.json")));
+			settings["config"]["parameters"][parameter] = value;
+			settings["social"]["facebook"]["loginResult"] = loginResult;
 			Directory.CreateDirectory(DataDir);
-			string text = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "testPlugins.json"))
-				.Replace("\"loginResult\": \"Success\" }", "\"loginResult\": \"" + loginResult + "\" }")
-				.Replace("\"parameters\": {}", "\"parameters\": { \"GAME_REWARD_FACEBOOK\": \"" + facebookReward + "\" }");
-			File.WriteAllText(Path.Combine(DataDir, "testPlugins.json"), text);
+			File.WriteAllText(Path.Combine(DataDir, "testPlugins.json"), settings.ToJsonString());
 		}
 
 		[Fact]
@@ -129,7 +131,7 @@ namespace GameTests
 		[Fact]
 		public void AFacebookLoginPaysTheRewardOnce()
 		{
-			GivePluginSettings("Success", "150");
+			GivePluginSettings("GAME_REWARD_FACEBOOK", "150");
 			BootToMenu();
 			OpenSettings();
 			Assert.Equal("+150", Core.UI.GetWindow<SettingsWindow>().FBBribeText.text);
@@ -146,7 +148,7 @@ namespace GameTests
 		[Fact]
 		public void AFailedFacebookLoginPaysNothing()
 		{
-			GivePluginSettings("Fail", "150");
+			GivePluginSettings("GAME_REWARD_FACEBOOK", "150", "Fail");
 			BootToMenu();
 			OpenSettings();
 			int coins = Core.Store.GetCurrencyCount();
@@ -188,6 +190,8 @@ namespace GameTests
 		{
 			Directory.CreateDirectory(DataDir);
 			File.WriteAllText(Path.Combine(DataDir, "remote_parameters.json"), "{ \"GAME_RATE_ME_ENABLE\": \"true\", \"GAME_RATE_ME_HIGHSCORE_RATIO\": \"2\" }");
+			// The daily bonus comes first among the menu's offers.
+			GivePluginSettings("Game_DailyBonus_Enabled", "FALSE");
 			BootAfterTutorial();
 			// GameOverWindow reports each new best score.
 			RateMePopup.ReportHighscore();
