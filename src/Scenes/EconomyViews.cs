@@ -13,6 +13,8 @@ public static class EconomyViews
 {
 	const string CardRewardPrefab = "Prefabs/ChestCardReward";
 	const string AvatarRewardPrefab = "Prefabs/ChestAvatarReward";
+	const string LevelUpElement = "Prefabs/LevelUpReward";
+	const string DailyBonusMail = "Mails/DailyBonus";
 
 	/// <summary>
 	/// Builds the economy's objects that live across scenes, under the Init scene's root: the card
@@ -22,24 +24,35 @@ public static class EconomyViews
 	public static void BuildInit(Transform root)
 	{
 		BuildCards(root);
+		var rewardsConfig = View.Add<RewardsConfig>(root, "RewardsConfig");
+		rewardsConfig.rewardsIcon = new RewardsConfig.RewardsIconsDictionary();
+		foreach (RewardsConfig.RewardType type in System.Enum.GetValues(typeof(RewardsConfig.RewardType)))
+		{
+			rewardsConfig.rewardsIcon.Add(type, new RewardsConfig.RewardSprite { sprite = Resources.Load<Sprite>("Sprites/Rewards/" + type), prefAspect = 1f, prefScale = 1f });
+		}
+		View.Add<DailyBonusWrapper>(root, "DailyBonusMail").prefab = DailyBonusMail;
 		var canvas = View.Add<Canvas>(root, "EconomyCanvas").transform;
 		BuildCardsStore(canvas);
 		BuildChooseBoard(canvas);
 		BuildOpenChest(canvas);
 		BuildShop(canvas);
-		View.Fill(View.Window<RewardPopup>(canvas, "RewardPopup"));
+		var popup = View.Window<RewardPopup>(canvas, "RewardPopup");
+		popup.text = View.Label(popup.transform, "Text", "Reward");
+		View.Fill(popup);
+		View.Button<Button>(popup.transform, "ClaimReward", popup, "Hide");
 		View.Fill(View.Window<ZoomWildCardWindow>(canvas, "ZoomWildCardWindow"));
 		BuildLevelUp(canvas);
 		BuildShare(root);
 	}
 
 	/// <summary>
-	/// Builds the economy's windows under the menu scene's canvas.
+	/// Builds the economy's windows under the menu scene's canvas: the coins HUD that the shop
+	/// hides under itself, and the daily bonus.
 	/// </summary>
 	public static void BuildMenu(Transform canvas)
 	{
+		View.Fill(View.Window<CurrencyHud>(canvas, AppModule.CurrencyHUDName));
 		BuildDailyBonus(canvas);
-		BuildFreeCoins(canvas);
 	}
 
 	/// <summary>
@@ -54,6 +67,13 @@ public static class EconomyViews
 		hud.timer = View.Label(hud.transform, "Timer");
 		hud.defaultUI = UIElements(hud.transform, "Default");
 		hud.multiplayerUI = UIElements(hud.transform, "Multiplayer");
+		// The game over window's share button.
+		var gameOver = canvas.Find(AppModule.GameOverWindowName);
+		if (gameOver != null)
+		{
+			var share = View.Add<Valtanix.Effects.Effect>(gameOver, "Share").gameObject.AddComponent<ShareButton>();
+			share.onClick.AddPersistentListener(share, "ButtonPressed");
+		}
 		// The HUD is the button that opens the choose board.
 		View.Button<Button>(hud.defaultUI.mainObject.transform, "PickACard", Core.UI.GetWindow<WildCardChooseBoard>() as Object, "Show");
 	}
@@ -103,7 +123,7 @@ public static class EconomyViews
 	{
 		var scroller = View.Add<WildCardScroller>(parent, "WildCardScroller");
 		scroller.scrollRectSnap = View.Add<ScrollRectSnap>(scroller.transform, "Scroll");
-		View.Fill(scroller.scrollRectSnap);
+		scroller.scrollRectSnap.gameObject.AddComponent<RectTransform>();
 		var sample = View.Add<WildCardScrollElement>(scroller.transform, "Card");
 		sample.gameObject.AddComponent<RectTransform>();
 		sample.wildCardImage = sample.gameObject.AddComponent<RawImage>();
@@ -129,6 +149,7 @@ public static class EconomyViews
 		var holder = new GameObject(name);
 		holder.transform.SetParent(container.transform, false);
 		var button = View.Button<FilterButton>(holder.transform, "Filter" + name);
+		button.transform.Find("Label").GetComponent<Label>().SetText(name);
 		button.onClick.AddPersistentListener(button, "ButtonPressed");
 		button.filterType1 = mode;
 		button.filterType2 = rarity;
@@ -147,7 +168,10 @@ public static class EconomyViews
 			chest.ItemType = "chest_0" + i;
 			chest.ID = i;
 			chest.DefaultCurreny = "coins";
-			View.Fill(chest);
+			chest.AvailableContent = new GameObject("AvailableContent");
+			chest.AvailableContent.transform.SetParent(chest.transform, false);
+			chest.AvailableAmount = View.Label(chest.AvailableContent.transform, "AvailableAmount");
+			chest.Price = View.Label(chest.transform, "Price");
 			View.Button<Button>(chest.transform, "Buy", chest, "Click");
 			store.chests[i] = chest;
 		}
@@ -169,11 +193,11 @@ public static class EconomyViews
 
 	static GameObject DragSelectedCardPrefab(Transform parent)
 	{
-		var card = View.Add<DragSelectedCard>(parent, "DragSelectedCard");
-		card.gameObject.AddComponent<RectTransform>();
-		card.cardImage = card.gameObject.AddComponent<RawImage>();
-		card.gameObject.SetActive(false);
-		return card.gameObject;
+		var image = View.Add<RawImage>(parent, "DragSelectedCard");
+		image.gameObject.AddComponent<RectTransform>();
+		image.gameObject.AddComponent<DragSelectedCard>().cardImage = image;
+		image.gameObject.SetActive(false);
+		return image.gameObject;
 	}
 
 	static void BuildOpenChest(Transform canvas)
@@ -250,17 +274,77 @@ public static class EconomyViews
 
 	static void BuildLevelUp(Transform canvas)
 	{
+		var window = View.Window<LevelUpWindow>(canvas, "LevelUpWindow");
+		window.predefinedRewards = new LevelUpWindow.LevelRewardsDictionary();
+		window.levelUpElement = LevelUpElement;
+		window.dimmerEffect = View.Add<Valtanix.Effects.Effect>(window.transform, "Dimmer");
+		View.Fill(window);
+		View.Button<Button>(window.transform, "OK", window, "OKButton");
+		View.Button<Button>(window.transform, "CollectAndShare", window, "CollectAndShareButton");
 	}
 
+	[ResourceBuilder(LevelUpElement)]
+	static GameObject LevelUpReward()
+	{
+		var reward = View.Add<RectTransform>(null, "LevelUpReward").gameObject.AddComponent<LevelUpReward>();
+		reward.label = View.Label(reward.transform, "Label");
+		reward.icon = View.Add<Image>(reward.transform, "Icon");
+		return reward.gameObject;
+	}
+
+	/// <summary>
+	/// The week of daily rewards with the claim button: the window that the menu shows when the
+	/// bonus is due, and the same content as a mail.
+	/// </summary>
 	static void BuildDailyBonus(Transform canvas)
 	{
+		DailyBonus(View.Window<HudWindow>(canvas, AppModule.DailyBonusWindowName).transform);
 	}
 
-	static void BuildFreeCoins(Transform canvas)
+	[ResourceBuilder(DailyBonusMail)]
+	static GameObject DailyBonusMailPrefab()
 	{
+		var mail = View.Add<RectTransform>(null, "DailyBonus");
+		DailyBonus(mail);
+		return mail.gameObject;
 	}
 
+	static void DailyBonus(Transform parent)
+	{
+		var holder = new GameObject("Days");
+		holder.SetActive(false);
+		holder.transform.SetParent(parent, false);
+		var manager = holder.AddComponent<DailyBonusManager>();
+		manager.mask = new GameObject[7];
+		manager.frame = new GameObject[7];
+		manager.check = new GameObject[7];
+		for (int i = 0; i < 7; i++)
+		{
+			var day = View.Label(holder.transform, "Day" + (i + 1));
+			day.SetTextDirectly((i + 1).ToString());
+			manager.mask[i] = View.Add<Image>(day.transform, "Mask").gameObject;
+			manager.frame[i] = View.Label(day.transform, "Today", "Today").gameObject;
+			manager.check[i] = View.Label(day.transform, "Claimed", "Claimed").gameObject;
+		}
+		manager.claimButton = View.Button<Valtanix.UI.Button>(holder.transform, "ClaimDailyBonus", manager, "ClaimButton");
+		holder.SetActive(true);
+	}
+
+	/// <summary>
+	/// The share manager with the game over layout (version 2: the board's screenshot and the
+	/// score), drawn by its own camera.
+	/// </summary>
 	static void BuildShare(Transform root)
 	{
+		var share = View.Add<ShareManager>(root, "ShareManager");
+		var layout = View.Add<ShareGameplayLayout>(share.transform, "GameOverLayout");
+		layout.layoutVersion = 2;
+		layout.scoreLabel = View.Label(layout.transform, "Score");
+		layout.camera = View.Add<Camera>(layout.transform, "Camera");
+		layout.canvas = View.Add<Canvas>(layout.transform, "Canvas");
+		layout.background = View.Add<Image>(layout.canvas.transform, "Background");
+		layout.gameplayScreenshotImage = View.Add<Image>(layout.canvas.transform, "Gameplay");
+		layout.gameObject.SetActive(false);
+		share.shareLayouts = new System.Collections.Generic.List<ShareLayout> { layout };
 	}
 }

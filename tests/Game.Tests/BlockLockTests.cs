@@ -46,21 +46,21 @@ namespace GameTests
 			return piece;
 		}
 
-		/// <summary>Writes Block Lock's save before the game starts: the hex tutorial done unless asked, and the given board and pieces.</summary>
+		/// <summary>Writes the saves before the game starts: the classic tutorial done; Block Lock's hex tutorial done unless asked, and its board and pieces.</summary>
 		static void Save(List<List<int>> board = null, OptionProperties[] pieces = null, bool tutorial = false, int score = 0)
 		{
 			var progress = new PlayerPrefrence { IsTutorial = tutorial, IsPowerHelpPopUpCalled = true, SavedClassicScore = score };
 			if (board != null) progress.SavedBoardClassic = board;
 			if (pieces != null) progress.OptionsForClassic = pieces.ToList();
 			GameEngine.SavePlayerData("Config", GameEngine.Serialize(typeof(PlayerPrefrence), progress, SerializationType.XML));
+			GameEngine.SavePlayerData("Settings", GameEngine.Serialize(typeof(PlayerPrefrence), new PlayerPrefrence { IsTutorial = false }, SerializationType.XML));
 		}
 
-		/// <summary>Boots to the menu with the classic tutorial done and the coins given, and opens Block Lock from its tile.</summary>
+		/// <summary>Boots to the menu with the coins given, and opens Block Lock from its tile.</summary>
 		void StartBlockLock(int coins = 0)
 		{
 			Engine.Boot("Init");
 			Assert.True(Engine.RunUntil(() => UIInput.FindActive("BlockLock/Play") != null, 20));
-			Core.Data.GetProperty<bool>("tutorial_is_finished", Valtanix.Data.Preferences.Persistence.Cloud).Value = true;
 			if (coins > 0) Core.Store.AddCurrency(coins);
 			Press("BlockLock/Play");
 			Engine.Run(1f);
@@ -193,9 +193,11 @@ namespace GameTests
 		{
 			Save(FullBoard(), new[] { Single(7), Single(7), Single(7) }, score: 600);
 			StartBlockLock();
-			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverPopUpName).IsVisible, 10));
-			Press("EndGame");
+			// The board-full offer may come first: the player ends the game there.
+			Engine.RunUntil(() => UIInput.FindActive("EndGame") != null || Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10);
+			if (UIInput.FindActive("EndGame") != null) Press("EndGame");
 			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10));
+			Assert.Equal(2, Game.EarnedCoins);
 			Assert.Empty(Progress.SavedBoardClassic);
 		}
 
@@ -224,24 +226,25 @@ namespace GameTests
 		{
 			Save(tutorial: true);
 			StartBlockLock();
-			Assert.Equal("1_Option", Game.GeneratedOptions[0].name);
-			Assert.Equal("2_Option", Game.GeneratedOptions[1].name);
-			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible, 5));
-			Engine.Run(12f);
+			Assert.Equal(new[] { "1_Option", "2_Option" }, Game.GeneratedOptions.Take(2).Select(o => o.name));
+			Assert.True(Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible);
+			Engine.Run(11f);
 			Assert.Equal(TutorialStates.MessageSecondDone, Game.CurrentState);
-			Engine.Run(11f);
 
+			// The single 1 joins the two 1s on the board: a 4.
 			DragPiece(0, "23");
-			Assert.Equal(TutorialStates.None, Game.CurrentState == TutorialStates.PlacedOne ? TutorialStates.None : Game.CurrentState);
-			Engine.Run(12f);
-			WorldInput.Tap(Game.GeneratedOptions[1]);
-			Engine.Run(0.5f);
+			Engine.Run(2f);
+			Assert.Equal("4", Value("23"));
+			Assert.Equal(TutorialStates.PlacedOne, Game.CurrentState);
+
+			WorldInput.Tap(GameObject.Find("2_Option"));
+			Engine.Run(1f);
 			Assert.Equal(TutorialStates.RotatedSecondOption, Game.CurrentState);
-			Engine.Run(11f);
 			DragPiece(1, "02");
 			Assert.Equal(TutorialStates.TutorialFinished, Game.CurrentState);
-			Engine.Run(14f);
-			Assert.False(Progress.IsTutorial);
+			Assert.True(Engine.RunUntil(() => !Progress.IsTutorial, 15));
+			Engine.Run(2f);
+			Assert.True(Core.UI.GetWindow("StandardGameHUD").IsVisible);
 		}
 	}
 }
