@@ -72,12 +72,76 @@ public static class BlockLockView
 		View.Add<SpriteRenderer>(hand.transform, "Hand");
 		hand.AddComponent<AnimateHand>();
 
+		PowerUps(canvas);
 		if (canvas.GetComponentInChildren<CheeseWindow>(true) == null)
 		{
 			var cheese = View.Window<CheeseWindow>(canvas, AppModule.CheeseWindowName);
 			cheese.background = Spotlight(cheese.transform).GetComponent<CheeseBackgroundScript>();
 			var close = cheese.background.gameObject.AddComponent<CheeseButton>();
 			close.onClick.AddPersistentListener(close, "ButtonPressed");
+		}
+	}
+
+	/// <summary>
+	/// Block Lock's entries of the GUIConfig asset: the confirmations of its own two power-ups
+	/// (move a tile, new pieces) and the icons the power-up help shows over the dimmed screen.
+	/// </summary>
+	public static void BuildConfig(GUIConfig config)
+	{
+		foreach (var type in new[] { PowerUpButton.ePowerUpType.SwitchTiles, PowerUpButton.ePowerUpType.RerollOptions })
+		{
+			string key = type.ToString();
+			config.popupTemplates.powerupsContents.Add(type, new PopupWindow.PowerupContents
+			{
+				confirmContent = new PopupWindow.PopupContent { title = key + "Title", text = key + "Text", forCoinsButton = true, forVideoButton = true },
+				failContent = new PopupWindow.PopupContent { title = key + "Title", text = key + "Unavailable", buttons = new[] { "ok" } }
+			});
+		}
+		config.powerupsPrefabs = new GUIConfig.PowerupsPrefabs
+		{
+			removeTilesPowerup = Icon("RemoveTiles"),
+			undoPowerup = Icon("Undo"),
+			switchTilesPowerup = Icon("SwitchTiles"),
+			rerollOptionsPowerup = Icon("RerollOptions")
+		};
+	}
+
+	/// <summary>
+	/// A power-up's icon, kept out of the scenes as the asset's prefab.
+	/// </summary>
+	static GameObject Icon(string name)
+	{
+		var icon = new GameObject(name + "Icon");
+		icon.AddComponent<UnityEngine.UI.Image>();
+		icon.SetActive(false);
+		Object.DontDestroyOnLoad(icon);
+		return icon;
+	}
+
+	/// <summary>
+	/// The game HUD's buttons of move a tile and new pieces, shown with Block Lock only, and the
+	/// HUD over the modals that the power-up help lays its icons on.
+	/// </summary>
+	static void PowerUps(Transform canvas)
+	{
+		var hud = canvas.Find("StandardGameHUD");
+		var group = new GameObject("BlockLockPowerUps");
+		group.transform.SetParent(hud, false);
+		group.SetActive(false);
+		foreach (var type in new[] { PowerUpButton.ePowerUpType.SwitchTiles, PowerUpButton.ePowerUpType.RerollOptions })
+		{
+			var powerUp = View.Add<PowerUpButton>(group.transform, type.ToString());
+			powerUp.powerupType = type;
+			powerUp.powerupButton = powerUp.gameObject.AddComponent<Button>();
+			powerUp.powerupButton.onClick.AddPersistentListener(powerUp, "UsePowerUp");
+			View.Label(powerUp.transform, "Cost");
+			View.Fill(powerUp);
+		}
+		var initializer = Object.FindObjectOfType<GameplayInitializer>();
+		initializer.gameModesObjects[GameModes.ElriLio2] = new GameplayInitializer.GameModeObjects { includedObjects = new[] { group }, excludedObjects = new GameObject[0] };
+		if (canvas.Find(AppModule.OverModalsHUDName) == null)
+		{
+			View.Window<HudWindow>(canvas, AppModule.OverModalsHUDName).hudLayer = HudWindow.HudLayer.OverModal;
 		}
 	}
 

@@ -17,6 +17,7 @@ public static class GUIConfigAsset
 		config.popupTemplates.powerupsContents = new PopupWindow.PowerupContentsDictionary();
 		config.popupTemplates.powerupsContents.Add(PowerUpButton.ePowerUpType.Undo, PowerUp("Undo"));
 		config.popupTemplates.powerupsContents.Add(PowerUpButton.ePowerUpType.RemoveTiles, PowerUp("RemoveTiles"));
+		BlockLockView.BuildConfig(config);
 		return config;
 	}
 

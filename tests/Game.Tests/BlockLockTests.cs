@@ -201,6 +201,65 @@ namespace GameTests
 			Assert.Empty(Progress.SavedBoardClassic);
 		}
 
+		static int Tiles { get { return Game.GeneratedCells.Sum(r => r.Count(c => c.LinkedObject != null)); } }
+
+		/// <summary>Presses a power-up of the game HUD and pays for it in coins.</summary>
+		static void PowerUp(string name)
+		{
+			Press("StandardGameHUD/" + name);
+			Engine.Run(0.5f);
+			Press("ForCoins");
+			Engine.Run(2f);
+		}
+
+		[Fact]
+		public void ThePowerUpsArePaidInCoinsAtDoublingPrices()
+		{
+			Save(Board(("11", 3), ("20", 0), ("21", 1), ("40", 2), ("42", 0), ("44", 1), ("03", 5)), new[] { Single(2), Single(0), Single(1) });
+			StartBlockLock(1000);
+
+			PowerUp("RemoveTiles");
+			Assert.Equal(2, Tiles);
+			Assert.Equal(950, Core.Store.GetCurrencyCount());
+			Assert.Equal(100, Game.CurrentFiveTileCost);
+
+			DragPiece(0, "33");
+			Assert.Equal(3, Tiles);
+			PowerUp("Undo");
+			Assert.Equal(2, Tiles);
+			Assert.Null(Value("33"));
+			Assert.Equal(900, Core.Store.GetCurrencyCount());
+
+			PowerUp("BlockLockPowerUps/SwitchTiles");
+			WorldInput.Tap(WorldInput.FindActive("Cell_11"));
+			WorldInput.Tap(WorldInput.FindActive("Cell_32"));
+			Engine.Run(1f);
+			Assert.Null(Value("11"));
+			Assert.Equal("8", Value("32"));
+			Assert.Equal(650, Core.Store.GetCurrencyCount());
+
+			Press("PopupWindow/background/Background");
+			Engine.Run(1f);
+			var before = Game.GeneratedOptions.ToArray();
+			PowerUp("BlockLockPowerUps/RerollOptions");
+			Assert.True(Game.GeneratedOptions.All(o => o != null && !before.Contains(o)));
+			Assert.Equal(600, Core.Store.GetCurrencyCount());
+			Assert.Equal(100, Game.CurrentNewSetsCost);
+		}
+
+		[Fact]
+		public void WithoutCoinsAPowerUpIsRefused()
+		{
+			Save(Board(("11", 3), ("20", 0), ("21", 1), ("40", 2), ("42", 0), ("44", 1)), new[] { Single(2), Single(0), Single(1) });
+			StartBlockLock();
+			Press("StandardGameHUD/RemoveTiles");
+			Engine.Run(1f);
+			if (UIInput.FindActive("ForCoins") != null) Press("ForCoins");
+			Engine.Run(2f);
+			Assert.Equal(6, Tiles);
+			Assert.Equal(50, Game.CurrentFiveTileCost);
+		}
+
 		[Fact]
 		public void LeavingKeepsTheBoardAndPiecesForTheNextStartAlsoAfterARestart()
 		{
