@@ -47,9 +47,9 @@ namespace GameTests
 		}
 
 		/// <summary>Writes the saves before the game starts: the classic tutorial done; Block Lock's hex tutorial done unless asked, and its board and pieces.</summary>
-		static void Save(List<List<int>> board = null, OptionProperties[] pieces = null, bool tutorial = false, int score = 0)
+		static void Save(List<List<int>> board = null, OptionProperties[] pieces = null, bool tutorial = false, int score = 0, bool help = false)
 		{
-			var progress = new PlayerPrefrence { IsTutorial = tutorial, IsPowerHelpPopUpCalled = true, SavedClassicScore = score };
+			var progress = new PlayerPrefrence { IsTutorial = tutorial, IsPowerHelpPopUpCalled = !help, SavedClassicScore = score };
 			if (board != null) progress.SavedBoardClassic = board;
 			if (pieces != null) progress.OptionsForClassic = pieces.ToList();
 			GameEngine.SavePlayerData("Config", GameEngine.Serialize(typeof(PlayerPrefrence), progress, SerializationType.XML));
@@ -258,6 +258,39 @@ namespace GameTests
 			Engine.Run(2f);
 			Assert.Equal(6, Tiles);
 			Assert.Equal(50, Game.CurrentFiveTileCost);
+		}
+
+		[Fact]
+		public void ThePowerUpHelpShowsOnceWhenTheBoardIsNearlyFull()
+		{
+			var board = FullBoard();
+			foreach (var rc in new[] { "22", "23", "33", "14", "41", "02", "30" }) board[rc[0] - '0'][rc[1] - '0'] = -1;
+			Save(board, new[] { Single(7), Single(7), Single(7) }, help: true);
+			StartBlockLock();
+			Assert.Equal("tryPowers", UIInput.FindActive("PopupWindow/popupContent/Title").GetComponent<Valtanix.UI.Label>().LocaleKey);
+			Assert.True(Core.UI.GetWindow(AppModule.OverModalsHUDName).IsVisible);
+			Press("Buttons/Button(Clone)");
+			Engine.Run(1f);
+			Assert.False(Core.UI.GetWindow(AppModule.OverModalsHUDName).IsVisible);
+
+			Engine.Quit();
+			StartBlockLock();
+			Assert.Null(Value("22"));
+			Assert.False(Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible);
+		}
+
+		[Fact]
+		public void RestartingAfterTheQuestionStartsANewBoardAndScore()
+		{
+			Save(Board(("11", 3)), new[] { Single(2), Single(0), Single(1) }, score: 90);
+			StartBlockLock();
+			Press("StandardGameHUD/Restart");
+			Engine.Run(0.5f);
+			Press("MessageDialog/Button1");
+			Engine.Run(2f);
+			Assert.Equal(0, Game.CurrentScore);
+			Assert.InRange(Tiles, 1, 10);
+			Assert.True(Game.GeneratedOptions.All(o => o != null));
 		}
 
 		[Fact]
