@@ -294,6 +294,27 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void TheMenuPointsAtTheCardStoreOnceAPlayerOfLevelFiveHasAChest()
+		{
+			Save();
+			Engine.Boot("Init");
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("BlockLock/Play") != null, 20));
+			Assert.False(Core.UI.GetWindow<TutorialUIWindow>().IsVisible);
+			Core.Data.GetProperty<int>("PlayerExperience").Value = 1500;
+			Core.Data.GetProperty<bool>("ModeUnlocked_Challenge", Valtanix.Data.Preferences.Persistence.Cloud).Value = true;
+			Core.Store.AddConsumableItems("chest_00", 1);
+
+			// The hint comes when the main menu shows again.
+			Press("BlockLock/Play");
+			Engine.Run(1f);
+			InputState.Key(KeyCode.Escape);
+			Engine.Run(2f);
+			Assert.True(Core.UI.GetWindow<TutorialUIWindow>().IsVisible);
+			Assert.True(TutorialHUD.Instance.IsVisible);
+			Assert.True(TutorialUIWindow.IsDoneTutorialUIStep(TutorialUIWindow.eSteps.OpenStoreCards));
+		}
+
+		[Fact]
 		public void LeavingKeepsTheBoardAndPiecesForTheNextStartAlsoAfterARestart()
 		{
 			Save(Board(("11", 3)), new[] { Single(2), Single(0), Single(1) });
