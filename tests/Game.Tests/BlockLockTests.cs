@@ -47,9 +47,9 @@ namespace GameTests
 		}
 
 		/// <summary>Writes the saves before the game starts: the classic tutorial done; Block Lock's hex tutorial done unless asked, and its board and pieces.</summary>
-		static void Save(List<List<int>> board = null, OptionProperties[] pieces = null, bool tutorial = false, int score = 0)
+		static void Save(List<List<int>> board = null, OptionProperties[] pieces = null, bool tutorial = false, int score = 0, bool help = false)
 		{
-			var progress = new PlayerPrefrence { IsTutorial = tutorial, IsPowerHelpPopUpCalled = true, SavedClassicScore = score };
+			var progress = new PlayerPrefrence { IsTutorial = tutorial, IsPowerHelpPopUpCalled = !help, SavedClassicScore = score };
 			if (board != null) progress.SavedBoardClassic = board;
 			if (pieces != null) progress.OptionsForClassic = pieces.ToList();
 			GameEngine.SavePlayerData("Config", GameEngine.Serialize(typeof(PlayerPrefrence), progress, SerializationType.XML));
@@ -199,6 +199,119 @@ namespace GameTests
 			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10));
 			Assert.Equal(2, Game.EarnedCoins);
 			Assert.Empty(Progress.SavedBoardClassic);
+		}
+
+		static int Tiles { get { return Game.GeneratedCells.Sum(r => r.Count(c => c.LinkedObject != null)); } }
+
+		/// <summary>Presses a power-up of the game HUD and pays for it in coins.</summary>
+		static void PowerUp(string name)
+		{
+			Press("StandardGameHUD/" + name);
+			Engine.Run(0.5f);
+			Press("ForCoins");
+			Engine.Run(2f);
+		}
+
+		[Fact]
+		public void ThePowerUpsArePaidInCoinsAtDoublingPrices()
+		{
+			Save(Board(("11", 3), ("20", 0), ("21", 1), ("40", 2), ("42", 0), ("44", 1), ("03", 5)), new[] { Single(2), Single(0), Single(1) });
+			StartBlockLock(1000);
+
+			PowerUp("RemoveTiles");
+			Assert.Equal(2, Tiles);
+			Assert.Equal(950, Core.Store.GetCurrencyCount());
+			Assert.Equal(100, Game.CurrentFiveTileCost);
+
+			DragPiece(0, "33");
+			Assert.Equal(3, Tiles);
+			PowerUp("Undo");
+			Assert.Equal(2, Tiles);
+			Assert.Null(Value("33"));
+			Assert.Equal(900, Core.Store.GetCurrencyCount());
+
+			PowerUp("BlockLockPowerUps/SwitchTiles");
+			WorldInput.Tap(WorldInput.FindActive("Cell_11"));
+			WorldInput.Tap(WorldInput.FindActive("Cell_32"));
+			Engine.Run(1f);
+			Assert.Null(Value("11"));
+			Assert.Equal("8", Value("32"));
+			Assert.Equal(650, Core.Store.GetCurrencyCount());
+
+			Press("PopupWindow/background/Background");
+			Engine.Run(1f);
+			var before = Game.GeneratedOptions.ToArray();
+			PowerUp("BlockLockPowerUps/RerollOptions");
+			Assert.True(Game.GeneratedOptions.All(o => o != null && !before.Contains(o)));
+			Assert.Equal(600, Core.Store.GetCurrencyCount());
+			Assert.Equal(100, Game.CurrentNewSetsCost);
+		}
+
+		[Fact]
+		public void WithoutCoinsAPowerUpIsRefused()
+		{
+			Save(Board(("11", 3), ("20", 0), ("21", 1), ("40", 2), ("42", 0), ("44", 1)), new[] { Single(2), Single(0), Single(1) });
+			StartBlockLock();
+			Press("StandardGameHUD/RemoveTiles");
+			Engine.Run(1f);
+			if (UIInput.FindActive("ForCoins") != null) Press("ForCoins");
+			Engine.Run(2f);
+			Assert.Equal(6, Tiles);
+			Assert.Equal(50, Game.CurrentFiveTileCost);
+		}
+
+		[Fact]
+		public void ThePowerUpHelpShowsOnceWhenTheBoardIsNearlyFull()
+		{
+			var board = FullBoard();
+			foreach (var rc in new[] { "22", "23", "33", "14", "41", "02", "30" }) board[rc[0] - '0'][rc[1] - '0'] = -1;
+			Save(board, new[] { Single(7), Single(7), Single(7) }, help: true);
+			StartBlockLock();
+			Assert.Equal("tryPowers", UIInput.FindActive("PopupWindow/popupContent/Title").GetComponent<Valtanix.UI.Label>().LocaleKey);
+			Assert.True(Core.UI.GetWindow(AppModule.OverModalsHUDName).IsVisible);
+			Press("Buttons/Button(Clone)");
+			Engine.Run(1f);
+			Assert.False(Core.UI.GetWindow(AppModule.OverModalsHUDName).IsVisible);
+
+			Engine.Quit();
+			StartBlockLock();
+			Assert.Null(Value("22"));
+			Assert.False(Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible);
+		}
+
+		[Fact]
+		public void RestartingAfterTheQuestionStartsANewBoardAndScore()
+		{
+			Save(Board(("11", 3)), new[] { Single(2), Single(0), Single(1) }, score: 90);
+			StartBlockLock();
+			Press("StandardGameHUD/Restart");
+			Engine.Run(0.5f);
+			Press("MessageDialog/Button1");
+			Engine.Run(2f);
+			Assert.Equal(0, Game.CurrentScore);
+			Assert.InRange(Tiles, 1, 10);
+			Assert.True(Game.GeneratedOptions.All(o => o != null));
+		}
+
+		[Fact]
+		public void TheMenuPointsAtTheCardStoreOnceAPlayerOfLevelFiveHasAChest()
+		{
+			Save();
+			Engine.Boot("Init");
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("BlockLock/Play") != null, 20));
+			Assert.False(Core.UI.GetWindow<TutorialUIWindow>().IsVisible);
+			Core.Data.GetProperty<int>("PlayerExperience").Value = 1500;
+			Core.Data.GetProperty<bool>("ModeUnlocked_Challenge", Valtanix.Data.Preferences.Persistence.Cloud).Value = true;
+			Core.Store.AddConsumableItems("chest_00", 1);
+
+			// The hint comes when the main menu shows again.
+			Press("BlockLock/Play");
+			Engine.Run(1f);
+			InputState.Key(KeyCode.Escape);
+			Engine.Run(2f);
+			Assert.True(Core.UI.GetWindow<TutorialUIWindow>().IsVisible);
+			Assert.True(TutorialHUD.Instance.IsVisible);
+			Assert.True(TutorialUIWindow.IsDoneTutorialUIStep(TutorialUIWindow.eSteps.OpenStoreCards));
 		}
 
 		[Fact]
