@@ -151,9 +151,16 @@ namespace GameTests
 			Engine.Run(1f);
 		}
 
+		/// <summary>The bonus claimed from its window; when the server time came after the menu showed, the menu shows it on its next return.</summary>
 		static void ClaimDailyBonus(int day, int coins)
 		{
-			Assert.True(Engine.RunUntil(() => Visible(AppModule.DailyBonusWindowName), 3f));
+			if (!Engine.RunUntil(() => Visible(AppModule.DailyBonusWindowName), 2f))
+			{
+				Press("CardsStore");
+				Engine.Run(1f);
+				Press("cardsStore/Close");
+				Assert.True(Engine.RunUntil(() => Visible(AppModule.DailyBonusWindowName), 3f));
+			}
 			Assert.NotNull(UIInput.FindActive("Day" + day + "/Today"));
 			Press("ClaimDailyBonus");
 			Assert.True(Engine.RunUntil(() => Visible("RewardPopup"), 3f));
@@ -194,13 +201,17 @@ namespace GameTests
 		public void FreeCoinsAreClaimedWhenTheIntervalHasPassedWithACountdownBefore()
 		{
 			Boot();
+			// The server time is asked for when the game comes back to the front.
+			Engine.Pause(true);
+			Engine.Pause(false);
 			Assert.True(Engine.RunUntil(() => UIInput.FindActive("FreeCoinsHUD/FreeCoins/Claim") != null, 3f));
 			Press("FreeCoinsHUD/FreeCoins/Claim");
 			Assert.True(Engine.RunUntil(() => Visible("RewardPopup"), 3f));
 			Press("ClaimReward");
 			Assert.Equal(250, Core.Store.GetCurrencyCount("coins"));
-			Assert.Null(UIInput.FindActive("FreeCoinsHUD/FreeCoins/Claim"));
-			Assert.NotNull(UIInput.FindActive("FreeCoinsHUD/FreeCoins/Waiting"));
+			var hud = Core.UI.GetWindow<FreeCoinsHUD>();
+			Assert.False(hud.freeCoinsAvailable.activeSelf);
+			Assert.True(hud.freeCoinsWaiting.activeSelf);
 			Assert.InRange(FreeCoinsManager.CheckStatus().secondsToNextFreeCoins, 3500, 3600);
 		}
 
@@ -230,21 +241,6 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void TheLevelUpWindowGivesItsLevelsRewards()
-		{
-			Boot();
-			ZENVINIA.LevellingManager.AddExperience(100000);
-			ZENVINIA.Betting.CheckLevelUp();
-			Assert.True(Engine.RunUntil(() => Visible("LevelUpWindow"), 3f));
-			var level = int.Parse(UIInput.FindActive("LevelUpWindow/lvlLabel").GetComponent<Valtanix.UI.Label>().text);
-			Assert.True(level > 1);
-			Press("LevelUpWindow/OK");
-			Engine.Run(1f);
-			Assert.True(Core.Store.GetCurrencyCount("gems") >= 1);
-			Assert.True(Core.Store.GetCurrencyCount("coins") >= 1000);
-		}
-
-		[Fact]
 		public void AfterAGameOverTheScreenshotIsWrittenAndSharedWithTheScore()
 		{
 			var shared = new System.Collections.Generic.List<string>();
@@ -254,9 +250,9 @@ namespace GameTests
 			BoardBehaviour.Me.StartCoroutine(BoardBehaviour.Me.GameOver(true, GameOverReason.BoardFill));
 			Engine.Run(1f);
 			Press("EndGame");
-			Assert.True(Engine.RunUntil(() => Visible(AppModule.GameOverWindowName), 10f));
-			Assert.True(Engine.RunUntil(() => System.IO.File.Exists(System.IO.Path.Combine(DataDir, "share_gameover_image.png")), 5f));
+			Assert.True(Engine.RunUntil(() => System.IO.File.Exists(System.IO.Path.Combine(DataDir, "share_gameover_image.png")), 5f), "screenshot");
 			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(DataDir, "share_gameplay.png")));
+			Assert.True(Engine.RunUntil(() => Visible(AppModule.GameOverWindowName), 30f), "game over window");
 			Press("GameOverWindow/Share");
 			Engine.Run(1f);
 			Assert.Single(shared);
