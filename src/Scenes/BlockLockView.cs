@@ -14,6 +14,22 @@ public static class BlockLockView
 	const int BoardLayer = 12;
 
 	/// <summary>
+	/// Gives the Init scene's particle handler the samples of Block Lock's merges: the growing
+	/// number and the combo text.
+	/// </summary>
+	public static void BuildInit(Transform root)
+	{
+		var particles = root.GetComponentInChildren<CustomParticlesHandler>(true);
+		foreach (var sample in new[] { particles.growingNumberParticleCC2, particles.floatingTextParticleCC2 })
+		{
+			var particle = sample.AddComponent<CustomParticle>();
+			particle.valueFont = sample.AddComponent<TextMesh>();
+			particle.duration = 0.5f;
+			sample.SetActive(false);
+		}
+	}
+
+	/// <summary>
 	/// Builds the Block Lock game under the game scene's "elrilio2" object, and its windows under
 	/// the game scene's canvas.
 	/// </summary>
@@ -49,11 +65,20 @@ public static class BlockLockView
 		game.ScoreTransform.SetParent(root, false);
 		game.ScoreTransform.localPosition = new Vector3(0f, 7f, 0f);
 
+		View.Add<MSOnPSManager>(root, "MSOnPSManager").dust = View.Add<SpriteRenderer>(prefabs.transform, "Dust").gameObject;
 		View.Add<CC2Tutorial>(root, "CC2Tutorial");
 		var hand = new GameObject("TutorialHand");
 		hand.transform.SetParent(root, false);
 		View.Add<SpriteRenderer>(hand.transform, "Hand");
 		hand.AddComponent<AnimateHand>();
+
+		if (canvas.GetComponentInChildren<CheeseWindow>(true) == null)
+		{
+			var cheese = View.Window<CheeseWindow>(canvas, AppModule.CheeseWindowName);
+			cheese.background = Spotlight(cheese.transform).GetComponent<CheeseBackgroundScript>();
+			var close = cheese.background.gameObject.AddComponent<CheeseButton>();
+			close.onClick.AddPersistentListener(close, "ButtonPressed");
+		}
 	}
 
 	/// <summary>
