@@ -127,6 +127,8 @@ public static class EconomyViews
 		var sample = View.Add<WildCardScrollElement>(scroller.transform, "Card");
 		sample.gameObject.AddComponent<RectTransform>();
 		sample.wildCardImage = sample.gameObject.AddComponent<RawImage>();
+		// The card takes the press, so that its click (zoom) is its own and not its window's.
+		sample.gameObject.AddComponent<Button>();
 		sample.gameObject.SetActive(false);
 		scroller.elementSample = sample;
 

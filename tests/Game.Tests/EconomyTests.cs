@@ -279,7 +279,10 @@ namespace GameTests
 			Press("Card(Clone)");
 			Assert.True(Visible("ZoomWildCardWindow"));
 			Assert.NotNull(Core.UI.GetWindow<ZoomWildCardWindow>().zoomedWildCard.texture);
-			Press("Card(Clone)");
+			// A touch anywhere on the screen closes it.
+			InputState.Press(new Vector2(540f, 960f));
+			Engine.Frame();
+			InputState.Release();
 			Assert.True(Engine.RunUntil(() => !Visible("ZoomWildCardWindow"), 3f));
 		}
 
