@@ -100,7 +100,6 @@ public static class GameScene
 		powerUp.powerupType = type;
 		powerUp.powerupButton = powerUp.gameObject.AddComponent<Button>();
 		powerUp.powerupButton.onClick.AddPersistentListener(powerUp, "UsePowerUp");
-		View.Label(powerUp.transform, "Cost");
 		View.Fill(powerUp);
 		return powerUp;
 	}

@@ -23,8 +23,10 @@ public static class InitScene
 		View.Fill(utility);
 
 		var sounds = View.Fill(View.Add<SoundsManager>(root, "SoundsManager"));
-		sounds.gameSounds.Add(SoundsManager.GameSoundsTypes.MergeTiles, new SoundsManager.GameSound { defaultSound = "MergeTiles", uniqueModeSound = new SoundsManager.GameModesSoundsDictionary() });
-		sounds.gameSounds.Add(SoundsManager.GameSoundsTypes.ComboMerge, new SoundsManager.GameSound { defaultSound = "ComboMerge", uniqueModeSound = new SoundsManager.GameModesSoundsDictionary() });
+		foreach (var type in new[] { SoundsManager.GameSoundsTypes.MergeTiles, SoundsManager.GameSoundsTypes.ComboMerge })
+		{
+			sounds.gameSounds.Add(type, new SoundsManager.GameSound { defaultSound = type.ToString(), uniqueModeSound = new SoundsManager.GameModesSoundsDictionary() });
+		}
 		View.Add<bTween>(root, "bTween");
 		View.Fill(View.Add<PrefabsFactory>(root, "PrefabsFactory"));
 		View.Add<ResourcesHandler>(root, "ResourcesHandler");
