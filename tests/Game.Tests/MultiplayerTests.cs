@@ -105,7 +105,7 @@ namespace GameTests
 				for (int i = 0; i < 3; i++)
 				{
 					Assert.True(Engine.RunUntil(() => Core.UI.GetWindow<RewardPopup>().IsVisible, 5f));
-					InputState.Key(KeyCode.Escape);
+					UIInput.Click(UIInput.FindActive("RewardPopup/ClaimReward"));
 					Engine.Run(1f);
 				}
 			}
