@@ -14,7 +14,6 @@ namespace GameTests
 		{
 			WildCardsHandler.instance = null;
 			WildCardsHandler.OnAvailableCardsUpdate = null;
-			Engine.Echo = true;
 			Engine.Boot("Init");
 			Assert.True(Engine.RunUntil(() => Cards != null && Core.States.Active != null && Core.States.Active.Key == "menu", 20f));
 			Engine.Run(1f);
@@ -289,6 +288,38 @@ namespace GameTests
 		static eCardType[] Scrolled()
 		{
 			return Object.FindObjectsOfType<WildCardScrollElement>().Where(e => e.gameObject.activeInHierarchy && e.userWildCard != null).Select(e => e.userWildCard.type).ToArray();
+		}
+
+		[Fact]
+		public void CardsInPlayGiveFreePowerUpsFewerNewTilesAndMoreCoins()
+		{
+			Boot();
+			StartClassic();
+			var undo = Object.FindObjectsOfType<PowerUpButton>().First(b => b.powerupType == PowerUpButton.ePowerUpType.Undo && b.isHUDButton);
+			Cards.UseWildCard(new UserWildCard(eCardType.FreeUndos, eCardMode.Classic, eRarity.Gold, 1));
+			Engine.Run(0.5f);
+			var freeUses = typeof(PowerUpButton).GetField("freeUsesLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			Assert.Equal("x3", ((Valtanix.UI.Label)freeUses.GetValue(undo)).text);
+
+			// An epic card of fewer new tiles leaves one new tile a move: the next values shown after a move.
+			Cards.UseWildCard(new UserWildCard(eCardType.LessNewTiles, eCardMode.Classic, eRarity.Epic, 1));
+			BoardBehaviour.Me.RemoveAllTiles();
+			Engine.Run(0.2f);
+			BoardBehaviour.Me.SetTile(4, 5, 1);
+			WorldInput.Tap(WorldInput.FindActive("Tile 4,5"));
+			Engine.Run(0.5f);
+			WorldInput.Tap(WorldInput.FindActive("Tile 0,0"));
+			Engine.Run(3f);
+			Assert.Single(BoardBehaviour.Me.NextVals.GetComponentsInChildren<UnityEngine.UI.Image>());
+
+			// A gold coins card adds 30% to the coins of the game.
+			Cards.UseWildCard(new UserWildCard(eCardType.CoinsGain, eCardMode.Classic, eRarity.Gold, 1));
+			GUtility.Me.CurPMode.CoinAwarded = 100;
+			BoardBehaviour.Me.StartCoroutine(BoardBehaviour.Me.GameOver(true, GameOverReason.BoardFill));
+			Engine.Run(1f);
+			Press("EndGame");
+			Assert.True(Engine.RunUntil(() => GUtility.Me.CoinEarned > 0, 10f));
+			Assert.Equal(130, GUtility.Me.CoinEarned);
 		}
 	}
 }
