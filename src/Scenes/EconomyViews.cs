@@ -62,7 +62,7 @@ public static class EconomyViews
 	{
 		var hud = View.Window<PickACardHud>(canvas, AppModule.PickACardHUDName);
 		hud.gameObject.AddComponent<RectTransform>();
-		hud.visibleDuration = 10f;
+		hud.visibleDuration = 20f;
 		hud.topDownDecayMaterial = new Material((Shader)null);
 		hud.timer = View.Label(hud.transform, "Timer");
 		hud.defaultUI = UIElements(hud.transform, "Default");
