@@ -18,7 +18,7 @@ namespace GameTests
 
 		static string Text(string path)
 		{
-			return UIInput.FindActive(path).GetComponent<Valtanix.UI.Label>().text;
+			return UIInput.FindActive(path).GetComponent<UnityEngine.UI.Text>().text;
 		}
 
 		/// <summary>Presses the tutorial's next button whenever it shows, until the step's message reads the key.</summary>
@@ -153,6 +153,57 @@ namespace GameTests
 			Assert.Equal(coins, Core.Store.GetCurrencyCount("coins"));
 		}
 	
+		/// <summary>Six minutes before the week ends: the brawl closes after one, the week turns after six.</summary>
+		const string WeekEnd = "2026-12-20T23:54:00Z";
+
+		public override void Dispose()
+		{
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", null);
+			base.Dispose();
+		}
+
+		[Fact]
+		public void BrawlOfTheWeekFromItsTileTimesOut()
+		{
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", WeekEnd);
+			BootPastTheClassicTutorial();
+			var brawl = (GameModes)GameModesHandler.GetBrawlNumber(ZENVINIA.MultiplayerState.weekMode);
+			Press("Brawls/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+			Engine.Run(0.5f);
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive && Singleton<GUtility>.Me.GameStatus == GamePlayState.Gameplay, 10f));
+			Assert.Equal(brawl, Singleton<GUtility>.Me.gameMode);
+
+			// The countdown to the server's close, five minutes before the week's end.
+			Engine.Run(3f);
+			var countdown = GameObject.Find("BrawlTimer").GetComponent<BrawlsTimer>().timeLeftText;
+			Assert.True(countdown.gameObject.activeInHierarchy);
+			string shown = countdown.text;
+			Assert.Matches(@"^\d+s$", shown);
+			Engine.Run(10f);
+			Assert.NotEqual(shown, countdown.text);
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 70f));
+			Assert.Equal(brawl + "Name", Core.UI.GetWindow<GameOverWindow>().titleLabel.text);
+		}
+
+		[Fact]
+		public void BrawlDataIsResetWhenTheWeekChanges()
+		{
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", WeekEnd);
+			Engine.Boot("Init");
+			Engine.Run(3f);
+			int before = BrawlsDataHandler.mode;
+			// The next week's brawl was played seven weeks ago.
+			int next = GameModesHandler.GetBrawlNumber(new[] { "Mind_the_gap", "Without_one", "Board_presence", "Decorating_spree", "In_the_clouds", "Cells_go_boom", "Battery_issue" }[(ZENVINIA.MultiplayerState.week + 1) % 7]);
+			Singleton<GUtility>.Me.PProgress.Modes[next].BestScore = 500;
+			Engine.Run(370f);
+			Assert.Equal(next, BrawlsDataHandler.mode);
+			Assert.NotEqual(before, next);
+			Assert.Equal(0, Singleton<GUtility>.Me.PProgress.Modes[next].BestScore);
+			Assert.InRange(BrawlsDataHandler.TimeLeft, 6 * 24 * 3600, 7 * 24 * 3600);
+		}
+
 		[Fact]
 		public void BrawlOfTheWeekAndItsCountdownFromTheDate()
 		{
