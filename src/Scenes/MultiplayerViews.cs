@@ -83,7 +83,7 @@ public static class MultiplayerViews
 	{
 		View.Add<BrawlsTimersHandler>(canvas, "BrawlsTimersHandler");
 		var mailBox = View.Window<MailBoxWindow>(canvas, MailBoxWindow.windowKey);
-		mailBox.scroller = View.Add<ScrollRectSnap>(mailBox.transform, "scroller");
+		mailBox.scroller = View.Add<RectTransform>(mailBox.transform, "scroller").gameObject.AddComponent<ScrollRectSnap>();
 		View.Fill(mailBox.scroller);
 		mailBox.prefScrollGO = View.Add<RectTransform>(mailBox.transform, "Page").gameObject;
 		mailBox.prefScrollGO.SetActive(false);

@@ -188,6 +188,25 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void MailboxListsTheBrawlMailAndStartsTheBrawl()
+		{
+			BootPastTheClassicTutorial();
+			Assert.True(MailSystem.instance.CheckForMails());
+			Press("TopHud/Mail");
+			Engine.Run(1f);
+			Assert.True(Core.UI.GetWindow(MailBoxWindow.windowKey).IsVisible);
+			Assert.Single(Object.FindObjectsOfType<BrawlMail>());
+			Assert.Empty(Object.FindObjectsOfType<MultiplayerReward>());
+			Assert.Equal((GameModes)BrawlsDataHandler.mode + "Name", Text("BrawlMail(Clone)/Title"));
+			Press("BrawlMail(Clone)/Play");
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive, 5f));
+			Assert.Equal((GameModes)BrawlsDataHandler.mode, Singleton<GUtility>.Me.gameMode);
+
+			// A brawl played takes its mail away.
+			Assert.False(MailSystem.instance.CheckForMails());
+		}
+
+		[Fact]
 		public void BrawlDataIsResetWhenTheWeekChanges()
 		{
 			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", WeekEnd);
