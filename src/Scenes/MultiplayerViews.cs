@@ -31,10 +31,10 @@ public static class MultiplayerViews
 		modes[(int)GameModes.Multiplayer].Column = 7;
 		modes[(int)GameModes.Multiplayer].Row = 8;
 
-		// The match's effects: the growing score and combo text of a merge, the countdown of a time-out, and the
+		// The match's effects: the growing score and combo text of a merge, the countdown of a time-out, the battery's gain, and the
 		// background's stripes that light up on a big merge.
 		var particles = root.GetComponentInChildren<CustomParticlesHandler>(true);
-		foreach (var particle in new[] { particles.growingNumberParticle, particles.floatingTextParticle, particles.timesUpParticle })
+		foreach (var particle in new[] { particles.growingNumberParticle, particles.floatingTextParticle, particles.timesUpParticle, particles.energyGainParticle })
 		{
 			var text = particle.GetComponent<CustomParticle>() ?? particle.AddComponent<CustomParticle>();
 			text.valueFont = particle.GetComponent<TextMesh>() ?? particle.AddComponent<TextMesh>();

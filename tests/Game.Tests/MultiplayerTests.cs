@@ -206,6 +206,42 @@ namespace GameTests
 			Assert.False(MailSystem.instance.CheckForMails());
 		}
 
+		/// <summary>An empty board but for a 1 at (4,5), moved to (0,0).</summary>
+		static void MoveOne()
+		{
+			BoardBehaviour.Me.RemoveAllTiles();
+			Engine.Run(0.2f);
+			BoardBehaviour.Me.SetTile(4, 5, 1);
+			Tap(4, 5);
+			Tap(0, 0);
+			Engine.Run(2f);
+		}
+
+		[Fact]
+		public void BatteryBrawlSpendsEnergyOnMovesGainsItOnMergesAndEndsEmpty()
+		{
+			// A week of the Battery brawl.
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", "2027-01-05T12:00:00Z");
+			BootPastTheClassicTutorial();
+			Assert.Equal("Battery_issue", ZENVINIA.MultiplayerState.weekMode);
+			Press("Brawls/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+			Engine.Run(0.5f);
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive && Singleton<GUtility>.Me.GameStatus == GamePlayState.Gameplay, 10f));
+			Engine.Run(3f);
+			var battery = GameObject.Find("Battery").GetComponent<BatteryIssueScreen>().batteryValue;
+			Assert.Equal("100%", battery.text);
+
+			MoveOne();
+			Assert.Equal("90%", battery.text);
+			MergeFour();
+			Assert.Equal("85%", battery.text);
+			for (int i = 0; i < 9; i++) MoveOne();
+			Assert.Equal("0%", battery.text);
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10f));
+		}
+
 		[Fact]
 		public void BrawlDataIsResetWhenTheWeekChanges()
 		{
