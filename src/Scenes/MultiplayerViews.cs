@@ -82,6 +82,11 @@ public static class MultiplayerViews
 	public static void BuildMenu(Transform canvas)
 	{
 		View.Add<BrawlsTimersHandler>(canvas, "BrawlsTimersHandler");
+
+		// The ranking window's leaderboard opens the full rankings.
+		var ranking = canvas.GetComponentInChildren<RankingWindow>(true);
+		View.Button<Button>(ranking.leaderboard.transform, "Rankings", ranking, "ShowRankings");
+
 		var mailBox = View.Window<MailBoxWindow>(canvas, MailBoxWindow.windowKey);
 		mailBox.scroller = View.Add<RectTransform>(mailBox.transform, "scroller").gameObject.AddComponent<ScrollRectSnap>();
 		View.Fill(mailBox.scroller);
@@ -168,6 +173,7 @@ public static class MultiplayerViews
 			ranks.worldRankBar = RankBar(ranks.transform, "WorldRank");
 			ranks.countryRankBar = RankBar(ranks.transform, "CountryRank");
 			View.Button<Button>(ranks.transform, "Rankings", ranks, "ShowFullScreenLeaderboards");
+			View.Label(window.noInternetConnectionGO.transform, "NoConnection", "checkInternet");
 		}
 	}
 

@@ -185,6 +185,13 @@ namespace GameTests
 			Assert.NotEqual(shown, countdown.text);
 			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 70f));
 			Assert.Equal(brawl + "Name", Core.UI.GetWindow<GameOverWindow>().titleLabel.text);
+
+			// With no server the rank panel says there is no connection.
+			Engine.Run(2f);
+			var window = Core.UI.GetWindow<GameOverWindow>();
+			Assert.False(window.leaderboardsGO.activeSelf);
+			Assert.True(window.noInternetConnectionGO.activeInHierarchy);
+			Assert.Equal("checkInternet", window.noInternetConnectionGO.GetComponentInChildren<Valtanix.UI.Label>().text);
 		}
 
 		[Fact]
@@ -240,6 +247,18 @@ namespace GameTests
 			for (int i = 0; i < 9; i++) MoveOne();
 			Assert.Equal("0%", battery.text);
 			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10f));
+		}
+
+		[Fact]
+		public void RankingWindowOfflineSaysThereIsNoConnection()
+		{
+			BootPastTheClassicTutorial();
+			Press("Brawls/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+			Engine.Run(0.5f);
+			Press("RankingWindow/leaderboard/Rankings");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("MessageDialog").IsVisible, 3f));
+			Assert.Equal("checkInternet", Text("MessageDialog/Text"));
 		}
 
 		[Fact]
