@@ -142,14 +142,16 @@ namespace GameTests
 		[Fact]
 		public void StakeMatchWithNoServerKeepsTheStake()
 		{
-			Engine.Boot("Init");
-			Engine.Run(3f);
+			BootPastTheClassicTutorial();
+			Core.Store.AddCurrency(1000);
 			int coins = Core.Store.GetCurrencyCount("coins");
+			// The ranking window's play button of Multiplayer, once its tutorial is done.
 			ZENVINIA.Betting.ShowStakeChooseWindow();
 			Engine.Run(1f);
 			Press("ChooseStakeWindow/Stake0");
 			Engine.Run(15f);
-			Assert.True(UIInput.FindActive("MessageDialog") != null);
+			Assert.True(Core.UI.GetWindow("MessageDialog").IsVisible);
+			Assert.Equal("PhotonFailedText", Text("MessageDialog/Text"));
 			Assert.Equal(coins, Core.Store.GetCurrencyCount("coins"));
 		}
 	
