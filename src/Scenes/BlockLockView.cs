@@ -14,6 +14,22 @@ public static class BlockLockView
 	const int BoardLayer = 12;
 
 	/// <summary>
+	/// Gives the Init scene's particle handler the samples of Block Lock's merges: the growing
+	/// number and the combo text.
+	/// </summary>
+	public static void BuildInit(Transform root)
+	{
+		var particles = root.GetComponentInChildren<CustomParticlesHandler>(true);
+		foreach (var sample in new[] { particles.growingNumberParticleCC2, particles.floatingTextParticleCC2 })
+		{
+			var particle = sample.AddComponent<CustomParticle>();
+			particle.valueFont = sample.AddComponent<TextMesh>();
+			particle.duration = 0.5f;
+			sample.SetActive(false);
+		}
+	}
+
+	/// <summary>
 	/// Builds the Block Lock game under the game scene's "elrilio2" object, and its windows under
 	/// the game scene's canvas.
 	/// </summary>
@@ -49,11 +65,84 @@ public static class BlockLockView
 		game.ScoreTransform.SetParent(root, false);
 		game.ScoreTransform.localPosition = new Vector3(0f, 7f, 0f);
 
+		View.Add<MSOnPSManager>(root, "MSOnPSManager").dust = View.Add<SpriteRenderer>(prefabs.transform, "Dust").gameObject;
 		View.Add<CC2Tutorial>(root, "CC2Tutorial");
 		var hand = new GameObject("TutorialHand");
 		hand.transform.SetParent(root, false);
 		View.Add<SpriteRenderer>(hand.transform, "Hand");
 		hand.AddComponent<AnimateHand>();
+
+		PowerUps(canvas);
+		if (canvas.GetComponentInChildren<CheeseWindow>(true) == null)
+		{
+			var cheese = View.Window<CheeseWindow>(canvas, AppModule.CheeseWindowName);
+			cheese.background = Spotlight(cheese.transform).GetComponent<CheeseBackgroundScript>();
+			var close = cheese.background.gameObject.AddComponent<CheeseButton>();
+			close.onClick.AddPersistentListener(close, "ButtonPressed");
+		}
+	}
+
+	/// <summary>
+	/// Block Lock's entries of the GUIConfig asset: the confirmations of its own two power-ups
+	/// (move a tile, new pieces) and the icons the power-up help shows over the dimmed screen.
+	/// </summary>
+	public static void BuildConfig(GUIConfig config)
+	{
+		foreach (var type in new[] { PowerUpButton.ePowerUpType.SwitchTiles, PowerUpButton.ePowerUpType.RerollOptions })
+		{
+			string key = type.ToString();
+			config.popupTemplates.powerupsContents.Add(type, new PopupWindow.PowerupContents
+			{
+				confirmContent = new PopupWindow.PopupContent { title = key + "Title", text = key + "Text", forCoinsButton = true, forVideoButton = true },
+				failContent = new PopupWindow.PopupContent { title = key + "Title", text = key + "Unavailable", buttons = new[] { "ok" } }
+			});
+		}
+		config.powerupsPrefabs = new GUIConfig.PowerupsPrefabs
+		{
+			removeTilesPowerup = Icon("RemoveTiles"),
+			undoPowerup = Icon("Undo"),
+			switchTilesPowerup = Icon("SwitchTiles"),
+			rerollOptionsPowerup = Icon("RerollOptions")
+		};
+	}
+
+	/// <summary>
+	/// A power-up's icon, kept out of the scenes as the asset's prefab.
+	/// </summary>
+	static GameObject Icon(string name)
+	{
+		var icon = new GameObject(name + "Icon");
+		icon.AddComponent<UnityEngine.UI.Image>();
+		icon.SetActive(false);
+		Object.DontDestroyOnLoad(icon);
+		return icon;
+	}
+
+	/// <summary>
+	/// The game HUD's buttons of move a tile and new pieces, shown with Block Lock only, and the
+	/// HUD over the modals that the power-up help lays its icons on.
+	/// </summary>
+	static void PowerUps(Transform canvas)
+	{
+		var hud = canvas.Find("StandardGameHUD");
+		var group = new GameObject("BlockLockPowerUps");
+		group.transform.SetParent(hud, false);
+		group.SetActive(false);
+		foreach (var type in new[] { PowerUpButton.ePowerUpType.SwitchTiles, PowerUpButton.ePowerUpType.RerollOptions })
+		{
+			var powerUp = View.Add<PowerUpButton>(group.transform, type.ToString());
+			powerUp.powerupType = type;
+			powerUp.powerupButton = powerUp.gameObject.AddComponent<Button>();
+			powerUp.powerupButton.onClick.AddPersistentListener(powerUp, "UsePowerUp");
+			View.Label(powerUp.transform, "Cost");
+			View.Fill(powerUp);
+		}
+		var initializer = Object.FindObjectOfType<GameplayInitializer>();
+		initializer.gameModesObjects[GameModes.ElriLio2] = new GameplayInitializer.GameModeObjects { includedObjects = new[] { group }, excludedObjects = new GameObject[0] };
+		if (canvas.Find(AppModule.OverModalsHUDName) == null)
+		{
+			View.Window<HudWindow>(canvas, AppModule.OverModalsHUDName).hudLayer = HudWindow.HudLayer.OverModal;
+		}
 	}
 
 	/// <summary>
