@@ -31,8 +31,9 @@ public static class MultiplayerViews
 		modes[(int)GameModes.Multiplayer].Column = 7;
 		modes[(int)GameModes.Multiplayer].Row = 8;
 
-		// The match's effects: the growing score and combo text of a merge, the countdown of a time-out, the battery's gain, and the
-		// background's stripes that light up on a big merge.
+		// The match's effects: the growing score and combo text of a merge, the countdown of a
+		// time-out, the battery's gain, the power-ups' throws and blasts, and the background's
+		// stripes that light up on a big merge.
 		var particles = root.GetComponentInChildren<CustomParticlesHandler>(true);
 		foreach (var particle in new[] { particles.growingNumberParticle, particles.floatingTextParticle, particles.timesUpParticle, particles.energyGainParticle })
 		{

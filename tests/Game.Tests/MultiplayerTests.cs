@@ -1,4 +1,3 @@
-using System.Linq;
 using Multiplayer;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -6,6 +5,7 @@ using Xunit;
 
 namespace GameTests
 {
+	/// <summary>Multiplayer, brawls, mail and rankings with no server: the tutorial match, a stake match, the week's brawl, the Battery brawl, the mailbox and the rankings.</summary>
 	public class MultiplayerTests : TestGame
 	{
 		static void Press(string name)
