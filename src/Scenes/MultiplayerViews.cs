@@ -31,10 +31,11 @@ public static class MultiplayerViews
 		modes[(int)GameModes.Multiplayer].Column = 7;
 		modes[(int)GameModes.Multiplayer].Row = 8;
 
-		// The match's effects: the growing score and combo text of a merge, the countdown of a time-out, and the
-		// background's stripes that light up on a big merge.
+		// The match's effects: the growing score and combo text of a merge, the countdown of a
+		// time-out, the battery's gain, the power-ups' throws and blasts, and the background's
+		// stripes that light up on a big merge.
 		var particles = root.GetComponentInChildren<CustomParticlesHandler>(true);
-		foreach (var particle in new[] { particles.growingNumberParticle, particles.floatingTextParticle, particles.timesUpParticle })
+		foreach (var particle in new[] { particles.growingNumberParticle, particles.floatingTextParticle, particles.timesUpParticle, particles.energyGainParticle })
 		{
 			var text = particle.GetComponent<CustomParticle>() ?? particle.AddComponent<CustomParticle>();
 			text.valueFont = particle.GetComponent<TextMesh>() ?? particle.AddComponent<TextMesh>();
@@ -82,8 +83,13 @@ public static class MultiplayerViews
 	public static void BuildMenu(Transform canvas)
 	{
 		View.Add<BrawlsTimersHandler>(canvas, "BrawlsTimersHandler");
+
+		// The ranking window's leaderboard opens the full rankings.
+		var ranking = canvas.GetComponentInChildren<RankingWindow>(true);
+		View.Button<Button>(ranking.leaderboard.transform, "Rankings", ranking, "ShowRankings");
+
 		var mailBox = View.Window<MailBoxWindow>(canvas, MailBoxWindow.windowKey);
-		mailBox.scroller = View.Add<ScrollRectSnap>(mailBox.transform, "scroller");
+		mailBox.scroller = View.Add<RectTransform>(mailBox.transform, "scroller").gameObject.AddComponent<ScrollRectSnap>();
 		View.Fill(mailBox.scroller);
 		mailBox.prefScrollGO = View.Add<RectTransform>(mailBox.transform, "Page").gameObject;
 		mailBox.prefScrollGO.SetActive(false);
@@ -168,6 +174,7 @@ public static class MultiplayerViews
 			ranks.worldRankBar = RankBar(ranks.transform, "WorldRank");
 			ranks.countryRankBar = RankBar(ranks.transform, "CountryRank");
 			View.Button<Button>(ranks.transform, "Rankings", ranks, "ShowFullScreenLeaderboards");
+			View.Label(window.noInternetConnectionGO.transform, "NoConnection", "checkInternet");
 		}
 	}
 
