@@ -1,4 +1,3 @@
-using System.Linq;
 using Multiplayer;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -6,6 +5,7 @@ using Xunit;
 
 namespace GameTests
 {
+	/// <summary>Multiplayer, brawls, mail and rankings with no server: the tutorial match, a stake match, the week's brawl, the Battery brawl, the mailbox and the rankings.</summary>
 	public class MultiplayerTests : TestGame
 	{
 		static void Press(string name)
@@ -18,7 +18,7 @@ namespace GameTests
 
 		static string Text(string path)
 		{
-			return UIInput.FindActive(path).GetComponent<Valtanix.UI.Label>().text;
+			return UIInput.FindActive(path).GetComponent<UnityEngine.UI.Text>().text;
 		}
 
 		/// <summary>Presses the tutorial's next button whenever it shows, until the step's message reads the key.</summary>
@@ -142,17 +142,144 @@ namespace GameTests
 		[Fact]
 		public void StakeMatchWithNoServerKeepsTheStake()
 		{
-			Engine.Boot("Init");
-			Engine.Run(3f);
+			BootPastTheClassicTutorial();
+			Core.Store.AddCurrency(1000);
 			int coins = Core.Store.GetCurrencyCount("coins");
+			// The ranking window's play button of Multiplayer, once its tutorial is done.
 			ZENVINIA.Betting.ShowStakeChooseWindow();
 			Engine.Run(1f);
 			Press("ChooseStakeWindow/Stake0");
 			Engine.Run(15f);
-			Assert.True(UIInput.FindActive("MessageDialog") != null);
+			Assert.True(Core.UI.GetWindow("MessageDialog").IsVisible);
+			Assert.Equal("PhotonFailedText", Text("MessageDialog/Text"));
 			Assert.Equal(coins, Core.Store.GetCurrencyCount("coins"));
 		}
 	
+		/// <summary>Six minutes before the week ends: the brawl closes after one, the week turns after six.</summary>
+		const string WeekEnd = "2026-12-20T23:54:00Z";
+
+		public override void Dispose()
+		{
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", null);
+			base.Dispose();
+		}
+
+		[Fact]
+		public void BrawlOfTheWeekFromItsTileTimesOut()
+		{
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", WeekEnd);
+			BootPastTheClassicTutorial();
+			var brawl = (GameModes)GameModesHandler.GetBrawlNumber(ZENVINIA.MultiplayerState.weekMode);
+			Press("Brawls/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+			Engine.Run(0.5f);
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive && Singleton<GUtility>.Me.GameStatus == GamePlayState.Gameplay, 10f));
+			Assert.Equal(brawl, Singleton<GUtility>.Me.gameMode);
+
+			// The countdown to the server's close, five minutes before the week's end.
+			Engine.Run(3f);
+			var countdown = GameObject.Find("BrawlTimer").GetComponent<BrawlsTimer>().timeLeftText;
+			Assert.True(countdown.gameObject.activeInHierarchy);
+			string shown = countdown.text;
+			Assert.Matches(@"^\d+s$", shown);
+			Engine.Run(10f);
+			Assert.NotEqual(shown, countdown.text);
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 70f));
+			Assert.Equal(brawl + "Name", Core.UI.GetWindow<GameOverWindow>().titleLabel.text);
+
+			// With no server the rank panel says there is no connection.
+			Engine.Run(2f);
+			var window = Core.UI.GetWindow<GameOverWindow>();
+			Assert.False(window.leaderboardsGO.activeSelf);
+			Assert.True(window.noInternetConnectionGO.activeInHierarchy);
+			Assert.Equal("checkInternet", window.noInternetConnectionGO.GetComponentInChildren<Valtanix.UI.Label>().text);
+		}
+
+		[Fact]
+		public void MailboxListsTheBrawlMailAndStartsTheBrawl()
+		{
+			BootPastTheClassicTutorial();
+			Assert.True(MailSystem.instance.CheckForMails());
+			Press("TopHud/Mail");
+			Engine.Run(1f);
+			Assert.True(Core.UI.GetWindow(MailBoxWindow.windowKey).IsVisible);
+			Assert.Single(Object.FindObjectsOfType<BrawlMail>());
+			Assert.Empty(Object.FindObjectsOfType<MultiplayerReward>());
+			Assert.Equal((GameModes)BrawlsDataHandler.mode + "Name", Text("BrawlMail(Clone)/Title"));
+			Press("BrawlMail(Clone)/Play");
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive, 5f));
+			Assert.Equal((GameModes)BrawlsDataHandler.mode, Singleton<GUtility>.Me.gameMode);
+
+			// A brawl played takes its mail away.
+			Assert.False(MailSystem.instance.CheckForMails());
+		}
+
+		/// <summary>An empty board but for a 1 at (4,5), moved to (0,0).</summary>
+		static void MoveOne()
+		{
+			BoardBehaviour.Me.RemoveAllTiles();
+			Engine.Run(0.2f);
+			BoardBehaviour.Me.SetTile(4, 5, 1);
+			Tap(4, 5);
+			Tap(0, 0);
+			Engine.Run(2f);
+		}
+
+		[Fact]
+		public void BatteryBrawlSpendsEnergyOnMovesGainsItOnMergesAndEndsEmpty()
+		{
+			// A week of the Battery brawl.
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", "2027-01-05T12:00:00Z");
+			BootPastTheClassicTutorial();
+			Assert.Equal("Battery_issue", ZENVINIA.MultiplayerState.weekMode);
+			Press("Brawls/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+			Engine.Run(0.5f);
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive && Singleton<GUtility>.Me.GameStatus == GamePlayState.Gameplay, 10f));
+			Engine.Run(3f);
+			var battery = GameObject.Find("Battery").GetComponent<BatteryIssueScreen>().batteryValue;
+			Assert.Equal("100%", battery.text);
+
+			MoveOne();
+			Assert.Equal("90%", battery.text);
+			MergeFour();
+			Assert.Equal("85%", battery.text);
+			for (int i = 0; i < 9; i++) MoveOne();
+			Assert.Equal("0%", battery.text);
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10f));
+		}
+
+		[Fact]
+		public void RankingWindowOfflineSaysThereIsNoConnection()
+		{
+			BootPastTheClassicTutorial();
+			Press("Brawls/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+			Engine.Run(0.5f);
+			Press("RankingWindow/leaderboard/Rankings");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("MessageDialog").IsVisible, 3f));
+			Assert.Equal("checkInternet", Text("MessageDialog/Text"));
+		}
+
+		[Fact]
+		public void BrawlDataIsResetWhenTheWeekChanges()
+		{
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", WeekEnd);
+			Engine.Boot("Init");
+			Engine.Run(3f);
+			int before = BrawlsDataHandler.mode;
+			// The next week's brawl was played seven weeks ago.
+			int next = GameModesHandler.GetBrawlNumber(new[] { "Mind_the_gap", "Without_one", "Board_presence", "Decorating_spree", "In_the_clouds", "Cells_go_boom", "Battery_issue" }[(ZENVINIA.MultiplayerState.week + 1) % 7]);
+			Singleton<GUtility>.Me.PProgress.Modes[next].BestScore = 500;
+			Engine.Run(370f);
+			Assert.Equal(next, BrawlsDataHandler.mode);
+			Assert.NotEqual(before, next);
+			Assert.Equal(0, Singleton<GUtility>.Me.PProgress.Modes[next].BestScore);
+			Assert.InRange(BrawlsDataHandler.TimeLeft, 6 * 24 * 3600, 7 * 24 * 3600);
+		}
+
 		[Fact]
 		public void BrawlOfTheWeekAndItsCountdownFromTheDate()
 		{
