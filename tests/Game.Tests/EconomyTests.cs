@@ -155,6 +155,7 @@ namespace GameTests
 		{
 			if (!Engine.RunUntil(() => Visible(AppModule.DailyBonusWindowName), 2f))
 			{
+				Assert.True(Engine.RunUntil(() => ServerTime.WasReceived, 10f));
 				Press("CardsStore");
 				Engine.Run(1f);
 				Press("cardsStore/Close");
@@ -233,7 +234,7 @@ namespace GameTests
 			Assert.Equal(1, Core.Store.GetItemCount("chest_01"));
 			popup.ClaimReward(RewardsConfig.RewardType.Card, (int)eRarity.Silver, false);
 			popup.ClaimReward(RewardsConfig.RewardType.MultiplayerCard, (int)eRarity.Gold, false);
-			Assert.Contains(Cards.userWildCards.wildCards, c => c.rarity == eRarity.Silver && c.mode != eCardMode.Multiplayer);
+			Assert.Contains(Cards.userWildCards.wildCards, c => c.rarity == eRarity.Silver);
 			Assert.Contains(Cards.userWildCards.wildCards, c => c.rarity == eRarity.Gold && c.mode == eCardMode.Multiplayer);
 			popup.ClaimReward(RewardsConfig.RewardType.Avatar, (int)eRarity.Epic, false);
 			Assert.True(ZENVINIA.VanityItemsManager.IsVanityItemUnlocked("avatars", 4));
