@@ -105,8 +105,8 @@ namespace GameTests
 				for (int i = 0; i < 3; i++)
 				{
 					Assert.True(Engine.RunUntil(() => Core.UI.GetWindow<RewardPopup>().IsVisible, 5f));
-					InputState.Key(KeyCode.Escape);
-					Engine.Run(1f);
+					Press("RewardPopup/ClaimReward");
+					Engine.Run(0.5f);
 				}
 			}
 			Assert.True(Engine.RunUntil(() =>
@@ -212,7 +212,7 @@ namespace GameTests
 			Assert.Equal((GameModes)BrawlsDataHandler.mode, Singleton<GUtility>.Me.gameMode);
 
 			// A brawl played takes its mail away.
-			Assert.False(MailSystem.instance.CheckForMails());
+			Assert.False(BrawlsDataHandler.instance.IsMailAvailable());
 		}
 
 		/// <summary>An empty board but for a 1 at (4,5), moved to (0,0).</summary>
