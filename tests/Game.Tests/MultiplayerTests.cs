@@ -1,0 +1,294 @@
+using Multiplayer;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+namespace GameTests
+{
+	/// <summary>Multiplayer, brawls, mail and rankings with no server: the tutorial match, a stake match, the week's brawl, the Battery brawl, the mailbox and the rankings.</summary>
+	public class MultiplayerTests : TestGame
+	{
+		static void Press(string name)
+		{
+			var target = UIInput.FindActive(name);
+			Assert.True(target != null, "nothing active named " + name);
+			UIInput.Click(target);
+			Engine.Run(0.5f);
+		}
+
+		static string Text(string path)
+		{
+			return UIInput.FindActive(path).GetComponent<UnityEngine.UI.Text>().text;
+		}
+
+		/// <summary>Presses the tutorial's next button whenever it shows, until the step's message reads the key.</summary>
+		static bool RunTutorialTo(string step, float seconds)
+		{
+			return Engine.RunUntil(() =>
+			{
+				var next = UIInput.FindActive("Panel/Next");
+				if (next != null) UIInput.Click(next);
+				return TutorialHUD.Instance.messageLabel.text == "TutorialMultiplayer" + step;
+			}, seconds);
+		}
+
+		static void Tap(int x, int y)
+		{
+			WorldInput.Tap(WorldInput.FindActive("Tile " + x + "," + y));
+			Engine.Run(0.5f);
+		}
+
+		/// <summary>Starts the game, skips the classic tutorial and comes back to the menu, where the other modes open.</summary>
+		static void BootPastTheClassicTutorial()
+		{
+			Engine.Boot("Init");
+			Engine.Run(3f);
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("Skip") != null, 5f));
+			Press("Skip");
+			Press("StandardGameHUD/Back");
+			Engine.Run(2f);
+		}
+
+		/// <summary>Four 16s meet when the tile at (4,5) moves to (2,2): 64 points.</summary>
+		static void MergeFour()
+		{
+			BoardBehaviour.Me.RemoveAllTiles();
+			Engine.Run(0.2f);
+			int[] cells = { 2, 3, 3, 2, 3, 1, 4, 5 };
+			for (int i = 0; i < cells.Length; i += 2)
+				BoardBehaviour.Me.SetTile(cells[i], cells[i + 1], 16);
+			Tap(4, 5);
+			Tap(2, 2);
+			Engine.Run(2f);
+		}
+
+		/// <summary>Opens the tutorial from the settings and plays it through; returns the power-ups each player threw.</summary>
+		static int[] PlayTutorial(bool rewarded)
+		{
+			int[] thrown = new int[3];
+			System.Action<RewardsConfig.RewardType, int> reward = (type, value) => thrown[2] += type == RewardsConfig.RewardType.MultiplayerCard ? 1 : 0;
+			RewardPopup.OnRewardShow += reward;
+			System.Action<int, System.Collections.Generic.Dictionary<string, int>> mine = (id, p) => thrown[0]++, theirs = (id, p) => thrown[1]++;
+			MessagesHandler.OnPlayerPowerupUse += mine;
+			MessagesHandler.OnEnemyPowerupUse += theirs;
+			Press("TopHud/Settings");
+			Engine.Run(1f);
+			Press("TutorialMultiplayer");
+
+			// The opponent's score comes in beside the player's; the player makes 100, then wins a timed round.
+			Assert.True(RunTutorialTo("WaitFor100", 30f));
+			Engine.Run(2f);
+			Assert.Equal("50", Text("Scores/Player/Score"));
+			Assert.Equal("100", Text("Scores/Enemy/Score"));
+			MergeFour();
+			Assert.True(RunTutorialTo("PlayerPlay", 20f));
+			Assert.Equal("00:30", Text("Timer/TimeLeft"));
+			MergeFour();
+			Engine.Run(5f);
+			Assert.NotEqual("00:30", Text("Timer/TimeLeft"));
+
+			// The guided move joins seven cells.
+			Assert.True(RunTutorialTo("ToGetPowersFaster", 40f));
+			Engine.Run(6f);
+			Tap(0, 4);
+			Engine.Run(1f);
+			Tap(3, 6);
+
+			// The opponent's freeze, ones and bomb, then the last round: the player throws a freeze and wins.
+			Assert.True(RunTutorialTo("WaitForWin60s", 80f));
+			Press("Buttons/Freeze");
+			for (int i = 0; i < 5; i++) MergeFour();
+			Assert.True(RunTutorialTo("EndTutorial", 90f));
+			if (rewarded)
+			{
+				for (int i = 0; i < 3; i++)
+				{
+					Assert.True(Engine.RunUntil(() => Core.UI.GetWindow<RewardPopup>().IsVisible, 5f));
+					Press("RewardPopup/ClaimReward");
+					Engine.Run(0.5f);
+				}
+			}
+			Assert.True(Engine.RunUntil(() =>
+			{
+				var next = UIInput.FindActive("Panel/Next");
+				if (next != null) UIInput.Click(next);
+				return Core.States.Active.Key == "menu";
+			}, 10f));
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("TopHud/Settings") != null, 5f));
+			MessagesHandler.OnPlayerPowerupUse -= mine;
+			MessagesHandler.OnEnemyPowerupUse -= theirs;
+			RewardPopup.OnRewardShow -= reward;
+			return thrown;
+		}
+
+		[Fact]
+		public void TutorialFromSettingsAgainstTheScriptedOpponent()
+		{
+			BootPastTheClassicTutorial();
+			// The multiplayer tutorial was played before: the settings offer it again.
+			Core.Data.GetProperty("TutorialMultiplayer_Done", false, Valtanix.Data.Preferences.Persistence.Cloud).Value = true;
+
+			int[] thrown = PlayTutorial(true);
+			Assert.True(thrown[0] >= 1 && thrown[1] >= 3, thrown[0] + " " + thrown[1]);
+			Assert.False(TutorialMultiplayer.IsTutorialMultiplayer);
+			Assert.Equal(3, thrown[2]);
+			Assert.NotEmpty(WildCards.WildCardsHandler.instance.GetModeWildCards(WildCards.eCardMode.Multiplayer));
+
+			// The cards are given once.
+			Assert.Equal(0, PlayTutorial(false)[2]);
+		}
+
+		[Fact]
+		public void StakeMatchWithNoServerKeepsTheStake()
+		{
+			BootPastTheClassicTutorial();
+			Core.Store.AddCurrency(1000);
+			int coins = Core.Store.GetCurrencyCount("coins");
+			// The ranking window's play button of Multiplayer, once its tutorial is done.
+			ZENVINIA.Betting.ShowStakeChooseWindow();
+			Engine.Run(1f);
+			Press("ChooseStakeWindow/Stake0");
+			Engine.Run(15f);
+			Assert.True(Core.UI.GetWindow("MessageDialog").IsVisible);
+			Assert.Equal("PhotonFailedText", Text("MessageDialog/Text"));
+			Assert.Equal(coins, Core.Store.GetCurrencyCount("coins"));
+		}
+	
+		/// <summary>Six minutes before the week ends: the brawl closes after one, the week turns after six.</summary>
+		const string WeekEnd = "2026-12-20T23:54:00Z";
+
+		public override void Dispose()
+		{
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", null);
+			base.Dispose();
+		}
+
+		[Fact]
+		public void BrawlOfTheWeekFromItsTileTimesOut()
+		{
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", WeekEnd);
+			BootPastTheClassicTutorial();
+			var brawl = (GameModes)GameModesHandler.GetBrawlNumber(ZENVINIA.MultiplayerState.weekMode);
+			Press("Brawls/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+			Engine.Run(0.5f);
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive && Singleton<GUtility>.Me.GameStatus == GamePlayState.Gameplay, 10f));
+			Assert.Equal(brawl, Singleton<GUtility>.Me.gameMode);
+
+			// The countdown to the server's close, five minutes before the week's end.
+			Engine.Run(3f);
+			var countdown = GameObject.Find("BrawlTimer").GetComponent<BrawlsTimer>().timeLeftText;
+			Assert.True(countdown.gameObject.activeInHierarchy);
+			string shown = countdown.text;
+			Assert.Matches(@"^\d+s$", shown);
+			Engine.Run(10f);
+			Assert.NotEqual(shown, countdown.text);
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 70f));
+			Assert.Equal(brawl + "Name", Core.UI.GetWindow<GameOverWindow>().titleLabel.text);
+
+			// With no server the rank panel says there is no connection.
+			Engine.Run(2f);
+			var window = Core.UI.GetWindow<GameOverWindow>();
+			Assert.False(window.leaderboardsGO.activeSelf);
+			Assert.True(window.noInternetConnectionGO.activeInHierarchy);
+			Assert.Equal("checkInternet", window.noInternetConnectionGO.GetComponentInChildren<Valtanix.UI.Label>().text);
+		}
+
+		[Fact]
+		public void MailboxListsTheBrawlMailAndStartsTheBrawl()
+		{
+			BootPastTheClassicTutorial();
+			Assert.True(MailSystem.instance.CheckForMails());
+			Press("TopHud/Mail");
+			Engine.Run(1f);
+			Assert.True(Core.UI.GetWindow(MailBoxWindow.windowKey).IsVisible);
+			Assert.Single(Object.FindObjectsOfType<BrawlMail>());
+			Assert.Empty(Object.FindObjectsOfType<MultiplayerReward>());
+			Assert.Equal((GameModes)BrawlsDataHandler.mode + "Name", Text("BrawlMail(Clone)/Title"));
+			Press("BrawlMail(Clone)/Play");
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive, 5f));
+			Assert.Equal((GameModes)BrawlsDataHandler.mode, Singleton<GUtility>.Me.gameMode);
+
+			// A brawl played takes its mail away.
+			Assert.False(BrawlsDataHandler.instance.IsMailAvailable());
+		}
+
+		/// <summary>An empty board but for a 1 at (4,5), moved to (0,0).</summary>
+		static void MoveOne()
+		{
+			BoardBehaviour.Me.RemoveAllTiles();
+			Engine.Run(0.2f);
+			BoardBehaviour.Me.SetTile(4, 5, 1);
+			Tap(4, 5);
+			Tap(0, 0);
+			Engine.Run(2f);
+		}
+
+		[Fact]
+		public void BatteryBrawlSpendsEnergyOnMovesGainsItOnMergesAndEndsEmpty()
+		{
+			// A week of the Battery brawl.
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", "2027-01-05T12:00:00Z");
+			BootPastTheClassicTutorial();
+			Assert.Equal("Battery_issue", ZENVINIA.MultiplayerState.weekMode);
+			Press("Brawls/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+			Engine.Run(0.5f);
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive && Singleton<GUtility>.Me.GameStatus == GamePlayState.Gameplay, 10f));
+			Engine.Run(3f);
+			var battery = GameObject.Find("Battery").GetComponent<BatteryIssueScreen>().batteryValue;
+			Assert.Equal("100%", battery.text);
+
+			MoveOne();
+			Assert.Equal("90%", battery.text);
+			MergeFour();
+			Assert.Equal("85%", battery.text);
+			for (int i = 0; i < 9; i++) MoveOne();
+			Assert.Equal("0%", battery.text);
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow(AppModule.GameOverWindowName).IsVisible, 10f));
+		}
+
+		[Fact]
+		public void RankingWindowOfflineSaysThereIsNoConnection()
+		{
+			BootPastTheClassicTutorial();
+			Press("Brawls/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+			Engine.Run(0.5f);
+			Press("RankingWindow/leaderboard/Rankings");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("MessageDialog").IsVisible, 3f));
+			Assert.Equal("checkInternet", Text("MessageDialog/Text"));
+		}
+
+		[Fact]
+		public void BrawlDataIsResetWhenTheWeekChanges()
+		{
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", WeekEnd);
+			Engine.Boot("Init");
+			Engine.Run(3f);
+			int before = BrawlsDataHandler.mode;
+			// The next week's brawl was played seven weeks ago.
+			int next = GameModesHandler.GetBrawlNumber(new[] { "Mind_the_gap", "Without_one", "Board_presence", "Decorating_spree", "In_the_clouds", "Cells_go_boom", "Battery_issue" }[(ZENVINIA.MultiplayerState.week + 1) % 7]);
+			Singleton<GUtility>.Me.PProgress.Modes[next].BestScore = 500;
+			Engine.Run(370f);
+			Assert.Equal(next, BrawlsDataHandler.mode);
+			Assert.NotEqual(before, next);
+			Assert.Equal(0, Singleton<GUtility>.Me.PProgress.Modes[next].BestScore);
+			Assert.InRange(BrawlsDataHandler.TimeLeft, 6 * 24 * 3600, 7 * 24 * 3600);
+		}
+
+		[Fact]
+		public void BrawlOfTheWeekAndItsCountdownFromTheDate()
+		{
+			BootPastTheClassicTutorial();
+			Assert.Equal(GameModesHandler.GetBrawlNumber(ZENVINIA.MultiplayerState.weekMode), BrawlsDataHandler.mode);
+			var tile = System.Array.Find(Object.FindObjectsOfType<LevelElement>(), l => l.name == "Brawls");
+			Assert.Matches(@"^(\d+d )?(\d+h )?(\d+m )?(\d+s)?$", tile.GetComponentInChildren<BrawlsTimer>().timeLeftText.text);
+			Assert.InRange(BrawlsDataHandler.TimeLeft, 1, 7 * 24 * 3600);
+			Assert.True(BrawlsTimersHandler.timeToCloseServer == BrawlsTimersHandler.timeToNextBrawl - 300);
+		}
+	}
+}
