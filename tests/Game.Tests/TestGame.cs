@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GameTests
 {
-	/// <summary>A fresh data folder and a fresh stand-in for each test; the game's files are kept there across restarts.</summary>
+	/// <summary>A fresh data folder, a fresh stand-in and the same random draws for each test; the game's files are kept there across restarts.</summary>
 	public abstract class TestGame : IDisposable
 	{
 		protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -17,6 +17,7 @@ namespace GameTests
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 			Engine.Echo = false;
 			Engine.Shutdown();
+			UnityEngine.Random.InitState(1);
 			TimeServer.Start();
 		}
 
