@@ -48,6 +48,9 @@ namespace UnityEngine
 			Hosting.Engine.Logged += (type, text) => logMessageReceived?.Invoke(text, string.Empty, type);
 		}
 
+		/// <summary>Whether the build has a scene of this name.</summary>
+		public static bool CanStreamedLevelBeLoaded(string levelName) { return Hosting.Builders.Scene(levelName).Item2 != null; }
+
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
 		public static void Quit() { Debug.Log("Application.Quit"); Hosting.Engine.QuitRequested = true; }

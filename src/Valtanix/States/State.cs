@@ -25,7 +25,7 @@ namespace Valtanix.States {
 			entered = true;
 			IsLoaded = false;
 			OnEnter (arg);
-			if (SceneName != null && StateMachine.IsSceneInBuild (SceneName)) {
+			if (SceneName != null && Application.CanStreamedLevelBeLoaded (SceneName)) {
 				SceneManager.LoadSceneAsync (SceneName, LoadSceneMode.Additive).completed += operation => Loaded ();
 			} else {
 				Loaded ();

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
-using UnityEngine.Hosting;
 
 namespace Valtanix.States {
 	/// <summary>
@@ -10,8 +7,6 @@ namespace Valtanix.States {
 	/// while another is under way runs after it.
 	/// </summary>
 	public class StateMachine {
-		static HashSet<string> scenesInBuild;
-
 		readonly Dictionary<string, State> states = new Dictionary<string, State> ();
 		readonly List<State> stack = new List<State> ();
 		readonly Queue<Action> requests = new Queue<Action> ();
@@ -109,22 +104,6 @@ namespace Valtanix.States {
 				switching = false;
 				requests.Clear ();
 			}
-		}
-
-		/// <summary>
-		/// Whether a scene builder of this name is in the build.
-		/// </summary>
-		internal static bool IsSceneInBuild (string sceneName) {
-			if (scenesInBuild == null) {
-				scenesInBuild = new HashSet<string> (AppDomain.CurrentDomain.GetAssemblies ()
-					.Where (a => !a.IsDynamic && a.GetReferencedAssemblies ().Any (r => r.Name == "UnityEngine"))
-					.SelectMany (a => a.GetTypes ())
-					.SelectMany (t => t.GetMethods (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					.Select (m => m.GetCustomAttribute<SceneBuilderAttribute> ())
-					.Where (s => s != null)
-					.Select (s => s.Name));
-			}
-			return scenesInBuild.Contains (sceneName);
 		}
 	}
 }
