@@ -15,18 +15,6 @@ namespace GameTests
 			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 5f));
 		}
 
-		static bool Visible(string key)
-		{
-			var window = Core.UI.GetWindow(key);
-			return window != null && window.IsVisible;
-		}
-
-		static void Press(string name)
-		{
-			Assert.True(UIInput.Click(UIInput.FindActive(name)), "press " + name);
-			Engine.Run(0.5f);
-		}
-
 		static void Tap(int x, int y)
 		{
 			WorldInput.Tap(WorldInput.FindActive("Tile " + x + "," + y));
@@ -36,11 +24,6 @@ namespace GameTests
 		static int Value(int x, int y)
 		{
 			return BoardBehaviour.Me.GetTileBehaviour(x, y).CurrentValue;
-		}
-
-		static string Text(string name)
-		{
-			return UIInput.FindActive(name).GetComponent<UnityEngine.UI.Text>().text;
 		}
 
 		/// <summary>First run: the tutorial is skipped, back to the menu, and Classic started from its tile and the ranking window.</summary>

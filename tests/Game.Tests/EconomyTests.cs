@@ -19,14 +19,6 @@ namespace GameTests
 			Engine.Run(1f);
 		}
 
-		static void Press(string name)
-		{
-			var go = UIInput.FindActive(name);
-			Assert.True(go != null, "nothing active named " + name);
-			Assert.True(UIInput.Click(go), "nothing to press on " + name);
-			Engine.Run(0.5f);
-		}
-
 		[Fact]
 		public void TheCardCollectionIsSavedOnEachChangeAndLoadedAtTheNextStart()
 		{
@@ -85,12 +77,6 @@ namespace GameTests
 			Engine.Run(5f);
 			Assert.Equal(200, Core.Store.GetCurrencyCount("coins"));
 			Assert.Equal("200", UIInput.FindActive("ExtendedCurrencyHUD/Coins/Count").GetComponent<Valtanix.UI.Label>().text);
-		}
-
-		static bool Visible(string key)
-		{
-			var window = Core.UI.GetWindow(key);
-			return window != null && window.IsVisible;
 		}
 
 		/// <summary>Classic after the tutorial was skipped once, started from its tile and the ranking window.</summary>

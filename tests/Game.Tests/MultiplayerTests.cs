@@ -8,19 +8,6 @@ namespace GameTests
 	/// <summary>Multiplayer, brawls, mail and rankings with no server: the tutorial match, a stake match, the week's brawl, the Battery brawl, the mailbox and the rankings.</summary>
 	public class MultiplayerTests : TestGame
 	{
-		static void Press(string name)
-		{
-			var target = UIInput.FindActive(name);
-			Assert.True(target != null, "nothing active named " + name);
-			UIInput.Click(target);
-			Engine.Run(0.5f);
-		}
-
-		static string Text(string path)
-		{
-			return UIInput.FindActive(path).GetComponent<UnityEngine.UI.Text>().text;
-		}
-
 		/// <summary>Presses the tutorial's next button whenever it shows, until the step's message reads the key.</summary>
 		static bool RunTutorialTo(string step, float seconds)
 		{

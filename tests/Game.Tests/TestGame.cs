@@ -21,6 +21,26 @@ namespace GameTests
 			TimeServer.Start();
 		}
 
+		/// <summary>Presses the active UI object of that name as a finger would, then runs half a second.</summary>
+		protected static void Press(string name)
+		{
+			var target = UIInput.FindActive(name);
+			Assert.True(target != null, "nothing active named " + name);
+			Assert.True(UIInput.Click(target), "nothing to press on " + name);
+			Engine.Run(0.5f);
+		}
+
+		protected static bool Visible(string key)
+		{
+			var window = Core.UI.GetWindow(key);
+			return window != null && window.IsVisible;
+		}
+
+		protected static string Text(string name)
+		{
+			return UIInput.FindActive(name).GetComponent<UnityEngine.UI.Text>().text;
+		}
+
 		public virtual void Dispose()
 		{
 			Engine.Shutdown();
