@@ -39,7 +39,7 @@ namespace GameTests
 		}
 
 		/// <summary>From the menu: the mode's tile, then play in the ranking window.</summary>
-		static void Open(string mode)
+		internal static void Open(string mode)
 		{
 			Press(mode + "/Play");
 			Assert.True(Engine.RunUntil(() => Visible("RankingWindow"), 3f));
@@ -57,7 +57,7 @@ namespace GameTests
 		}
 
 		/// <summary>Four 16s and four 64s around (2, 2): the move from (4, 5) merges twice, for 64 + 256 points.</summary>
-		static void MergeTwice()
+		internal static void MergeTwice()
 		{
 			Arrange(2, 3, 16, 3, 2, 16, 1, 2, 16, 2, 1, 64, 2, 0, 64, 3, 0, 64, 4, 5, 16);
 			Tap(4, 5);
@@ -67,7 +67,7 @@ namespace GameTests
 		}
 
 		/// <summary>Every cell filled but (4, 4) and (4, 5), no two neighbours equal; the move from (3, 5) to (4, 5) leaves two free cells for the next values.</summary>
-		static void FillTheBoard()
+		internal static void FillTheBoard()
 		{
 			var values = new[] { 1, 4, 16, 64 };
 			var cells = new System.Collections.Generic.List<int>();

@@ -193,16 +193,20 @@ namespace GameTests
 			// The daily bonus comes first among the menu's offers.
 			GivePluginSettings("Game_DailyBonus_Enabled", "FALSE");
 			BootAfterTutorial();
-			// GameOverWindow reports each new best score.
-			RateMePopup.ReportHighscore();
-			OpenSettings();
-			Press("Back");
-			Assert.False(Visible<RateMePopup>());
-
-			RateMePopup.ReportHighscore();
-			OpenSettings();
-			Press("Back");
-			Assert.True(Visible<RateMePopup>());
+			// Two classic games, each ending on a new best score (the same score counts again).
+			for (int game = 1; game <= 2; game++)
+			{
+				BoardTests.Open("Classic");
+				BoardTests.MergeTwice();
+				BoardTests.FillTheBoard();
+				Press("GameOverPopUp/content/EndGame");
+				Assert.True(Engine.RunUntil(() => Visible<GameOverWindow>(), 10f));
+				Engine.Run(3f);
+				Press("GameOverWindow/Menu");
+				Assert.True(Engine.RunUntil(() => Visible<MainMenuWindow>(), 5f));
+				Engine.Run(1f);
+				Assert.Equal(game == 2, Visible<RateMePopup>());
+			}
 			Press("No");
 			Assert.False(Visible<RateMePopup>());
 			Assert.Equal(-1, PlayerPrefs.GetInt("RateMeHighscoresCounter"));

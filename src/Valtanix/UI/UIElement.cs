@@ -132,7 +132,7 @@ namespace Valtanix.UI {
 			if (skipQueue || ParentHierarchy == null) {
 				call ();
 			} else {
-				ParentHierarchy.Enqueue (call);
+				ParentHierarchy.Enqueue (this, call);
 			}
 		}
 

@@ -13,8 +13,9 @@ namespace Valtanix.UI.Internal {
 		readonly List<Window> windows = new List<Window> ();
 		readonly List<Window> renderQueue = new List<Window> ();
 		readonly List<IHistoryTrigger> history = new List<IHistoryTrigger> ();
-		readonly Queue<Action> calls = new Queue<Action> ();
+		readonly Queue<KeyValuePair<UnityEngine.Object, Action>> calls = new Queue<KeyValuePair<UnityEngine.Object, Action>> ();
 		bool queueBusy;
+		UnityEngine.Object queueHolder;
 		int locks;
 		IFocusable focused;
 		IHistoryTrigger transitionBase;
@@ -73,7 +74,8 @@ namespace Valtanix.UI.Internal {
 		}
 
 		/// <summary>
-		/// Forgets the windows whose objects were destroyed, as when their scene unloads.
+		/// Forgets the windows whose objects were destroyed, as when their scene unloads, and frees
+		/// the queue from a show or hide that their destruction cut off.
 		/// </summary>
 		public void RemoveDestroyedWindows () {
 			foreach (var window in windows.Where (w => w == null).ToList ()) {
@@ -83,6 +85,9 @@ namespace Valtanix.UI.Internal {
 				if (ReferenceEquals (focused, window)) {
 					focused = null;
 				}
+			}
+			if (queueBusy && queueHolder == null) {
+				ReleaseQueue ();
 			}
 		}
 
@@ -189,8 +194,8 @@ namespace Valtanix.UI.Internal {
 			}
 		}
 
-		internal void Enqueue (Action call) {
-			calls.Enqueue (call);
+		internal void Enqueue (UnityEngine.Object owner, Action call) {
+			calls.Enqueue (new KeyValuePair<UnityEngine.Object, Action> (owner, call));
 			RunNext ();
 		}
 
@@ -200,12 +205,14 @@ namespace Valtanix.UI.Internal {
 		}
 
 		void RunNext () {
-			if (queueBusy || calls.Count == 0) {
-				return;
+			while (!queueBusy && calls.Count > 0) {
+				var call = calls.Dequeue ();
+				if (call.Key != null) {
+					queueBusy = true;
+					queueHolder = call.Key;
+					call.Value ();
+				}
 			}
-
-			queueBusy = true;
-			calls.Dequeue () ();
 		}
 
 		public void RegisterHistoryTriggerShow (IHistoryTrigger window, Action proceed, Action fail) {
