@@ -73,7 +73,7 @@ public static partial class Core {
 		/// </summary>
 		static void Bind (GameObject root) {
 			var windows = root.GetComponentsInChildren<Window> (true).Where (window => !hierarchy.Windows.Contains (window)).ToList ();
-			var shown = windows.Where (window => window.gameObject.activeInHierarchy).ToList ();
+			var shown = windows.Where (window => window.gameObject.activeInHierarchy && !window.hiddenAtStart).ToList ();
 			foreach (var window in windows) {
 				hierarchy.Bind (window, Layer);
 			}

@@ -276,7 +276,9 @@ public static class EconomyViews
 
 	static void BuildLevelUp(Transform canvas)
 	{
-		var window = View.Window<LevelUpWindow>(canvas, "LevelUpWindow");
+		// Active in its scene so that it wakes and takes level-ups while hidden.
+		var window = View.Window<LevelUpWindow>(canvas, "LevelUpWindow", true);
+		window.hiddenAtStart = true;
 		window.predefinedRewards = new LevelUpWindow.LevelRewardsDictionary();
 		window.levelUpElement = LevelUpElement;
 		window.dimmerEffect = View.Add<Valtanix.Effects.Effect>(window.transform, "Dimmer");

@@ -245,6 +245,25 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void TheGameThatCompletesALevelShowsTheLevelUpWindowAndPaysItsRewards()
+		{
+			Boot();
+			StartClassic();
+			Core.Data.GetProperty<int>("PlayerExperience").Value = 95;
+			BoardBehaviour.Me.StartCoroutine(BoardBehaviour.Me.GameOver(true, GameOverReason.BoardFill));
+			Engine.Run(1f);
+			Press("EndGame");
+			Assert.True(Engine.RunUntil(() => Visible("LevelUpWindow"), 30f));
+			Assert.Equal(1, ZENVINIA.LevellingManager.visibleLevel);
+			int coins = Core.Store.GetCurrencyCount("coins");
+			Press("LevelUpWindow/OK");
+			Assert.False(Visible("LevelUpWindow"));
+			Assert.Equal(coins + 1000, Core.Store.GetCurrencyCount("coins"));
+			Assert.Equal(1, Core.Store.GetCurrencyCount("gems"));
+			Assert.Empty(ZENVINIA.LevelUpManager.collectedLevelUps);
+		}
+
+		[Fact]
 		public void TheFiltersShowTheCardsOfOneModeAndRarityAndACardZooms()
 		{
 			Boot();

@@ -28,6 +28,13 @@ namespace Valtanix.UI {
 		/// </summary>
 		public float hideTransitionTime { get { return TransitionTime; } }
 
+		/// <summary>
+		/// Set on an element that stands active in its scene only to wake with it: it is not shown
+		/// at start, and hides itself once the scene has woken.
+		/// </summary>
+		[HideInInspector]
+		public bool hiddenAtStart;
+
 		State state = State.Hidden;
 		bool initialized;
 		Coroutine transition;
@@ -267,6 +274,12 @@ namespace Valtanix.UI {
 			var group = GetComponent<CanvasGroup> ();
 			if (group != null) {
 				group.alpha = progress;
+			}
+		}
+
+		protected virtual void Start () {
+			if (hiddenAtStart && IsHidden) {
+				gameObject.SetActive (false);
 			}
 		}
 
