@@ -56,10 +56,13 @@ public static class EconomyViews
 	}
 
 	/// <summary>
-	/// Builds the economy's windows under the game scene's canvas.
+	/// Builds the economy's windows under the game scene's canvas, with the currency bar and the
+	/// back button that the shop shows over itself.
 	/// </summary>
 	public static void BuildGame(Transform canvas)
 	{
+		SettingsViews.Currencies(canvas);
+		SettingsViews.Back(canvas);
 		var hud = View.Window<PickACardHud>(canvas, AppModule.PickACardHUDName);
 		hud.gameObject.AddComponent<RectTransform>();
 		hud.visibleDuration = 20f;

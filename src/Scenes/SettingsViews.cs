@@ -21,6 +21,14 @@ public static class SettingsViews
 		Top(canvas);
 		Currencies(canvas);
 		FreeCoins(canvas);
+		Back(canvas);
+	}
+
+	/// <summary>
+	/// The back button over the menus and the shops.
+	/// </summary>
+	internal static void Back(Transform canvas)
+	{
 		var back = View.Window<BackHud>(canvas, BackHud.windowKey);
 		back.hudLayer = HudWindow.HudLayer.OverModal;
 		View.Button<Button>(back.transform, "Back", back, "BackButton");
@@ -140,7 +148,7 @@ public static class SettingsViews
 	/// The menu's currency bar: coins and gems with their shop buttons, the cards button with its
 	/// count, and the profile button; the shops show it over themselves.
 	/// </summary>
-	static void Currencies(Transform canvas)
+	internal static void Currencies(Transform canvas)
 	{
 		var hud = View.Window<ExtendedCurrencyHUD>(canvas, "ExtendedCurrencyHUD");
 		hud.hudLayer = HudWindow.HudLayer.OverModal;

@@ -254,8 +254,15 @@ namespace GameTests
 			StartBlockLock();
 			Press("StandardGameHUD/RemoveTiles");
 			Engine.Run(1f);
-			if (UIInput.FindActive("ForCoins") != null) Press("ForCoins");
+			Assert.Equal("NotEnoughCoins", UIInput.FindActive("PopupWindow/popupContent/Title").GetComponent<Valtanix.UI.Label>().LocaleKey);
+			// The popup's one button leads to the shop, shown over the game with its currency bar; back returns to the board.
+			Press("Buttons/Button(Clone)");
+			Engine.Run(1f);
+			Assert.True(Core.UI.GetWindow("SoftShop").IsVisible);
+			Assert.True(Core.UI.GetWindow<ExtendedCurrencyHUD>().IsVisible);
+			Press("BackHUD/Back");
 			Engine.Run(2f);
+			Assert.False(Core.UI.GetWindow("SoftShop").IsVisible);
 			Assert.Equal(6, Tiles);
 			Assert.Equal(50, Game.CurrentFiveTileCost);
 		}
