@@ -25,10 +25,11 @@ namespace GameTests
 			Engine.Run(0.5f);
 		}
 
-		/// <summary>Starts the game, skips the classic tutorial and comes back to the menu, where the other modes open.</summary>
-		static void BootPastTheClassicTutorial()
+		/// <summary>Starts the game (with the player's experience given), skips the classic tutorial and comes back to the menu, where the other modes open.</summary>
+		static void BootPastTheClassicTutorial(int experience = 0)
 		{
 			Engine.Boot("Init");
+			Core.Data.GetProperty<int>("PlayerExperience").Value = experience;
 			Engine.Run(3f);
 			Press("Classic/Play");
 			Assert.True(Engine.RunUntil(() => UIInput.FindActive("Skip") != null, 5f));
@@ -50,7 +51,15 @@ namespace GameTests
 			Engine.Run(2f);
 		}
 
-		/// <summary>Opens the tutorial from the settings and plays it through; returns the power-ups each player threw.</summary>
+		/// <summary>The Multiplayer tile, open from level 3, and play in its ranking window.</summary>
+		static void OpenMultiplayer()
+		{
+			Press("Multiplayer/Play");
+			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow<RankingWindow>().IsVisible, 3f));
+			Press("RankingWindow/Play");
+		}
+
+		/// <summary>Opens the tutorial (the first time from the Multiplayer tile, then from the settings) and plays it through; returns the power-ups each player threw.</summary>
 		static int[] PlayTutorial(bool rewarded)
 		{
 			int[] thrown = new int[3];
@@ -59,9 +68,16 @@ namespace GameTests
 			System.Action<int, System.Collections.Generic.Dictionary<string, int>> mine = (id, p) => thrown[0]++, theirs = (id, p) => thrown[1]++;
 			MessagesHandler.OnPlayerPowerupUse += mine;
 			MessagesHandler.OnEnemyPowerupUse += theirs;
-			Press("TopHud/Settings");
-			Engine.Run(1f);
-			Press("TutorialMultiplayer");
+			if (rewarded)
+			{
+				OpenMultiplayer();
+			}
+			else
+			{
+				Press("TopHud/Settings");
+				Engine.Run(1f);
+				Press("TutorialMultiplayer");
+			}
 
 			// The opponent's score comes in beside the player's; the player makes 100, then wins a timed round.
 			Assert.True(RunTutorialTo("WaitFor100", 30f));
@@ -110,30 +126,28 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void TutorialFromSettingsAgainstTheScriptedOpponent()
+		public void TutorialFromTheTileThenFromSettingsAgainstTheScriptedOpponent()
 		{
-			BootPastTheClassicTutorial();
-			// The multiplayer tutorial was played before: the settings offer it again.
-			Core.Data.GetProperty("TutorialMultiplayer_Done", false, Valtanix.Data.Preferences.Persistence.Cloud).Value = true;
-
+			BootPastTheClassicTutorial(600);
 			int[] thrown = PlayTutorial(true);
 			Assert.True(thrown[0] >= 1 && thrown[1] >= 3, thrown[0] + " " + thrown[1]);
 			Assert.False(TutorialMultiplayer.IsTutorialMultiplayer);
 			Assert.Equal(3, thrown[2]);
 			Assert.NotEmpty(WildCards.WildCardsHandler.instance.GetModeWildCards(WildCards.eCardMode.Multiplayer));
 
-			// The cards are given once.
+			// Once played, the settings offer it again, and the cards are given once.
 			Assert.Equal(0, PlayTutorial(false)[2]);
 		}
 
 		[Fact]
 		public void StakeMatchWithNoServerKeepsTheStake()
 		{
-			BootPastTheClassicTutorial();
+			BootPastTheClassicTutorial(600);
 			Core.Store.AddCurrency(1000);
 			int coins = Core.Store.GetCurrencyCount("coins");
-			// The ranking window's play button of Multiplayer, once its tutorial is done.
-			ZENVINIA.Betting.ShowStakeChooseWindow();
+			// Once the tutorial is done, the Multiplayer tile asks for a stake.
+			TutorialMultiplayer.SetDoneTutorialMultiplayer(true);
+			OpenMultiplayer();
 			Engine.Run(1f);
 			Press("ChooseStakeWindow/Stake0");
 			Engine.Run(15f);
