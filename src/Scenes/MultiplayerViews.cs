@@ -59,6 +59,8 @@ public static class MultiplayerViews
 		var brawls = root.GetComponentInChildren<BrawlsDataHandler>(true);
 		brawls.newBrawlMail = BrawlMailPath;
 		brawls.brawlsColors = new Color[7];
+		// The countdowns live with the game, so the menu's tiles hear the new week after the times are counted.
+		View.Add<BrawlsTimersHandler>(root, "BrawlsTimersHandler");
 		View.Add<ServerTime>(root, "ServerTime");
 
 		// The mail system reads its list in Awake: the object wakes once the list is set.
@@ -82,8 +84,6 @@ public static class MultiplayerViews
 	/// </summary>
 	public static void BuildMenu(Transform canvas)
 	{
-		View.Add<BrawlsTimersHandler>(canvas, "BrawlsTimersHandler");
-
 		// The ranking window's leaderboard opens the full rankings.
 		var ranking = canvas.GetComponentInChildren<RankingWindow>(true);
 		View.Button<Button>(ranking.leaderboard.transform, "Rankings", ranking, "ShowRankings");
@@ -120,7 +120,6 @@ public static class MultiplayerViews
 	{
 		var initializer = Object.FindObjectOfType<GameplayInitializer>();
 		var hud = canvas.Find("StandardGameHUD");
-		View.Add<BrawlsTimersHandler>(canvas, "BrawlsTimersHandler");
 
 		// The match HUD shows with the board; its timer wakes once the board's cells exist.
 		var match = View.Add<RectTransform>(canvas, "Multiplayer").gameObject;

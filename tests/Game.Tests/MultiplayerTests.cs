@@ -267,6 +267,10 @@ namespace GameTests
 		[Fact]
 		public void BrawlDataIsResetWhenTheWeekChanges()
 		{
+			// A player past the classic tutorial opens the game six minutes before the week's end and stays in the menu.
+			BootPastTheClassicTutorial();
+			Engine.Quit();
+			Engine.Shutdown();
 			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", WeekEnd);
 			Engine.Boot("Init");
 			Engine.Run(3f);
@@ -279,6 +283,8 @@ namespace GameTests
 			Assert.NotEqual(before, next);
 			Assert.Equal(0, Singleton<GUtility>.Me.PProgress.Modes[next].BestScore);
 			Assert.InRange(BrawlsDataHandler.TimeLeft, 6 * 24 * 3600, 7 * 24 * 3600);
+			// The brawl's tile, closed while the week turned, opens on the new brawl.
+			Assert.Matches(@"^6d 23h", Text("Brawls/Open/InfoBar/Info/timeLeftText"));
 		}
 
 		[Fact]
