@@ -84,9 +84,9 @@ public static class MultiplayerViews
 	/// </summary>
 	public static void BuildMenu(Transform canvas)
 	{
-		// The ranking window's leaderboard opens the full rankings.
+		// The ranking window opens the full rankings, also in multiplayer, where its leaderboard is hidden.
 		var ranking = canvas.GetComponentInChildren<RankingWindow>(true);
-		View.Button<Button>(ranking.leaderboard.transform, "Rankings", ranking, "ShowRankings");
+		View.Button<Button>(ranking.transform, "Rankings", ranking, "ShowRankings");
 
 		var mailBox = View.Window<MailBoxWindow>(canvas, MailBoxWindow.windowKey);
 		mailBox.scroller = View.Add<RectTransform>(mailBox.transform, "scroller").gameObject.AddComponent<ScrollRectSnap>();

@@ -255,13 +255,19 @@ namespace GameTests
 		[Fact]
 		public void RankingWindowOfflineSaysThereIsNoConnection()
 		{
-			BootPastTheClassicTutorial();
-			Press("Brawls/Play");
-			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
-			Engine.Run(0.5f);
-			Press("RankingWindow/leaderboard/Rankings");
-			Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("MessageDialog").IsVisible, 3f));
-			Assert.Equal("checkInternet", Text("MessageDialog/Text"));
+			BootPastTheClassicTutorial(600);
+			foreach (string tile in new[] { "Brawls", "Multiplayer" })
+			{
+				Press(tile + "/Play");
+				Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("RankingWindow").IsVisible, 3f));
+				Engine.Run(0.5f);
+				Press("RankingWindow/Rankings");
+				Assert.True(Engine.RunUntil(() => Core.UI.GetWindow("MessageDialog").IsVisible, 3f));
+				Assert.Equal("checkInternet", Text("MessageDialog/Text"));
+				Press("MessageDialog/Button0");
+				InputState.Key(KeyCode.Escape);
+				Engine.Run(1f);
+			}
 		}
 
 		[Fact]
