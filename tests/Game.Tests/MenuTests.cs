@@ -218,6 +218,11 @@ namespace GameTests
 			BootToMenu();
 			OpenSettings();
 			Press("About");
+			Press("DataManagement");
+			InputState.Key(KeyCode.Escape);
+			Engine.Run(1f);
+			Assert.False(Visible<Valtanix.UI.DefinedWindows.MessageDialog>());
+			Assert.True(Visible<PrivacyPolicyWindow>());
 			InputState.Key(KeyCode.Escape);
 			Engine.Run(1f);
 			Assert.False(Visible<PrivacyPolicyWindow>());

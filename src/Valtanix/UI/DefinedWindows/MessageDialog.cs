@@ -17,6 +17,7 @@ namespace Valtanix.UI.DefinedWindows {
 		static MessageDialog instance;
 		readonly Queue<KeyValuePair<MessageDialogContent, Action<int>>> pending = new Queue<KeyValuePair<MessageDialogContent, Action<int>>> ();
 		Action<int> answer;
+		MessageDialogContent shown;
 
 		public static event Action<int> ButtonPressed;
 
@@ -56,6 +57,7 @@ namespace Valtanix.UI.DefinedWindows {
 			var next = pending.Peek ();
 			var content = next.Key;
 			answer = next.Value;
+			shown = content;
 			content.titleContent.ApplyTo (titleLabel);
 			content.textContent.ApplyTo (textLabel);
 			for (int i = 0; i < buttons.Length; i++) {
@@ -76,6 +78,7 @@ namespace Valtanix.UI.DefinedWindows {
 			pending.Dequeue ();
 			var callback = answer;
 			answer = null;
+			shown = null;
 			Hide ();
 			if (callback != null) {
 				callback (index);
@@ -87,6 +90,12 @@ namespace Valtanix.UI.DefinedWindows {
 
 		protected override void OnHidden () {
 			base.OnHidden ();
+			// Hidden with no button pressed, as by the back key: the dialog goes unanswered.
+			if (shown != null) {
+				pending.Dequeue ();
+				answer = null;
+				shown = null;
+			}
 			if (pending.Count > 0) {
 				ShowNext ();
 			}
