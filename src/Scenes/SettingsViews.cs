@@ -10,7 +10,8 @@ using Valtanix.UI;
 public static class SettingsViews
 {
 	/// <summary>
-	/// Builds the menu windows under the menu scene's canvas.
+	/// Builds the menu windows under the menu scene's canvas, with the profile that the currency
+	/// bar's profile button opens.
 	/// </summary>
 	public static void BuildMenu(Transform canvas)
 	{
@@ -22,6 +23,7 @@ public static class SettingsViews
 		Currencies(canvas);
 		FreeCoins(canvas);
 		Back(canvas);
+		View.Fill(View.Window<ZENVINIA.PlayerProfileWindowControl>(canvas, "PlayerProfileWindow"));
 	}
 
 	/// <summary>
