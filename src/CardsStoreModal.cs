@@ -21,6 +21,22 @@ public class CardsStoreModal : StandardWindow
         wildCardScroller.filtersContainer.UpdateFilters();
         wildCardScroller.ShowScroller(null);
         WildCardsHandler.OnAvailableCardsUpdate += OnAvailableCardsUpdate;
+        Core.UI.ShowWindow(BackHud.windowKey);
+    }
+
+    protected override void OnShown()
+    {
+        base.OnShown();
+        // The chests are paid in coins: the currency bar stands over the store, once the window
+        // it replaced has hidden its own.
+        Core.UI.GetWindow<ExtendedCurrencyHUD>().Show();
+    }
+
+    protected override void OnWillHide()
+    {
+        Core.UI.HideWindow(BackHud.windowKey);
+        Core.UI.GetWindow<ExtendedCurrencyHUD>().Hide();
+        base.OnWillHide();
     }
 
     protected override void OnHidden()

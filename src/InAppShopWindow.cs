@@ -297,9 +297,9 @@ public class InAppShopWindow : ModalWindow
             currencyHudWasVisible = false;
         }
 
+        Core.UI.HideWindow("BackHUD");
         if (Core.UI.GetWindow("cardsStore").IsVisible || Core.UI.GetWindow("WildCardChooseBoard").IsVisible)
             Core.UI.ShowWindow(BackHud.windowKey);
-        Core.UI.HideWindow("BackHUD");
 
         // The popup is dropped only once the shop is hiding, not in the middle of a purchase.
         if (dropPopupWindow)

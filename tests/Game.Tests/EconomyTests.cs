@@ -39,12 +39,12 @@ namespace GameTests
 		{
 			Boot();
 			Core.Store.AddCurrency("coins", 150);
-			Core.UI.ShowWindow("cardsStore");
+			Press("CardsStore");
 			Engine.Run(1f);
 			Press("Chest0/Buy");
 			Assert.True(Core.UI.GetWindow("MessageDialog").IsVisible);
 			Press("Button1");
-			Assert.Equal(50, Core.Store.GetCurrencyCount("coins"));
+			Assert.Equal("50", UIInput.FindActive("ExtendedCurrencyHUD/Coins/Count").GetComponent<Valtanix.UI.Label>().text);
 			Assert.Equal(1, Core.Store.GetItemCount("chest_00"));
 
 			Press("Chest0/Buy");
@@ -77,6 +77,10 @@ namespace GameTests
 			Engine.Run(5f);
 			Assert.Equal(200, Core.Store.GetCurrencyCount("coins"));
 			Assert.Equal("200", UIInput.FindActive("ExtendedCurrencyHUD/Coins/Count").GetComponent<Valtanix.UI.Label>().text);
+			// Back in the card store, with its back button.
+			Press("CloseShop");
+			Press("BackHUD/Back");
+			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
 		}
 
 		/// <summary>Classic after the tutorial was skipped once, started from its tile and the ranking window.</summary>
@@ -186,10 +190,8 @@ namespace GameTests
 		[Fact]
 		public void FreeCoinsAreClaimedWhenTheIntervalHasPassedWithACountdownBefore()
 		{
+			// The server time is asked for when the game comes to the front, at its start too.
 			Boot();
-			// The server time is asked for when the game comes back to the front.
-			Engine.Pause(true);
-			Engine.Pause(false);
 			Assert.True(Engine.RunUntil(() => UIInput.FindActive("FreeCoinsHUD/FreeCoins/Claim") != null, 3f));
 			Press("FreeCoinsHUD/FreeCoins/Claim");
 			Assert.True(Engine.RunUntil(() => Visible("RewardPopup"), 3f));

@@ -61,13 +61,14 @@ namespace UnityEngine.Hosting
 			return result;
 		}
 
-		/// <summary>Starts the game: a fresh clock and world, then the first scene of the build.</summary>
+		/// <summary>Starts the game: a fresh clock and world, then the first scene of the build, which comes to the front as the app does on the phone (OnApplicationPause false).</summary>
 		public static void Boot(string firstScene)
 		{
 			Shutdown();
 			Statics.Record();
 			SceneManager.LoadScene(firstScene);
 			Frame();
+			Pause(false);
 		}
 
 		/// <summary>Runs one frame: scene loads, invokes, Start, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
