@@ -155,10 +155,11 @@ public static class BlockLockView
 		window.parent = window.transform;
 		Window stake = canvas.GetComponentInChildren<ZENVINIA.ChooseStakeWindowControlExtension>(true);
 		Window cards = canvas.GetComponentInChildren<WildCardChooseBoard>(true);
+		var store = Core.UI.GetWindow<CardsStoreModal>();
 		window.tutorialParameters = new List<TutorialUIWindow.TutorialUIStepParameters>
 		{
-			Step(TutorialUIWindow.eSteps.OpenStoreCards, null),
-			Step(TutorialUIWindow.eSteps.OpenPack, null),
+			Step(TutorialUIWindow.eSteps.OpenStoreCards, null, canvas.GetComponentInChildren<ExtendedCurrencyHUD>(true).cardButtonObj),
+			Step(TutorialUIWindow.eSteps.OpenPack, store, store.chests[0].transform.Find("Buy").gameObject),
 			Step(TutorialUIWindow.eSteps.RewardForFirstLevel, null),
 			Step(TutorialUIWindow.eSteps.PressPickACard, stake),
 			Step(TutorialUIWindow.eSteps.SelectMultiplayerCard, cards),
@@ -174,16 +175,20 @@ public static class BlockLockView
 
 	/// <summary>
 	/// A step of the menu's hint tutorial: its message and, where it points at a window, the
-	/// window it waits for and the hole over it.
+	/// window it waits for and the hole over it; where it points at a button, the hole is over the
+	/// button and the step lays a copy of it in the hole, whose press does the button's job and
+	/// ends the step.
 	/// </summary>
-	static TutorialUIWindow.TutorialUIStepParameters Step(TutorialUIWindow.eSteps step, Window window)
+	static TutorialUIWindow.TutorialUIStepParameters Step(TutorialUIWindow.eSteps step, Window window, GameObject button = null)
 	{
 		return new TutorialUIWindow.TutorialUIStepParameters
 		{
 			tutorialUIStep = step,
 			msgKey = "TutorialUI" + step,
 			window = window,
-			holePosition = window != null ? window.transform : null,
+			tutorialGO = button,
+			isButton = button != null,
+			holePosition = button == null && window != null ? window.transform : null,
 			heightFraction = 0.1f,
 			owlPosition = 0.5f
 		};

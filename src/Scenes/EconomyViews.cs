@@ -177,7 +177,7 @@ public static class EconomyViews
 			chest.AvailableContent.transform.SetParent(chest.transform, false);
 			chest.AvailableAmount = View.Label(chest.AvailableContent.transform, "AvailableAmount");
 			chest.Price = View.Label(chest.transform, "Price");
-			View.Button<Button>(chest.transform, "Buy", chest, "Click");
+			View.Button<Valtanix.UI.Button>(chest.transform, "Buy", chest, "Click");
 			store.chests[i] = chest;
 		}
 		View.Button<Button>(store.transform, "Close", store, "Close");

@@ -319,6 +319,16 @@ namespace GameTests
 			Assert.True(Core.UI.GetWindow<TutorialUIWindow>().IsVisible);
 			Assert.True(TutorialHUD.Instance.IsVisible);
 			Assert.True(TutorialUIWindow.IsDoneTutorialUIStep(TutorialUIWindow.eSteps.OpenStoreCards));
+
+			// The button in the hint opens the card store, where the hint points at the pack; opening it ends the hint.
+			Press("TutorialUIWindow/Cards(Clone)");
+			Engine.Run(2f);
+			Assert.True(Core.UI.GetWindow<CardsStoreModal>().IsVisible);
+			Assert.Equal("TutorialUIOpenPack", TutorialHUD.Instance.messageLabel.LocaleKey);
+			Press("TutorialUIWindow/Buy(Clone)");
+			Engine.Run(2f);
+			Assert.True(Core.UI.GetWindow<OpenChestWindow>().IsVisible);
+			Assert.False(Core.UI.GetWindow<TutorialUIWindow>().IsVisible);
 		}
 
 		[Fact]
