@@ -17,7 +17,7 @@ public static class TimeServer
 
 	static HttpListener listener;
 
-	/// <summary>Starts answering, once per process; when another process already serves the address, that one answers.</summary>
+	/// <summary>Starts answering, once per process; while another process serves the address, that one answers, and the next call tries again.</summary>
 	public static void Start()
 	{
 		if (listener != null) return;
@@ -32,6 +32,7 @@ public static class TimeServer
 		catch (HttpListenerException e)
 		{
 			Debug.Log("Time server not started: " + e.Message);
+			listener = null;
 		}
 	}
 
