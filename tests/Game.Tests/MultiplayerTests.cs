@@ -273,16 +273,17 @@ namespace GameTests
 		[Fact]
 		public void BrawlDataIsResetWhenTheWeekChanges()
 		{
-			// A player past the classic tutorial opens the game six minutes before the week's end and stays in the menu.
+			// A player past the classic tutorial opens the game six minutes before the week of the last brawl (Brawl7) begins and stays in the menu.
 			BootPastTheClassicTutorial();
 			Engine.Quit();
 			Engine.Shutdown();
-			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", WeekEnd);
+			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", "2027-01-03T23:54:00Z");
 			Engine.Boot("Init");
 			Engine.Run(3f);
 			int before = BrawlsDataHandler.mode;
 			// The next week's brawl was played seven weeks ago.
 			int next = GameModesHandler.GetBrawlNumber(new[] { "Mind_the_gap", "Without_one", "Board_presence", "Decorating_spree", "In_the_clouds", "Cells_go_boom", "Battery_issue" }[(ZENVINIA.MultiplayerState.week + 1) % 7]);
+			Assert.Equal((int)GameModes.Brawl7, next);
 			Singleton<GUtility>.Me.PProgress.Modes[next].BestScore = 500;
 			Engine.Run(370f);
 			Assert.Equal(next, BrawlsDataHandler.mode);
