@@ -86,15 +86,8 @@ namespace GameTests
 		/// <summary>Classic after the tutorial was skipped once, started from its tile and the ranking window.</summary>
 		static void StartClassic()
 		{
-			Press("Classic/Play");
-			Assert.True(Engine.RunUntil(() => Visible("SkipHUD"), 3f));
-			Press("Skip");
-			Press("StandardGameHUD/Back");
-			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
-			Press("Classic/Play");
-			Assert.True(Engine.RunUntil(() => Visible("RankingWindow"), 3f));
-			Press("RankingWindow/Play");
-			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD") && !BoardBehaviour.Me.IsAction(), 5f));
+			SkipTutorial();
+			BoardTests.Open("Classic");
 		}
 
 		[Fact]
