@@ -63,7 +63,19 @@ public static class MultiplayerViews
 		View.Add<BrawlsTimersHandler>(root, "BrawlsTimersHandler");
 		View.Add<ServerTime>(root, "ServerTime");
 
-		// The mail system reads its list in Awake: the object wakes once the list is set.
+		// Its Start tells the mail system, which wakes with the splash scene (BuildMail).
+		brawls.enabled = false;
+	}
+
+	/// <summary>
+	/// Builds the mail system under the Init scene's root, with the splash scene: its Awake asks for
+	/// the server time, which ServerTime makes in its Start, as a scene loaded after ServerTime's.
+	/// The brawls' data handler, which tells it of its mail in Start, starts then.
+	/// </summary>
+	public static void BuildMail()
+	{
+		var brawls = BrawlsDataHandler.instance;
+		var root = brawls.transform.parent;
 		var mailGO = new GameObject("MailSystem");
 		mailGO.SetActive(false);
 		mailGO.transform.SetParent(root, false);
@@ -77,6 +89,7 @@ public static class MultiplayerViews
 		}
 		typeof(MailSystem).GetField("imailsGOs", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(mailGO.AddComponent<MailSystem>(), mails);
 		mailGO.SetActive(true);
+		brawls.enabled = true;
 	}
 
 	/// <summary>

@@ -12,5 +12,6 @@ public static class SplashScene
 	{
 		var splash = new GameObject("Splash").AddComponent<SplashFade>();
 		splash.listSplashes = new System.Collections.Generic.List<Image> { View.Add<Image>(splash.transform, "Logo") };
+		MultiplayerViews.BuildMail();
 	}
 }

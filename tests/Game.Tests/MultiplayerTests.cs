@@ -206,7 +206,10 @@ namespace GameTests
 			Engine.Run(1f);
 			Assert.True(Core.UI.GetWindow(MailBoxWindow.windowKey).IsVisible);
 			Assert.Single(Object.FindObjectsOfType<BrawlMail>());
+			Assert.NotNull(UIInput.FindActive("DailyBonus(Clone)"));
 			Assert.Empty(Object.FindObjectsOfType<MultiplayerReward>());
+			// The mail system woke after the server time had started: no start logged an exception.
+			Assert.Empty(Engine.Exceptions);
 			Assert.Equal((GameModes)BrawlsDataHandler.mode + "Name", Text("BrawlMail(Clone)/Title"));
 			Press("BrawlMail(Clone)/Play");
 			Assert.True(Engine.RunUntil(() => GameState.GameStateActive, 5f));
