@@ -1483,6 +1483,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour>
 
 		if (oldIsTutorailFromOption)
 		{
+			Singleton<GUtility>.Me.IsTutorailFromOption = false;
 			Core.UI.ShowWindow("SettingsWindow");
 			Singleton<GUtility>.Me.GameStatus = GamePlayState.MainMenu;
 			

@@ -280,6 +280,32 @@ namespace GameTests
 		}
 
 		[Fact]
+		public void TheTutorialReplayedFromTheSettingsIsPlayedOnce()
+		{
+			Boot();
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => Visible("SkipHUD"), 3f));
+			Press("Skip");
+			Press("StandardGameHUD/Back");
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("TopHud/Settings") != null, 5f));
+			Press("TopHud/Settings");
+			Engine.Run(1f);
+			Press("Tutorial");
+			Assert.True(Engine.RunUntil(() => Visible("TutorialHUD"), 3f));
+			Tap(3, 4);
+			Tap(2, 4);
+			Engine.Run(2f);
+			Tap(2, 4);
+			Tap(3, 2);
+			Assert.True(Engine.RunUntil(() => MenuState.IsActive && UIInput.FindActive("Classic/Play") != null, 5f));
+			Press("Classic/Play");
+			Assert.True(Engine.RunUntil(() => Visible("RankingWindow"), 3f));
+			Press("RankingWindow/Play");
+			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 5f));
+			Assert.False(BoardBehaviour.IsTutorial);
+		}
+
+		[Fact]
 		public void TheTutorialCanBeSkippedAndIsNotShownAgain()
 		{
 			Boot();
