@@ -235,7 +235,7 @@ public class BoardBehaviour : Singleton<BoardBehaviour>
 			CustomParticlesHandler.instance.PlayUnityParticles(valueGen.particleOnSpawn, tb.transform.position, Singleton<GUtility>.Me.CurEMode.GetDefaultCellColor());
 		}
 		if (OnTileSpawn != null)
-			OnTileSpawn(X, Y, value, true);
+			OnTileSpawn(X, Y, (int)TileStatus.WallPlus1, true);
 	}
 
 	public void ChangeXTilesIntoY(float eachAnimationDuration, int noTiles, int newValue, bool includeEmptyTiles = false, Dictionary<string, int> param = null)

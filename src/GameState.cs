@@ -1,9 +1,11 @@
 using System;
+using System.Collections;
 using Valtanix.States;
 
 /// <summary>
 /// The gameplay ("game"). GameStateActive is true from the moment its scene has loaded until
-/// the state is left; the boards wait for it.
+/// the state is left; the boards wait for it. OnGameEnter comes once the scene's objects have
+/// started, so the board that the initializer wakes in its Start is there.
 /// </summary>
 public class GameState : State
 {
@@ -24,7 +26,13 @@ public class GameState : State
 	protected override void OnLoaded()
 	{
 		GameStateActive = true;
-		if (OnGameEnter != null)
+		Core.MonoBehaviourHost.StartCoroutine(RaiseGameEnter());
+	}
+
+	IEnumerator RaiseGameEnter()
+	{
+		yield return null;
+		if (IsLoaded && OnGameEnter != null)
 			OnGameEnter();
 	}
 

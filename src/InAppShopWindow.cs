@@ -43,7 +43,7 @@ public class InAppShopWindow : ModalWindow
     #region static fields
 
     /// <summary>
-    /// Raised when prices should be redrawn.
+    /// Raised when prices should be redrawn; ChangeState calls it without a null check.
     /// </summary>
     public static System.Action RefreshInApps = null;
     public static eInAppShopState state;
@@ -496,8 +496,7 @@ public class InAppShopWindow : ModalWindow
         {
             state = newState;
             ShowCurrentPanel();
-            if (RefreshInApps != null)
-                RefreshInApps();
+            RefreshInApps();
         }
     }
     #endregion

@@ -324,7 +324,7 @@ public class OpenChestWindow : StandardWindow
                     resultingWildCard = new WildCards.UserWildCard(WildCards.eCardType.None, WildCards.eCardMode.None, rarity, rarityItemList[Random.Range(0, rarityItemList.Count)].id);
                 }
                 else
-                    return getRandomItem(RewardType.Card, rarity);
+                    return null;
                 
                 break;
 
@@ -383,8 +383,8 @@ public class OpenChestWindow : StandardWindow
         {
             Core.Audio.Play("open_card");
             WildCards.UserWildCard rndWC = randomedVanities[id];
-            // Cards are granted here, not when rolled. Avatars are unlocked by id, which is also
-            // their index in the group.
+            // Cards are granted here, not when rolled. Avatars are unlocked by id, with the sprite
+            // taken from index id - 1.
             if (rndWC.mode != WildCards.eCardMode.None)
             {
                 WildCards.WildCardsHandler.instance.AddWildCard(rndWC);
@@ -393,7 +393,7 @@ public class OpenChestWindow : StandardWindow
             else
             {
                 // avatar was awarded. rndWC.uses contains the avatar ID!
-                rewards[id].SetTexture(BettingManager.bettingConfig.avatarsGroup.items[rndWC.uses].itemSprite.texture);
+                rewards[id].SetTexture(BettingManager.bettingConfig.avatarsGroup.items[rndWC.uses - 1].itemSprite.texture);
                 Betting.UnlockVanityItem(BettingManager.bettingConfig.avatarsGroup.groupId, rndWC.uses);
             }
             rewards[id].particles.startColor = GetRarityParticlesColor(rndWC.rarity);

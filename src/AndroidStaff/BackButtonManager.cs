@@ -49,6 +49,6 @@ namespace AndroidStaff
 			EtceteraAndroid.showToast(Core.Locale.GetString("TapAgaintoExitGame"));
 		}
 
-		private static float timeToastShowed = float.NegativeInfinity;
+		private static float timeToastShowed = 0;
 	}
 }

@@ -82,7 +82,7 @@ namespace ElriLio2
 			int layerMask = 1 << 2; //Skip the ignore raycast layer
 			layerMask = ~layerMask;
 
-			var hits = Physics2D.RaycastAll( GamePlayScriptElriLio2.Instance.GamePlayCamera.ScreenToWorldPoint( Input.mousePosition ), Vector2.zero, Mathf.Infinity, layerMask );
+			var hits = Physics2D.RaycastAll( GamePlayScriptElriLio2.Instance.GamePlayCamera.ScreenToWorldPoint( Input.mousePosition ), Vector2.zero, layerMask );
 			for( int i = 0; i < hits.Length; i++ )
 				if( hits[ i ].collider.CompareTag( "BaseTile" ) )
 					return hits[ i ];
@@ -180,7 +180,7 @@ namespace ElriLio2
 				int layerMask = 1 << 2; //Skip the ignore raycast layer
 				layerMask = ~layerMask;
 
-				RaycastHit2D hit = Physics2D.Raycast( GamePlayScriptElriLio2.Instance.GamePlayCamera.ScreenToWorldPoint( Input.mousePosition ), Vector2.zero, Mathf.Infinity, layerMask );
+				RaycastHit2D hit = Physics2D.Raycast( GamePlayScriptElriLio2.Instance.GamePlayCamera.ScreenToWorldPoint( Input.mousePosition ), Vector2.zero, layerMask );
 
 				if( hit.collider != null || GUtilityForElriLio2.Me.PProgress.IsTutorial )
 				{
@@ -205,7 +205,7 @@ namespace ElriLio2
 							hit = GetBaseTileUnderMouse();
 
 							// Only a tile under the pointer is removed and counted.
-							if( hit.collider != null && hit.collider.GetComponent<GamePlayCell>().LinkedObject != null )
+							if( hit.collider != null )
 							{
 								Singleton<GUtilityForElriLio2>.Me.PProgress.RemoveATileForWildCard++;
 								GamePlayScriptElriLio2.Instance.RemoveTile( hit.collider.GetComponent<GamePlayCell>() );

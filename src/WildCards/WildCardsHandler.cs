@@ -125,14 +125,13 @@ namespace WildCards
 
         /// <summary>
         /// Restores the card saved in the current mode's progress. ElriLio2 keeps its own
-        /// progress object, which is loaded only once the Block Lock board wakes, after the game
-        /// state is entered; until then there is none to read. Multiplayer is skipped.
+        /// progress object, and Multiplayer is skipped.
         /// </summary>
         private void SetBoardCard()
         {
             if (GUtility.Me.gameMode == GameModes.ElriLio2)
             {
-                if (ElriLio2.GUtilityForElriLio2.Me != null && ElriLio2.GUtilityForElriLio2.Me.PProgress.usedWildCard != null)
+                if (ElriLio2.GUtilityForElriLio2.Me.PProgress.usedWildCard != null)
                 {
                     usedWildCard = ElriLio2.GUtilityForElriLio2.Me.PProgress.usedWildCard;
                     // usedWildCard is set before this check, so a card the config rejects stays
@@ -220,9 +219,8 @@ namespace WildCards
             {
                 List<eRarity> filterRarities = new List<eRarity>();
                 // The bet level id is parsed as an index into betAllowedCards. A non-numeric id
-                // throws, and a level past the array end allows every rarity.
-                int bet = int.Parse(ZENVINIA.Betting.currentLevel.levelId);
-                eRarity[] tmpAllowedRarities = bet < wildCardsConfig.betAllowedCards.Length ? wildCardsConfig.betAllowedCards[bet].allowedRarities : (eRarity[])Enum.GetValues(typeof(eRarity));
+                // throws, and a level past the array end throws IndexOutOfRange.
+                eRarity[] tmpAllowedRarities = wildCardsConfig.betAllowedCards[int.Parse(ZENVINIA.Betting.currentLevel.levelId)].allowedRarities;
                 // A level with no allowed rarities never shows the picker.
                 if (tmpAllowedRarities.Any())
                 {

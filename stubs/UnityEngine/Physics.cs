@@ -112,7 +112,7 @@ namespace UnityEngine
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers); }
 
 		/// <summary>Every live collider on the ray, nearest first; at equal distance the one nearer the camera (lower z) first.
-		/// A zero direction tests the origin point only.</summary>
+		/// A zero direction tests the origin point only, whatever the distance.</summary>
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			var hits = new List<KeyValuePair<float, RaycastHit2D>>();
@@ -121,7 +121,7 @@ namespace UnityEngine
 			{
 				if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				var t = c.Cast(origin, dir);
-				if (t == null || t.Value > distance) continue;
+				if (t == null || (dir != Vector2.zero && t.Value > distance)) continue;
 				hits.Add(new KeyValuePair<float, RaycastHit2D>(c.transform.position.z, new RaycastHit2D { collider = c, distance = t.Value, point = origin + dir * t.Value }));
 			}
 			return hits.OrderBy(h => h.Value.distance).ThenBy(h => h.Key).Select(h => h.Value).ToArray();

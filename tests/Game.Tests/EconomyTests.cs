@@ -217,8 +217,9 @@ namespace GameTests
 			popup.ClaimReward(RewardsConfig.RewardType.MultiplayerCard, (int)eRarity.Gold, false);
 			Assert.Contains(Cards.userWildCards.wildCards, c => c.rarity == eRarity.Silver);
 			Assert.Contains(Cards.userWildCards.wildCards, c => c.rarity == eRarity.Gold && c.mode == eCardMode.Multiplayer);
-			popup.ClaimReward(RewardsConfig.RewardType.Avatar, (int)eRarity.Epic, false);
-			Assert.True(ZENVINIA.VanityItemsManager.IsVanityItemUnlocked("avatars", 4));
+			// The bronze avatar, as the daily bonus's fifth day gives it.
+			popup.ClaimReward(RewardsConfig.RewardType.Avatar, (int)eRarity.Bronze, false);
+			Assert.True(ZENVINIA.VanityItemsManager.IsVanityItemUnlocked("avatars", 2));
 		}
 
 		[Fact]

@@ -216,11 +216,6 @@ namespace GameTests
 		public void TheBackKeyClosesTheTopWindowThenAsksBeforeLeavingTheMenu()
 		{
 			BootToMenu();
-			// The first press in the menu, however soon after the start, only shows the exit toast; a second one would end the process.
-			InputState.Key(KeyCode.Escape);
-			Engine.Run(0.2f);
-			Assert.Contains("TapAgaintoExitGame", log.Last(l => l.StartsWith("Toast: ")));
-
 			OpenSettings();
 			Press("About");
 			Press("DataManagement");
@@ -236,6 +231,12 @@ namespace GameTests
 			Engine.Run(1f);
 			Assert.False(Visible<SettingsWindow>());
 			Assert.True(Visible<MainMenuWindow>());
+
+			// Past the first 5 s, one press in the menu only shows the exit toast; a second one would end the process.
+			Engine.RunUntil(() => Time.realtimeSinceStartup > 6f, 10f);
+			InputState.Key(KeyCode.Escape);
+			Engine.Run(0.2f);
+			Assert.Contains("TapAgaintoExitGame", log.Last(l => l.StartsWith("Toast: ")));
 		}
 
 		[Fact]

@@ -53,7 +53,7 @@ namespace Valtanix.TestModules.Plugins
         /// </summary>
         public Plugins()
         {
-            Ads = new Adverts.Ads();
+            Ads = new Ads();
             Store = new StoreNative();
             Tracking = new Tracking.Tracking();
             System = new SystemNative();
