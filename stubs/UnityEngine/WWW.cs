@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW: a real HTTP request, to the local server that the "hosts" setting names for the host, if any; an error when nothing answers.
+// Stand-in for Unity's WWW: a real HTTP request to the local server that the "hosts" setting names for the host; any other host is unreachable, and an error comes when nothing answers.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -23,6 +23,13 @@ namespace UnityEngine
 		{
 			this.url = url;
 			string target = Redirect(url);
+			if (target == null)
+			{
+				error = "Cannot resolve destination host";
+				body = new byte[0];
+				task = Task.CompletedTask;
+				return;
+			}
 			task = Task.Run(async () =>
 			{
 				try
@@ -72,11 +79,12 @@ namespace UnityEngine
 			return asset != null ? JsonSerializer.Deserialize<Dictionary<string, string>>(asset.text) : new Dictionary<string, string>();
 		});
 
+		/// <summary>The address on this machine for the url's host, or null when hosts.json maps none.</summary>
 		static string Redirect(string url)
 		{
 			Uri uri;
 			string to;
-			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !hosts.Value.TryGetValue(uri.Host, out to)) return url;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !hosts.Value.TryGetValue(uri.Host, out to)) return null;
 			return uri.Scheme + "://" + to + uri.PathAndQuery;
 		}
 
