@@ -55,6 +55,12 @@ public static class MultiplayerViews
 		}
 		var backgrounds = root.GetComponentInChildren<GameBackgroundsHandler>(true);
 		backgrounds.aslGradient.GetComponent<SpriteRenderer>().sharedMaterial = Resources.Load<Material>("Materials/ASLine");
+		// The match window lasts from the search for an opponent to the result after the match; the
+		// game's side starts the match once the opponent is drawn.
+		var online = View.Add<Canvas>(root, "ZENVINIACanvas").transform;
+		var drawing = View.Fill(View.Window<DrawingOpponentWindowControl>(online, "DrawingOpponentWindow"));
+		View.Button<Button>(drawing.transform, "Close", drawing, "CloseResult");
+		View.Add<MatchStarter>(root, "MatchStarter");
 
 		var brawls = root.GetComponentInChildren<BrawlsDataHandler>(true);
 		brawls.newBrawlMail = BrawlMailPath;
@@ -104,13 +110,11 @@ public static class MultiplayerViews
 		var stake = View.Window<ChooseStakeWindowControlExtension>(canvas, "ChooseStakeWindow");
 		for (int i = 0; i < BettingManager.bettingConfig.stakeLevels.Count; i++)
 		{
-			View.Button<Button>(stake.transform, "Stake" + i).onClick.AddPersistentListener(stake, "ChooseStake", i);
+			var button = View.Button<Button>(stake.transform, "Stake" + i);
+			button.onClick.AddPersistentListener(stake, "ChooseStake", i);
+			button.GetComponentInChildren<Label>(true).SetTextDirectly(((int)BettingManager.bettingConfig.stakeLevels[i].currentStakeAmount).ToString());
 		}
 		View.Button<Button>(stake.transform, "Close", stake, "Hide");
-
-		var drawing = View.Window<DrawingOpponentWindowControl>(canvas, "DrawingOpponentWindow");
-		View.Fill(drawing);
-		View.Button<Button>(drawing.transform, "Close", drawing, "CloseResult");
 	}
 
 	/// <summary>

@@ -1,5 +1,6 @@
-// Stand-in for the online service's match window: the search for an opponent fails as the server cannot be reached; a result is shown until closed.
+// Stand-in for the online service's match window: the search for an opponent, the opponent drawn (the bot, as no server can be reached) or the failure, and a result shown until closed.
 using UnityEngine;
+using Valtanix;
 using Valtanix.UI;
 
 namespace ZENVINIA
@@ -8,6 +9,9 @@ namespace ZENVINIA
 	{
 		public GameObject loadingIndicator;
 		public Label resultLabel;
+		public Label opponentLabel;
+		/// <summary>Real seconds that the drawn opponent shows before the match starts.</summary>
+		public float drawingEffectsTime = 2f;
 
 		public bool isResultState { get; private set; }
 
@@ -16,7 +20,19 @@ namespace ZENVINIA
 			isResultState = false;
 			loadingIndicator.SetActive(true);
 			Show();
-			Matchmaking.Instance.FindOpponent(level, () => BettingManager.OnPhotonConnectionFailed(null));
+			opponentLabel.SetTextDirectly(string.Empty);
+			Matchmaking.Instance.FindOpponent(level, ShowOpponent, () => BettingManager.OnPhotonConnectionFailed(null));
+		}
+
+		void ShowOpponent()
+		{
+			loadingIndicator.SetActive(false);
+			opponentLabel.SetTextDirectly(Betting.opponentData.name);
+			Utils.InvokeAfterRealtime(() =>
+			{
+				Hide();
+				BettingManager.OnDrawingOpponentEffectsFinished();
+			}, drawingEffectsTime);
 		}
 
 		public void Show(EloWinner winner, PlayerData opponent, RageQuit rageQuit, object gameResults = null)

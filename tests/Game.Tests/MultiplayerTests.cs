@@ -140,20 +140,40 @@ namespace GameTests
 		}
 
 		[Fact]
-		public void StakeMatchWithNoServerKeepsTheStake()
+		public void StakeMatchAgainstTheBotWhenNoServerAnswers()
 		{
 			BootPastTheClassicTutorial(600);
-			Core.Store.AddCurrency(1000);
-			int coins = Core.Store.GetCurrencyCount("coins");
-			// Once the tutorial is done, the Multiplayer tile asks for a stake.
+			Core.Store.AddCurrency(600 - Core.Store.GetCurrencyCount("coins"));
+			// Once the tutorial is done, the Multiplayer tile asks for a stake; a stake above the coins held opens the shop instead.
 			TutorialMultiplayer.SetDoneTutorialMultiplayer(true);
 			OpenMultiplayer();
 			Engine.Run(1f);
-			Press("ChooseStakeWindow/Stake0");
-			Engine.Run(15f);
-			Assert.True(Core.UI.GetWindow("MessageDialog").IsVisible);
-			Assert.Equal("PhotonFailedText", Text("MessageDialog/Text"));
-			Assert.Equal(coins, Core.Store.GetCurrencyCount("coins"));
+			Assert.Equal("1000", Text("ChooseStakeWindow/Stake2/Label"));
+			Press("ChooseStakeWindow/Stake2");
+			Engine.Run(3f);
+			Assert.False(Visible("DrawingOpponentWindow"));
+			Assert.Equal("NotEnoughCoins", Text("MessageDialog/Title"));
+			Press("MessageDialog/Button0");
+			Assert.True(Engine.RunUntil(() => Visible("SoftShop"), 3f));
+			Assert.Equal(600, Core.Store.GetCurrencyCount("coins"));
+			Press("SoftShop/CloseShop");
+
+			// The stake of 500 is taken; the bot is drawn and its score rises while the player wins.
+			Assert.Equal("500", Text("ChooseStakeWindow/Stake1/Label"));
+			Press("ChooseStakeWindow/Stake1");
+			Assert.Equal(100, Core.Store.GetCurrencyCount("coins"));
+			Assert.True(Engine.RunUntil(() => GameState.GameStateActive && Singleton<GUtility>.Me.GameStatus == GamePlayState.Gameplay, 10f));
+			Engine.Run(20f);
+			Assert.NotEqual("0", Text("Scores/Enemy/Score"));
+			for (int i = 0; i < 5; i++) MergeFour();
+			Assert.True(Engine.RunUntil(() => Visible("DrawingOpponentWindow"), 90f));
+			Assert.Equal("Player", Text("DrawingOpponentWindow/resultLabel"));
+			Assert.Equal(1100, Core.Store.GetCurrencyCount("coins"));
+
+			// Closing the result goes back to the menu, where the tile counts the win.
+			Press("DrawingOpponentWindow/Close");
+			Assert.True(Engine.RunUntil(() => UIInput.FindActive("Multiplayer/Open/Highscore") != null, 10f));
+			Assert.Equal("1/0", Text("Multiplayer/Open/Highscore"));
 		}
 	
 		/// <summary>Six minutes before the week ends: the brawl closes after one, the week turns after six.</summary>
