@@ -115,8 +115,8 @@ namespace ElriLio2
 		}
 
 		/// <summary>
-		/// Puts a new piece in the first empty slot, which is slot 0 once a placed piece has made
-		/// the others move up, saves the pieces and looks whether any of them still fits.
+		/// Puts a new piece in the empty slot, which is slot 0 once a placed piece has made the others
+		/// move up, moves those to their new slots, saves the pieces and looks whether any still fits.
 		/// </summary>
 		public void GenerateOptionSetsOnlyOne()
 		{
@@ -125,7 +125,11 @@ namespace ElriLio2
 				if (Options[i] == null)
 				{
 					Options[i] = CreateRandomOption(i);
-					break;
+				}
+				else
+				{
+					// The pieces that the placement renumbered move to their new slots.
+					iTween.MoveTo(Options[i], SlotPositions[i], 0.1f);
 				}
 			}
 			GamePlayScriptElriLio2.Instance.SaveOptions();

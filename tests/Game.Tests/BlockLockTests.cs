@@ -134,6 +134,16 @@ namespace GameTests
 			Assert.True(first == null);
 			Assert.True(Game.GeneratedOptions.All(o => o != null));
 			Assert.Equal(3, Progress.OptionsForClassic.Count(o => o.ColorIndexesAtPosition.Any(c => c >= 0)));
+
+			// The middle piece, then the right one: the others move up, each stands on its own slot.
+			foreach (var (slot, rc) in new[] { (1, "22"), (2, "44") })
+			{
+				var placed = Game.GeneratedOptions[slot];
+				DragPiece(slot, rc);
+				Assert.True(placed == null);
+				Assert.NotNull(Value(rc));
+				Assert.Equal(DragAndMatchScript.Instance.ClassicOptionPositions, Game.GeneratedOptions.Select(o => o.transform.position));
+			}
 		}
 
 		[Fact]
