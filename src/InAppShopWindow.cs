@@ -356,7 +356,7 @@ public class InAppShopWindow : ModalWindow
             noAdsDimmer.enabled = Core.Store.IsItemPurchased(AppModule.NoAdsName) || !IsPlayServicesAvailable();
         }
 
-        if (PopupWindow.Instance != null && PopupWindow.Instance.GetDropInShopCondition() != null && PopupWindow.Instance.GetDropInShopCondition().Invoke())
+        if (PopupWindow.Instance.GetDropInShopCondition() != null && PopupWindow.Instance.GetDropInShopCondition().Invoke())
         {
             dropPopupWindow = true;
         }
@@ -395,7 +395,7 @@ public class InAppShopWindow : ModalWindow
         Core.Store.AddCurrency(rewardValue);	
 		ElriLio.GamesCurrencyProduce.Produce(ElriLio.eGetCurrencyPlace.CoinsInappWindowVideo, rewardValue);
 
-        if (PopupWindow.Instance != null && PopupWindow.Instance.GetDropInShopCondition() != null && PopupWindow.Instance.GetDropInShopCondition().Invoke())
+        if (PopupWindow.Instance.GetDropInShopCondition() != null && PopupWindow.Instance.GetDropInShopCondition().Invoke())
         {
             dropPopupWindow = true;
         }

@@ -133,7 +133,7 @@ public static class GameScene
 	/// watch a video, the content's own buttons copied from the sample), a cancel button and the
 	/// background.
 	/// </summary>
-	static void Popup(Transform canvas)
+	internal static void Popup(Transform canvas)
 	{
 		var popup = View.Window<PopupWindow>(canvas, AppModule.PopupWindowName);
 		popup.background = View.Add<Image>(popup.transform, "background");

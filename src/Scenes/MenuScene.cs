@@ -40,6 +40,8 @@ public static class MenuScene
 		ranking.gameIcon = GameIconPrefab(ranking.transform);
 		View.Fill(ranking);
 		View.Fill(ranking.leaderboard.GetComponent<CareerWindowView>());
+		// The brawl tile's info button shows the brawl's help in the popup.
+		GameScene.Popup(canvas);
 
 		SettingsViews.BuildMenu(canvas);
 		BlockLockView.BuildMenu(canvas);
@@ -67,7 +69,7 @@ public static class MenuScene
 		level.UnlockedInfoBottomBar = Container(open, "InfoBar");
 		level.UnlockedInfoBottomLabel = View.Label(level.UnlockedInfoBottomBar, "Info");
 		View.Fill(level.UnlockedInfoBottomLabel.gameObject.AddComponent<BrawlsTimer>());
-		level.UnlockedInfoButton = View.Button<Button>(open, "InfoButton").gameObject;
+		level.UnlockedInfoButton = View.Button<Button>(open, "InfoButton", level, "ShowInfoButton").gameObject;
 
 		var locked = Container(level.transform, "Locked");
 		level.lockedContainer = locked.gameObject;
@@ -77,7 +79,7 @@ public static class MenuScene
 		level.requiredLevelLabel = View.Label(level.LockedPadlock.transform, "RequiredLevel");
 		level.LockedInfoBottomBar = Container(locked, "InfoBar");
 		level.LockedInfoBottomLabel = View.Label(level.LockedInfoBottomBar, "Info");
-		level.LockedInfoButton = View.Button<Button>(locked, "InfoButton").gameObject;
+		level.LockedInfoButton = View.Button<Button>(locked, "InfoButton", level, "ShowInfoButton").gameObject;
 		View.Button<Button>(locked, "Play", level, "StartGame");
 
 		level.gameIconPref = GameIconPrefab(level.transform).gameObject;

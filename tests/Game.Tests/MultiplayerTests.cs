@@ -326,6 +326,11 @@ namespace GameTests
 			Assert.Matches(@"^(\d+d )?(\d+h )?(\d+m )?(\d+s)?$", tile.GetComponentInChildren<BrawlsTimer>().timeLeftText.text);
 			Assert.InRange(BrawlsDataHandler.TimeLeft, 1, 7 * 24 * 3600);
 			Assert.True(BrawlsTimersHandler.timeToCloseServer == BrawlsTimersHandler.timeToNextBrawl - 300);
+
+			// The tile's info button tells the brawl's rules.
+			Press("Brawls/Open/InfoButton");
+			Assert.True(Engine.RunUntil(() => Visible(AppModule.PopupWindowName), 2f));
+			Assert.Equal(GameModesHandler.GetBrawlTitleKey((GameModes)BrawlsDataHandler.mode), Text("PopupWindow/popupContent/Title"));
 		}
 	}
 }
