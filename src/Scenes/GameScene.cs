@@ -101,6 +101,8 @@ public static class GameScene
 		powerUp.powerupButton = powerUp.gameObject.AddComponent<Button>();
 		powerUp.powerupButton.onClick.AddPersistentListener(powerUp, "UsePowerUp");
 		View.Fill(powerUp);
+		// The free uses' label lies in the object that shows and hides them.
+		powerUp.transform.Find("freeUsesLabel").SetParent(powerUp.transform.Find("freeUsesObject"), false);
 		return powerUp;
 	}
 

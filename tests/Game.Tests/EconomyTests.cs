@@ -300,8 +300,8 @@ namespace GameTests
 			var undo = Object.FindObjectsOfType<PowerUpButton>().First(b => b.powerupType == PowerUpButton.ePowerUpType.Undo && b.isHUDButton);
 			Cards.UseWildCard(new UserWildCard(eCardType.FreeUndos, eCardMode.Classic, eRarity.Gold, 1));
 			Engine.Run(0.5f);
-			var freeUses = typeof(PowerUpButton).GetField("freeUsesLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			Assert.Equal("x3", ((Valtanix.UI.Label)freeUses.GetValue(undo)).text);
+			// The label lies in the object that hides when the free uses are gone.
+			Assert.Equal("x3", undo.transform.Find("freeUsesObject/freeUsesLabel").GetComponent<Valtanix.UI.Label>().text);
 
 			// An epic card of fewer new tiles leaves one new tile a move: the next values shown after a move.
 			Cards.UseWildCard(new UserWildCard(eCardType.LessNewTiles, eCardMode.Classic, eRarity.Epic, 1));
