@@ -69,11 +69,6 @@ namespace GameTests
 			Engine.Run(2f);
 		}
 
-		static void Press(string name)
-		{
-			Assert.True(UIInput.Click(UIInput.FindActive(name)), "nothing to press named " + name);
-		}
-
 		static GamePlayCell Cell(string rc)
 		{
 			return Game.GeneratedCells[rc[0] - '0'][rc[1] - '0'];

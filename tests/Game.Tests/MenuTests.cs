@@ -50,18 +50,9 @@ namespace GameTests
 			BootToMenu();
 		}
 
-		static bool Press(string name)
-		{
-			var target = UIInput.FindActive(name);
-			if (target == null) return false;
-			Assert.True(UIInput.Click(target));
-			Engine.Run(1f);
-			return true;
-		}
-
 		static void OpenSettings()
 		{
-			Assert.True(Press("Settings"));
+			Press("Settings", 1f);
 			Assert.True(Core.UI.GetWindow<SettingsWindow>().IsVisible);
 		}
 
@@ -109,7 +100,7 @@ namespace GameTests
 		{
 			BootToMenu();
 			OpenSettings();
-			Press("Language");
+			Press("Language", 1f);
 			Assert.True(Visible<LanguageSelectionWindow>());
 			Assert.True(UIInput.FindActive("English/Tick") != null);
 			var told = new List<string>();
@@ -123,7 +114,7 @@ namespace GameTests
 			BootToMenu();
 			Assert.Equal("Spanish", Core.Locale.ActiveLanguage.Name);
 			OpenSettings();
-			Press("Language");
+			Press("Language", 1f);
 			Assert.NotNull(UIInput.FindActive("Spanish/Tick"));
 			Assert.Null(UIInput.FindActive("English/Tick"));
 		}
@@ -174,7 +165,7 @@ namespace GameTests
 		{
 			BootToMenu();
 			OpenSettings();
-			Press("About");
+			Press("About", 1f);
 			Assert.True(Visible<PrivacyPolicyWindow>());
 
 			Press("DataManagement");
@@ -222,7 +213,7 @@ namespace GameTests
 			Assert.Contains("TapAgaintoExitGame", log.Last(l => l.StartsWith("Toast: ")));
 
 			OpenSettings();
-			Press("About");
+			Press("About", 1f);
 			Press("DataManagement");
 			InputState.Key(KeyCode.Escape);
 			Engine.Run(1f);
@@ -287,7 +278,7 @@ namespace GameTests
 		{
 			BootAfterTutorial();
 			Singleton<GUtility>.Me.PProgress.GamePlayed = 49;
-			Press("Classic/Play");
+			Press("Classic/Play", 1f);
 			Press("RankingWindow/Play");
 			Assert.True(Engine.RunUntil(() => Singleton<GUtility>.Me.PProgress.GamePlayed == 50, 20f));
 			Engine.Run(1f);

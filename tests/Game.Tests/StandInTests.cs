@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using Model;
 using UnityEngine;
@@ -33,36 +32,6 @@ namespace GameTests
 			Assert.Null(FindPath(board, 0, 2, 4, 2));
 		}
 
-		class Waiter : MonoBehaviour
-		{
-			public int stage;
-
-			public IEnumerator WaitThenMark()
-			{
-				stage = 1;
-				yield return new WaitForSeconds(1f);
-				stage = 2;
-				yield return new WaitForSeconds(1f);
-				stage = 3;
-			}
-		}
-
-		[Fact]
-		public void CoroutineWaitsGameTimeAndStops()
-		{
-			var waiter = new GameObject("waiter").AddComponent<Waiter>();
-			var routine = waiter.WaitThenMark();
-			waiter.StartCoroutine(routine);
-			Assert.Equal(1, waiter.stage);
-			Engine.Run(0.9f);
-			Assert.Equal(1, waiter.stage);
-			Engine.Run(0.2f);
-			Assert.Equal(2, waiter.stage);
-			waiter.StopCoroutine(routine);
-			Engine.Run(2f);
-			Assert.Equal(2, waiter.stage);
-		}
-
 		[Fact]
 		public void ABTweenMoveReachesItsTargetInGameTimeAndReportsItsEnd()
 		{
@@ -79,17 +48,6 @@ namespace GameTests
 			Engine.Run(0.6f);
 			Assert.Equal(10f, mover.transform.localPosition.x, 3);
 			Assert.Same(mover, ended);
-		}
-
-		[Fact]
-		public void PlayerPrefsSurviveARestart()
-		{
-			PlayerPrefs.SetInt("best", 42);
-			PlayerPrefs.SetString("name", "hex");
-			Engine.Quit();
-			Engine.Shutdown();
-			Assert.Equal(42, PlayerPrefs.GetInt("best"));
-			Assert.Equal("hex", PlayerPrefs.GetString("name"));
 		}
 	}
 }

@@ -21,13 +21,13 @@ namespace GameTests
 			TimeServer.Start();
 		}
 
-		/// <summary>Presses the active UI object of that name as a finger would, then runs half a second.</summary>
-		protected static void Press(string name)
+		/// <summary>Presses the active UI object of that name as a finger would, then runs half a second or the seconds given.</summary>
+		protected static void Press(string name, float seconds = 0.5f)
 		{
 			var target = UIInput.FindActive(name);
 			Assert.True(target != null, "nothing active named " + name);
 			Assert.True(UIInput.Click(target), "nothing to press on " + name);
-			Engine.Run(0.5f);
+			Engine.Run(seconds);
 		}
 
 		protected static bool Visible(string key)

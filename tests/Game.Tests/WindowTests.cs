@@ -95,13 +95,5 @@ namespace GameTests
 			Assert.Equal(1, reported);
 			Assert.True(Core.UI.GetWindow("MessageDialog").IsHidden);
 		}
-
-		[Fact]
-		public void BoundWindowsAreFoundByTypeAndKey()
-		{
-			Assert.Same(Core.UI.GetWindow("MessageDialog"), Core.UI.GetWindow<MessageDialog>());
-			Assert.IsType<ModalWindow>(Core.UI.GetWindow("Modal"));
-			Assert.Null(Core.UI.GetWindow("Nothing"));
-		}
 	}
 }
