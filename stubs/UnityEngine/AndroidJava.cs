@@ -25,8 +25,6 @@ namespace UnityEngine
 
 		public T CallStatic<T>(string methodName, params object[] args) { Log(methodName, args); return Answer<T>(methodName); }
 
-		public T Get<T>(string fieldName) { Log(fieldName, null); return Answer<T>(fieldName); }
-
 		public T GetStatic<T>(string fieldName) { Log(fieldName, null); return Answer<T>(fieldName); }
 
 		public void Dispose() { }

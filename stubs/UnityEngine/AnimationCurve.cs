@@ -26,13 +26,6 @@ namespace UnityEngine
 			set { sorted = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToArray(); }
 		}
 
-		public int length { get { return sorted.Length; } }
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-
 		/// <summary>The value at this time; before the first key and after the last the curve stays level.</summary>
 		public float Evaluate(float time)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource, AudioClip and AudioListener: they keep their state and the clip's play time; nothing is heard.
+// Stand-in for Unity's AudioSource and AudioClip: they keep their state and the clip's play time; nothing is heard.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -21,13 +21,6 @@ namespace UnityEngine
 
 		float Elapsed { get { return (paused ? pausedAt : Time.time) - startedAt; } }
 
-		/// <summary>Seconds into the clip.</summary>
-		public float time
-		{
-			get { float len = clip != null ? clip.length : 0f; return !playing ? 0f : loop && len > 0f ? Elapsed % len : Mathf.Min(Elapsed, len); }
-			set { startedAt = (paused ? pausedAt : Time.time) - value; }
-		}
-
 		/// <summary>True from Play until Stop, a pause, or the end of a clip that does not loop.</summary>
 		public bool isPlaying { get { return playing && !paused && clip != null && (loop || Elapsed < clip.length); } }
 
@@ -38,15 +31,5 @@ namespace UnityEngine
 		public void Pause() { if (playing && !paused) { paused = true; pausedAt = Time.time; } }
 
 		public void UnPause() { if (paused) { paused = false; startedAt += Time.time - pausedAt; } }
-
-		public void PlayOneShot(AudioClip oneShot) { }
-
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's Camera: an orthographic view onto the 1080 x 1920 screen with its conversions; nothing is rendered.
-using System.Linq;
-
 namespace UnityEngine
 {
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
@@ -8,9 +6,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		float? fixedAspect;
-
-		/// <summary>The enabled camera tagged "MainCamera", as Unity finds it.</summary>
-		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
 
 		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;

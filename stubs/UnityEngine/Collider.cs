@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 
 		/// <summary>The world-space box around the collider.</summary>
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
@@ -20,14 +19,6 @@ namespace UnityEngine
 			b.extents += new Vector3(radius, radius, radius);
 			return Shapes.RayBox(origin, direction, b);
 		}
-	}
-
-	public class BoxCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
-
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Shapes.Abs(Vector3.Scale(size, transform.lossyScale))); } }
 	}
 
 	public class SphereCollider : Collider
@@ -55,8 +46,6 @@ namespace UnityEngine
 
 		internal bool Live { get { return IsAlive(this) && enabled && gameObject.activeInHierarchy; } }
 
-		public bool OverlapPoint(Vector2 point) { return Cast(point, Vector2.zero) == 0f; }
-
 		/// <summary>Distance along the ray in the XY plane where it enters the collider (0 when it starts inside), or null.</summary>
 		internal virtual float? Cast(Vector2 origin, Vector2 direction)
 		{
@@ -65,13 +54,6 @@ namespace UnityEngine
 			b.center = new Vector3(b.center.x, b.center.y, 0f);
 			return Shapes.RayBox(origin, direction, b);
 		}
-	}
-
-	public class BoxCollider2D : Collider2D
-	{
-		public Vector2 size { get; set; } = Vector2.one;
-
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(offset), Shapes.Abs(Vector3.Scale(size, transform.lossyScale))); } }
 	}
 
 	public class CircleCollider2D : Collider2D

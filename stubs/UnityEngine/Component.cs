@@ -1,7 +1,4 @@
 // Stand-in for Unity's Component and Behaviour: the link to the GameObject and the enabled flag.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -24,45 +21,19 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return attachedTo.GetComponent<T>(); }
 
-		public Component GetComponent(Type type) { return attachedTo.GetComponent(type); }
-
-		public Component GetComponent(string type) { return attachedTo.GetComponent(type); }
-
-		public bool TryGetComponent<T>(out T component) { return attachedTo.TryGetComponent(out component); }
-
 		public T[] GetComponents<T>() { return attachedTo.GetComponents<T>(); }
-
-		public Component[] GetComponents(Type type) { return attachedTo.GetComponents(type); }
 
 		public T GetComponentInChildren<T>() { return attachedTo.GetComponentInChildren<T>(); }
 
 		public T GetComponentInChildren<T>(bool includeInactive) { return attachedTo.GetComponentInChildren<T>(includeInactive); }
 
-		public Component GetComponentInChildren(Type type) { return attachedTo.GetComponentInChildren(type); }
-
 		public T[] GetComponentsInChildren<T>() { return attachedTo.GetComponentsInChildren<T>(); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return attachedTo.GetComponentsInChildren(type, includeInactive); }
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { attachedTo.GetComponentsInChildren(includeInactive, result); }
-
 		public T GetComponentInParent<T>() { return attachedTo.GetComponentInParent<T>(); }
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return attachedTo.GetComponentsInParent<T>(includeInactive); }
-
-		public void SendMessage(string methodName) { attachedTo.SendMessage(methodName); }
-
-		public void SendMessage(string methodName, object value) { attachedTo.SendMessage(methodName, value); }
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { attachedTo.SendMessage(methodName, value, options); }
-
-		public void SendMessage(string methodName, SendMessageOptions options) { attachedTo.SendMessage(methodName, options); }
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { attachedTo.BroadcastMessage(methodName, value, options); }
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { attachedTo.SendMessageUpwards(methodName, value, options); }
 
 		internal override void DestroyNow()
 		{

@@ -61,8 +61,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public bool isStatic { get; set; }
-
 		public Scene scene { get { return sceneOf; } }
 
 		public bool activeSelf { get { return activeSelfFlag; } }
@@ -76,8 +74,6 @@ namespace UnityEngine
 				return !destroyed;
 			}
 		}
-
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -118,19 +114,11 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return Live.FirstOrDefault(type.IsInstanceOfType); }
 
-		public Component GetComponent(string type) { return Live.FirstOrDefault(c => c.GetType().Name == type); }
-
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-
 		public T[] GetComponents<T>() { return Live.OfType<T>().ToArray(); }
-
-		public Component[] GetComponents(Type type) { return Live.Where(type.IsInstanceOfType).ToArray(); }
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
@@ -138,13 +126,6 @@ namespace UnityEngine
 		{
 			return Subtree(includeInactive).SelectMany(g => g.Live.OfType<T>()).ToArray();
 		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return Subtree(includeInactive).SelectMany(g => g.Live.Where(type.IsInstanceOfType)).ToArray();
-		}
-
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 
 		public T GetComponentInParent<T>() { return GetComponentsInParent<T>(false).FirstOrDefault(); }
 
@@ -165,10 +146,6 @@ namespace UnityEngine
 					yield return g;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -178,16 +155,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour) received |= Messages.Send(c, methodName, value, true);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var g in Subtree(false).ToList()) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (var t = transformComponent; t != null; t = t.parentTransform) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static GameObject Find(string name)
@@ -204,10 +171,6 @@ namespace UnityEngine
 			}
 			return Engine.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{

@@ -47,24 +47,15 @@ namespace UnityEngine
 		public Texture mainTexture { get { return GetTexture(mainTex); } set { SetTexture(mainTex, value); } }
 
 		public void SetFloat(int id, float value) { values[id] = value; }
-		public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
 		public float GetFloat(int id) { return Get(id, 0f); }
-		public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
 
 		public void SetColor(int id, Color value) { values[id] = value; }
-		public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
 		public Color GetColor(int id) { return Get(id, Color.white); }
-		public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
 
 		public void SetVector(int id, Vector4 value) { values[id] = value; }
-		public void SetVector(string name, Vector4 value) { SetVector(Shader.PropertyToID(name), value); }
-		public Vector4 GetVector(int id) { return Get(id, Vector4.zero); }
-		public Vector4 GetVector(string name) { return GetVector(Shader.PropertyToID(name)); }
 
 		public void SetTexture(int id, Texture value) { values[id] = value; }
-		public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
 		public Texture GetTexture(int id) { return Get<Texture>(id, null); }
-		public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
 
 		T Get<T>(int id, T fallback)
 		{

@@ -15,18 +15,13 @@ namespace UnityEngine
 			internal MainModule(ParticleSystem system) { this.system = system; }
 
 			public float duration { get { return system.durationValue; } set { system.durationValue = value; } }
-			public bool loop { get { return system.loop; } set { system.loop = value; } }
 		}
 
 		public MainModule main { get { return new MainModule(this); } }
 
 		public float duration { get { return durationValue; } }
-		public bool loop { get; set; }
 		public Color startColor { get; set; } = Color.white;
 		public bool enableEmission { get; set; } = true;
-
-		/// <summary>From Play until Stop, or until the duration has passed when it does not loop.</summary>
-		public bool isPlaying { get { return playing && (loop || Time.time - startedAt < durationValue); } }
 
 		public void Play() { Play(true); }
 

@@ -7,8 +7,6 @@ namespace UnityEngine
 
 		public static void InitState(int seed) { generator = new System.Random(seed); }
 
-		public static int seed { set { InitState(value); } }
-
 		public static float value { get { return (float)generator.NextDouble(); } }
 
 		/// <summary>Integer range: min inclusive, max exclusive (min when the range is empty).</summary>
@@ -28,9 +26,5 @@ namespace UnityEngine
 		{
 			get { float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); }
 		}
-
-		public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
-
-		public static Color ColorHSV() { return Color.HSVToRGB(value, value, value); }
 	}
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-
 		/// <summary>The asset at the path (without extension) as the type asked for, or null when there is none.</summary>
 		public static Object Load(string path, Type type)
 		{

@@ -10,9 +10,6 @@ namespace UnityEngine
 		public Rect textureRect { get { return rect; } }
 		public float pixelsPerUnit { get; private set; }
 
-		/// <summary>The pivot in pixels from the rect's bottom left corner.</summary>
-		public Vector2 pivot { get { return new Vector2(normalizedPivot.x * rect.width, normalizedPivot.y * rect.height); } }
-
 		/// <summary>The sprite's extent in its own space, in world units around the pivot.</summary>
 		public Bounds bounds
 		{

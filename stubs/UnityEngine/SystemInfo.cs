@@ -1,17 +1,9 @@
-// Stand-in for Unity's SystemInfo, Handheld and QualitySettings: a plain phone with 2 GB of memory, two quality levels and no vibration motor.
+// Stand-in for Unity's SystemInfo and QualitySettings: a plain phone with 2 GB of memory and two quality levels.
 namespace UnityEngine
 {
 	public static class SystemInfo
 	{
 		public static int systemMemorySize { get { return 2048; } }
-		public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
-		public static string deviceModel { get { return "Stand-in Phone"; } }
-		public static string operatingSystem { get { return "Stand-in OS"; } }
-	}
-
-	public static class Handheld
-	{
-		public static void Vibrate() { }
 	}
 
 	public static class QualitySettings

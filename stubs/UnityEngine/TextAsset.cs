@@ -14,7 +14,5 @@ namespace UnityEngine
 		internal TextAsset(byte[] bytes) { data = bytes; }
 
 		public string text { get { return Encoding.UTF8.GetString(data); } }
-
-		public byte[] bytes { get { return (byte[])data.Clone(); } }
 	}
 }

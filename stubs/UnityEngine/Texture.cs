@@ -9,14 +9,11 @@ namespace UnityEngine
 
 	public enum FilterMode { Point, Bilinear, Trilinear }
 
-	public enum TextureWrapMode { Repeat, Clamp }
-
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -35,11 +32,7 @@ namespace UnityEngine
 
 		public TextureFormat format { get; private set; }
 
-		public Color GetPixel(int x, int y) { return Inside(x, y) ? pixels[y * width + x] : new Color32(); }
-
 		public void SetPixel(int x, int y, Color color) { if (Inside(x, y)) pixels[y * width + x] = color; }
-
-		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 
 		/// <summary>Copies from the active render texture, which holds nothing drawn: the area becomes blank.</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -49,8 +42,6 @@ namespace UnityEngine
 		}
 
 		public void Apply() { }
-
-		public void Apply(bool updateMipmaps) { }
 
 		/// <summary>A real PNG file of the texture's pixels.</summary>
 		public byte[] EncodeToPNG() { return Hosting.Png.Encode(width, height, pixels); }
@@ -75,7 +66,5 @@ namespace UnityEngine
 
 		/// <summary>The render target that ReadPixels reads from.</summary>
 		public static RenderTexture active { get; set; }
-
-		public void Release() { }
 	}
 }

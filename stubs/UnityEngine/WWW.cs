@@ -47,7 +47,6 @@ namespace UnityEngine
 		public string url { get; }
 		public string error { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public byte[] bytes { get { task.Wait(); return body; } }
 		public string text { get { task.Wait(); return body == null ? string.Empty : System.Text.Encoding.UTF8.GetString(body); } }
 		/// <summary>A blank texture of the downloaded PNG's size (8 x 8 when the body is no PNG); the image itself is not decoded.</summary>
@@ -80,18 +79,12 @@ namespace UnityEngine
 			return uri.Scheme + "://" + to + uri.PathAndQuery;
 		}
 
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-
 		public void Dispose() { }
 	}
 
 	public class WWWForm
 	{
 		readonly List<string> fields = new List<string>();
-
-		public void AddField(string fieldName, string value) { fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? string.Empty)); }
-
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
 		public byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
 	}

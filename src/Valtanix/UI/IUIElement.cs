@@ -8,7 +8,6 @@ namespace Valtanix.UI {
 		bool IsHiding { get; }
 
 		event Action WillShow;
-		event Action Shown;
 		event Action WillHide;
 		event Action Hidden;
 

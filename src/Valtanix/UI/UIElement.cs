@@ -81,10 +81,6 @@ namespace Valtanix.UI {
 			Enable (new EnableCallArgs ());
 		}
 
-		public void Disable () {
-			Disable (new DisableCallArgs ());
-		}
-
 		protected virtual void Show (ShowCallArgs args) {
 			if (state == State.Visible || state == State.Showing) {
 				args.Terminate ();

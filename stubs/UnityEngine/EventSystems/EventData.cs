@@ -6,18 +6,6 @@ namespace UnityEngine.EventSystems
 		readonly EventSystem eventSystem;
 
 		public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-
-		public bool used { get; private set; }
-
-		public void Use() { used = true; }
-
-		public void Reset() { used = false; }
-
-		public GameObject selectedObject
-		{
-			get { return eventSystem != null ? eventSystem.currentSelectedGameObject : null; }
-			set { if (eventSystem != null) eventSystem.SetSelectedGameObject(value, this); }
-		}
 	}
 
 	public class PointerEventData : BaseEventData
@@ -32,7 +20,6 @@ namespace UnityEngine.EventSystems
 		public RaycastResult pointerCurrentRaycast { get; set; }
 		public RaycastResult pointerPressRaycast { get; set; }
 		public bool eligibleForClick { get; set; }
-		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
@@ -41,7 +28,6 @@ namespace UnityEngine.EventSystems
 		public bool dragging { get; set; }
 		public InputButton button { get; set; }
 		public Camera pressEventCamera { get { return pointerPressRaycast.camera; } }
-		public Camera enterEventCamera { get { return pointerCurrentRaycast.camera; } }
 	}
 
 	public struct RaycastResult
@@ -52,9 +38,5 @@ namespace UnityEngine.EventSystems
 		public Vector2 screenPosition;
 		/// <summary>The camera of the canvas hit (null for an overlay canvas); in Unity it comes through the raycaster.</summary>
 		public Camera camera;
-
-		public bool isValid { get { return gameObject != null; } }
-
-		public void Clear() { this = new RaycastResult(); }
 	}
 }

@@ -3,9 +3,9 @@ namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
 
-	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+	public interface IPointerEnterHandler : IEventSystemHandler { }
 
-	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+	public interface IPointerExitHandler : IEventSystemHandler { }
 
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 
@@ -23,13 +23,9 @@ namespace UnityEngine.EventSystems
 
 	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
-	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
 	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-
-	public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine.EventSystems
 
 		public static EventSystem current { get; set; }
 
-		public GameObject currentSelectedGameObject { get { return selected; } }
-
 		public bool alreadySelecting { get; private set; }
 
 		protected override void OnEnable() { current = this; }
@@ -26,10 +24,5 @@ namespace UnityEngine.EventSystems
 			ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
 			alreadySelecting = false;
 		}
-
-		/// <summary>Whether the last pointer press of the host landed on a UI object.</summary>
-		public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
-
-		public bool IsPointerOverGameObject(int pointerId) { return Hosting.UIInput.PointerOverUI; }
 	}
 }

@@ -22,7 +22,5 @@ namespace UnityEngine.EventSystems
 		protected virtual void OnCanvasGroupChanged() { }
 
 		public virtual bool IsActive() { return isActiveAndEnabled; }
-
-		public bool IsDestroyed() { return !IsAlive(this); }
 	}
 }

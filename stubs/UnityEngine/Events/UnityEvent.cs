@@ -7,8 +7,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	/// <summary>A handler wired as the inspector would: a method called by name on a target, which a copy of the object points at the copy.</summary>
 	[Serializable]
@@ -27,12 +25,6 @@ namespace UnityEngine.Events
 		// Listeners added in code are not copied with the object, as in Unity.
 		[NonSerialized] internal Delegate runtimeCalls;
 
-		public int GetPersistentEventCount() { return persistentCalls.Count; }
-
-		public string GetPersistentMethodName(int index) { return persistentCalls[index].methodName; }
-
-		public Object GetPersistentTarget(int index) { return persistentCalls[index].target; }
-
 		/// <summary>Wires a handler as a scene would: the method is called by name on the target, with the event's argument if it takes one.</summary>
 		public void AddPersistentListener(Object target, string methodName)
 		{
@@ -44,8 +36,6 @@ namespace UnityEngine.Events
 		{
 			persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
 		}
-
-		public void RemoveAllListeners() { runtimeCalls = null; }
 
 		/// <summary>Calls the wired handlers, then each listener; what one throws is logged and the rest still run.</summary>
 		internal void InvokeAll<TCall>(object arg, bool withArg, Action<TCall> invoke) where TCall : Delegate
@@ -62,31 +52,12 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { runtimeCalls = Delegate.Combine(runtimeCalls, call); }
-		public void RemoveListener(UnityAction call) { runtimeCalls = Delegate.Remove(runtimeCalls, call); }
 		public void Invoke() { InvokeAll<UnityAction>(null, false, d => d()); }
 	}
 
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0> call) { runtimeCalls = Delegate.Combine(runtimeCalls, call); }
-		public void RemoveListener(UnityAction<T0> call) { runtimeCalls = Delegate.Remove(runtimeCalls, call); }
 		public void Invoke(T0 arg0) { InvokeAll<UnityAction<T0>>(arg0, true, d => d(arg0)); }
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { runtimeCalls = Delegate.Combine(runtimeCalls, call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { runtimeCalls = Delegate.Remove(runtimeCalls, call); }
-		public void Invoke(T0 arg0, T1 arg1) { InvokeAll<UnityAction<T0, T1>>(null, false, d => d(arg0, arg1)); }
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1, T2> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2> call) { runtimeCalls = Delegate.Combine(runtimeCalls, call); }
-		public void RemoveListener(UnityAction<T0, T1, T2> call) { runtimeCalls = Delegate.Remove(runtimeCalls, call); }
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2) { InvokeAll<UnityAction<T0, T1, T2>>(null, false, d => d(arg0, arg1, arg2)); }
 	}
 }

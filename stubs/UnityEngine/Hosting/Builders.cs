@@ -56,14 +56,6 @@ namespace UnityEngine.Hosting
 			return scenes.FirstOrDefault(s => s.Item1.Name == name);
 		}
 
-		internal static (SceneBuilderAttribute, MethodInfo) Scene(int index)
-		{
-			Scan();
-			return scenes.FirstOrDefault(s => s.Item1.BuildIndex == index);
-		}
-
-		internal static int SceneCount { get { Scan(); return scenes.Count; } }
-
 		/// <summary>The assemblies that hold the game's scenes.</summary>
 		internal static IEnumerable<Assembly> GameAssemblies { get { Scan(); return scenes.Select(s => s.Item2.DeclaringType.Assembly).Distinct(); } }
 
@@ -73,8 +65,5 @@ namespace UnityEngine.Hosting
 			MethodInfo m;
 			return resources.TryGetValue(path, out m) ? m : null;
 		}
-
-		/// <summary>Forgets what was found, so that assemblies loaded later are scanned too.</summary>
-		internal static void Rescan() { scenes = null; }
 	}
 }

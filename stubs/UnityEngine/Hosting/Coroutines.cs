@@ -121,11 +121,6 @@ namespace UnityEngine.Hosting
 			entries.RemoveAll(e => e.target == (object)target && (method == null || e.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return entries.Any(e => e.target == (object)target && (method == null || e.method == method));
-		}
-
 		internal static void Tick()
 		{
 			foreach (var e in entries.ToList())

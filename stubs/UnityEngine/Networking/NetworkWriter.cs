@@ -24,10 +24,5 @@ namespace UnityEngine.Networking
 			}
 			buffer.Add((byte)value);
 		}
-
-		public byte[] ToArray()
-		{
-			return buffer.ToArray();
-		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's SceneManager: scenes are built by the game's scene builders, by name or build index; single loads replace every object that was not kept.
+// Stand-in for Unity's SceneManager: scenes are built by the game's scene builders, by name; single loads replace every object that was not kept.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,11 +15,7 @@ namespace UnityEngine.SceneManagement
 		internal int index;
 
 		public string name { get { return sceneName; } }
-		public int buildIndex { get { return index; } }
-		public string path { get { return "Assets/Scenes/" + sceneName + ".unity"; } }
-		public bool isLoaded { get { int h = handle; return SceneManager.loaded.Any(s => s.handle == h); } }
 		public bool IsValid() { return handle != 0; }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
 
 		public GameObject[] GetRootGameObjects()
 		{
@@ -43,23 +39,10 @@ namespace UnityEngine.SceneManagement
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 		public static event Action<Scene> sceneUnloaded;
-		public static event Action<Scene, Scene> activeSceneChanged;
 
 		internal static Scene LoadingScene { get { return building.handle != 0 ? building : active; } }
 
 		public static int sceneCount { get { return loaded.Count; } }
-		public static int sceneCountInBuildSettings { get { return Builders.SceneCount; } }
-
-		public static Scene GetActiveScene() { return active; }
-
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded) return false;
-			var previous = active;
-			active = scene;
-			activeSceneChanged?.Invoke(previous, scene);
-			return true;
-		}
 
 		public static Scene GetSceneAt(int i) { return loaded[i]; }
 
@@ -67,13 +50,7 @@ namespace UnityEngine.SceneManagement
 
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Builders.Scene(sceneName), sceneName, mode, null); }
-
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(Builders.Scene(sceneBuildIndex), "#" + sceneBuildIndex, mode, null); }
-
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
@@ -82,24 +59,10 @@ namespace UnityEngine.SceneManagement
 			return op;
 		}
 
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-		{
-			var op = new AsyncOperation();
-			Queue(Builders.Scene(sceneBuildIndex), "#" + sceneBuildIndex, mode, op);
-			return op;
-		}
-
 		public static AsyncOperation UnloadSceneAsync(string sceneName)
 		{
 			var op = new AsyncOperation();
 			pending.Add(() => { Unload(GetSceneByName(sceneName)); op.Complete(); });
-			return op;
-		}
-
-		public static AsyncOperation UnloadSceneAsync(Scene scene)
-		{
-			var op = new AsyncOperation();
-			pending.Add(() => { Unload(scene); op.Complete(); });
 			return op;
 		}
 

@@ -11,12 +11,8 @@ namespace UnityEngine
 		public RenderMode renderMode { get; set; }
 		public Camera worldCamera { get; set; }
 		public float planeDistance { get; set; } = 100f;
-		public float scaleFactor { get; set; } = 1f;
 		public bool overrideSorting { get; set; }
-		public bool pixelPerfect { get; set; }
 		public int sortingOrder { get; set; }
-		public int sortingLayerID { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 
 		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
 
@@ -62,9 +58,6 @@ namespace UnityEngine
 
 		public Color GetColor() { return color; }
 		public void SetColor(Color value) { color = value; }
-		public float GetAlpha() { return color.a; }
-		public void SetAlpha(float alpha) { color.a = alpha; }
-		public void Clear() { }
 		public void SetMesh(Mesh mesh) { }
 	}
 }

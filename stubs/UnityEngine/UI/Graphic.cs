@@ -28,11 +28,7 @@ namespace UnityEngine.UI
 			set { m_Material = value; SetMaterialDirty(); }
 		}
 
-		public virtual Texture mainTexture { get { return null; } }
-
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
-
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
 
@@ -49,20 +45,6 @@ namespace UnityEngine.UI
 		{
 			var target = canvasRenderer.GetColor();
 			target.a = alpha;
-			CrossFade(target, duration, ignoreTimeScale);
-		}
-
-		/// <summary>Fades the drawn colour (the CanvasRenderer's, not color) to targetColor; useAlpha says whether alpha takes part.</summary>
-		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-		{
-			CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
-		}
-
-		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
-		{
-			var target = canvasRenderer.GetColor();
-			if (useRGB) { target.r = targetColor.r; target.g = targetColor.g; target.b = targetColor.b; }
-			if (useAlpha) target.a = targetColor.a;
 			CrossFade(target, duration, ignoreTimeScale);
 		}
 
@@ -95,6 +77,5 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable { get; set; } = true;
 	}
 }

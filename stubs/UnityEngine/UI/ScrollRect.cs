@@ -16,12 +16,6 @@ namespace UnityEngine.UI
 
 		public RectTransform content { get; set; }
 		public RectTransform viewport { get; set; }
-		public bool horizontal { get; set; } = true;
-		public bool vertical { get; set; } = true;
-		public bool inertia { get; set; } = true;
-		public Vector2 velocity { get; set; }
-
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public Vector2 normalizedPosition
 		{
@@ -33,19 +27,5 @@ namespace UnityEngine.UI
 				m_OnValueChanged.Invoke(value);
 			}
 		}
-
-		public float horizontalNormalizedPosition
-		{
-			get { return m_NormalizedPosition.x; }
-			set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-		}
-
-		public float verticalNormalizedPosition
-		{
-			get { return m_NormalizedPosition.y; }
-			set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
-		}
-
-		public void StopMovement() { velocity = Vector2.zero; }
 	}
 }

@@ -34,10 +34,6 @@ namespace UnityEngine.UI
 
 		public virtual void OnPointerUp(PointerEventData eventData) { }
 
-		public virtual void OnPointerEnter(PointerEventData eventData) { }
-
-		public virtual void OnPointerExit(PointerEventData eventData) { }
-
 		public virtual void OnSelect(BaseEventData eventData) { }
 
 		public virtual void OnDeselect(BaseEventData eventData) { }

@@ -4,8 +4,5 @@ namespace Valtanix.Plugins.Social {
 	/// </summary>
 	public interface ISocial : IPluginModule {
 		IFacebook Facebook { get; }
-		IMail Mail { get; }
-		ISMS SMS { get; }
-		IRating Rating { get; }
 	}
 }

@@ -26,11 +26,6 @@ namespace Valtanix.UI.Internal {
 
 		public IEnumerable<Window> Windows { get { return windows; } }
 
-		/// <summary>
-		/// The windows from the bottom to the top of the drawing order.
-		/// </summary>
-		public IEnumerable<Window> RenderQueue { get { return renderQueue; } }
-
 		public IFocusable Focused { get { return focused; } }
 
 		public IHistoryTrigger TopHistoryWindow { get { return history.Count > 0 ? history[0] : null; } }
