@@ -49,6 +49,19 @@ namespace ElriLio2
             // every cycle.
             StartCoroutine(AutoSave());
             StartCoroutine(StartGame());
+            // The blocking tint is hidden after one second, so it stays up past the 0.5 second
+            // delay in StartGame.
+            Invoke("HideBlockingTint", 1.0f);
+        }
+
+        /// <summary>
+        /// The tint over the board that blocks it while the game starts.
+        /// </summary>
+        public GameObject BlockingTint;
+
+        void HideBlockingTint()
+        {
+            BlockingTint.SetActive(false);
         }
 
         /// <summary>

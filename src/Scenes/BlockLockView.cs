@@ -45,7 +45,8 @@ public static class BlockLockView
 		prefabs.SetActive(false);
 
 		var game = View.Add<GamePlayScriptElriLio2>(root, "GamePlay");
-		game.gameObject.AddComponent<GUtilityForElriLio2>();
+		var utility = game.gameObject.AddComponent<GUtilityForElriLio2>();
+		utility.BlockingTint = View.Add<SpriteRenderer>(root, "BlockingTint").gameObject;
 		game.GamePlayCell = Tile(prefabs.transform);
 		game.GamePlayCellBase = BaseCell(prefabs.transform);
 		game.AnimTextMesh = ScoreText(prefabs.transform);

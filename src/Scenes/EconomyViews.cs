@@ -122,7 +122,10 @@ public static class EconomyViews
 		return card;
 	}
 
-	static WildCardScroller Scroller(Transform parent)
+	/// <summary>
+	/// A card list with its filters: one per mode where the player may browse the modes, one per rarity.
+	/// </summary>
+	static WildCardScroller Scroller(Transform parent, bool modeFilters)
 	{
 		var scroller = View.Add<WildCardScroller>(parent, "WildCardScroller");
 		scroller.scrollRectSnap = View.Add<ScrollRectSnap>(scroller.transform, "Scroll");
@@ -137,7 +140,7 @@ public static class EconomyViews
 
 		scroller.filtersContainer = View.Add<FiltersContainer>(scroller.transform, "Filters");
 		scroller.filtersContainer.listFilterButtons = new System.Collections.Generic.List<FilterButton>();
-		for (var mode = eCardMode.Classic; mode < eCardMode.JokerMode; mode++)
+		for (var mode = eCardMode.Classic; modeFilters && mode < eCardMode.JokerMode; mode++)
 		{
 			Filter(scroller.filtersContainer, mode.ToString(), mode, eRarity.None);
 		}
@@ -165,7 +168,7 @@ public static class EconomyViews
 	static void BuildCardsStore(Transform canvas)
 	{
 		var store = View.Window<CardsStoreModal>(canvas, "cardsStore");
-		store.wildCardScroller = Scroller(store.transform);
+		store.wildCardScroller = Scroller(store.transform, true);
 		store.chests = new ChestShopElement[4];
 		for (int i = 0; i < store.chests.Length; i++)
 		{
@@ -186,7 +189,8 @@ public static class EconomyViews
 	static void BuildChooseBoard(Transform canvas)
 	{
 		var board = View.Window<WildCardChooseBoard>(canvas, "WildCardChooseBoard");
-		board.wildCardScroller = Scroller(board.transform);
+		// The board offers the cards of the mode about to start only.
+		board.wildCardScroller = Scroller(board.transform, false);
 		board.dropArea = View.Add<DropRectTransform>(board.transform, "DropArea");
 		board.dropArea.gameObject.AddComponent<RectTransform>();
 		board.prefDragSelectedCard = DragSelectedCardPrefab(board.transform);

@@ -178,7 +178,8 @@ public static class SettingsViews
 		hud.freeCoins.transform.SetParent(hud.transform, false);
 		hud.freeCoinsAvailable = View.Button<Button>(hud.freeCoins.transform, "Claim", hud, "ClaimFreeCoins").gameObject;
 		hud.freeCoinsWaiting = Icon(hud.freeCoins, "Waiting");
-		hud.freeCoinsWaitingLabel = View.Label(hud.freeCoinsWaiting.transform, "Time");
+		// The countdown is the label's parameter: its format shows the time alone.
+		hud.freeCoinsWaitingLabel = View.Label(hud.freeCoinsWaiting.transform, "Time", "{0}");
 	}
 
 	static void Currency(Transform parent, string currencyId)

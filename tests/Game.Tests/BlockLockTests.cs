@@ -99,6 +99,7 @@ namespace GameTests
 			Assert.True(Cell("50").IsDisabled && Cell("05").IsDisabled);
 			Assert.NotNull(WorldInput.FindActive("Cell_23"));
 			Assert.True(Core.UI.GetWindow("StandardGameHUD").IsVisible);
+			Assert.False(GUtilityForElriLio2.Me.BlockingTint.activeSelf);
 		}
 
 		[Fact]

@@ -95,17 +95,20 @@ namespace GameTests
 		{
 			Boot();
 			Cards.AddWildCard(new UserWildCard(eCardType.ScoreGain, eCardMode.Classic, eRarity.Gold, 2));
+			Cards.AddWildCard(new UserWildCard(eCardType.ScoreGain, eCardMode.Brawl, eRarity.Gold, 1));
 			StartClassic();
 			Assert.True(Visible(AppModule.PickACardHUDName));
 			Press("PickACard");
 			Assert.True(Engine.RunUntil(() => Visible("WildCardChooseBoard"), 3f));
+			// Only the mode's own cards: no filter leads to the brawl's.
+			Assert.Null(UIInput.FindActive("FilterBrawl"));
 			Assert.True(UIInput.Drag(UIInput.FindActive("DragSelectedCard(Clone)"), UIInput.FindActive("DropArea"), 10));
 			Engine.Run(0.5f);
 			Press("StartGame");
 			Assert.True(Engine.RunUntil(() => !Visible("WildCardChooseBoard"), 3f));
 			var card = new UserWildCard(eCardType.ScoreGain, eCardMode.Classic, eRarity.Gold, 0);
 			Assert.Equal(card, GUtility.Me.CurPMode.usedWildCard);
-			Assert.Equal(1, Cards.userWildCards.wildCards.Single().uses);
+			Assert.Equal(1, Cards.userWildCards.wildCards.Single(c => c.mode == eCardMode.Classic).uses);
 
 			// A gold score card adds 15%: four 16s make 64, scored 64 + 10.
 			BoardBehaviour.Me.RemoveAllTiles();
@@ -194,6 +197,7 @@ namespace GameTests
 			Assert.False(hud.freeCoinsAvailable.activeSelf);
 			Assert.True(hud.freeCoinsWaiting.activeSelf);
 			Assert.InRange(FreeCoinsManager.CheckStatus().secondsToNextFreeCoins, 3500, 3600);
+			Assert.Matches(@"^59m \d+s$", hud.freeCoinsWaitingLabel.text);
 		}
 
 		[Fact]
