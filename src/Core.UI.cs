@@ -9,12 +9,13 @@ public static partial class Core {
 	/// <summary>
 	/// The window system: one hierarchy holds the windows of the framework's UI root and of every
 	/// loaded scene, found by their keys. A window that is active in its scene when the scene loads
-	/// starts shown.
+	/// starts shown; one asked for while no loaded scene has it shows if the next scene brings it.
 	/// </summary>
 	public static class UI {
 		const string RootResource = "Valtanix/UIRoot";
 
 		static Hierarchy hierarchy;
+		static string awaitedKey;
 
 		public static event Action<IHistoryTrigger, IHistoryTrigger> TransitionWillStart;
 		public static event Action<IHistoryTrigger, IHistoryTrigger> TransitionEnded;
@@ -61,6 +62,11 @@ public static partial class Core {
 			foreach (var go in scene.GetRootGameObjects ()) {
 				Bind (go);
 			}
+			var awaited = awaitedKey == null ? null : hierarchy.GetWindow (awaitedKey);
+			awaitedKey = null;
+			if (awaited != null) {
+				awaited.Show ();
+			}
 		}
 
 		static void SceneUnloaded (Scene scene) {
@@ -93,7 +99,8 @@ public static partial class Core {
 		public static void ShowWindow (string key) {
 			var window = hierarchy.GetWindow (key);
 			if (window == null) {
-				Log.Warning ("[ui] No window with key " + key);
+				Log.Warning ("[ui] No window with key " + key + " yet; it shows if the next scene brings it");
+				awaitedKey = key;
 				return;
 			}
 			window.Show ();

@@ -297,7 +297,9 @@ namespace GameTests
 			Engine.Run(2f);
 			Tap(2, 4);
 			Tap(3, 2);
-			Assert.True(Engine.RunUntil(() => MenuState.IsActive && UIInput.FindActive("Classic/Play") != null, 5f));
+			Assert.True(Engine.RunUntil(() => MenuState.IsActive && Visible("SettingsWindow") && Visible("BackHUD"), 5f));
+			Press("BackHUD/Back");
+			Assert.True(Engine.RunUntil(() => !Visible("SettingsWindow") && UIInput.FindActive("Classic/Play") != null, 3f));
 			Press("Classic/Play");
 			Assert.True(Engine.RunUntil(() => Visible("RankingWindow"), 3f));
 			Press("RankingWindow/Play");
