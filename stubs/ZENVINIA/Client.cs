@@ -39,13 +39,6 @@ namespace ZENVINIA
 		/// <summary>Raised when the server sent weekly rewards.</summary>
 		public event Action<List<Reward>> RewardReceived;
 
-		/// <summary>Takes the weekly rewards the server sends, which it never does here.</summary>
-		internal void ReceiveRewards(List<Reward> rewards)
-		{
-			RewardManager.AddRewards(rewards);
-			if (RewardReceived != null) RewardReceived(rewards);
-		}
-
 		public void AddLeaguePointsRequest(int points, string opponentId)
 		{
 			new UnreachableRequest("add " + points + " league points against " + opponentId).Send();

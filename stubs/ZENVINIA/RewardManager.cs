@@ -35,12 +35,6 @@ namespace ZENVINIA
 			return total;
 		}
 
-		internal static void AddRewards(List<Reward> rewards)
-		{
-			StoredRewards.AddRange(rewards);
-			if (RewardsUpdated != null) RewardsUpdated(GetRewards());
-		}
-
 		public static void ClearRewards()
 		{
 			StoredRewards.Clear();
