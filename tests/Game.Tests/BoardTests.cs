@@ -30,15 +30,32 @@ namespace GameTests
 		static void StartClassic()
 		{
 			Boot();
+			SkipTheTutorial();
+			Open("Classic");
+		}
+
+		/// <summary>From the menu: the mode's tile, then play in the ranking window.</summary>
+		/// <summary>The first Classic game's tutorial skipped, and back to the menu.</summary>
+		internal static void SkipTheTutorial()
+		{
 			Press("Classic/Play");
 			Assert.True(Engine.RunUntil(() => Visible("SkipHUD"), 3f));
 			Press("Skip");
 			Press("StandardGameHUD/Back");
 			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
-			Open("Classic");
+			Engine.Run(1f);
 		}
 
-		/// <summary>From the menu: the mode's tile, then play in the ranking window.</summary>
+		/// <summary>The classic tutorial's guided moves, to its end.</summary>
+		static void PlayTheTutorialMoves()
+		{
+			Tap(3, 4);
+			Tap(2, 4);
+			Engine.Run(2f);
+			Tap(2, 4);
+			Tap(3, 2);
+		}
+
 		internal static void Open(string mode)
 		{
 			Press(mode + "/Play");
@@ -268,11 +285,7 @@ namespace GameTests
 			Press("Classic/Play");
 			Assert.True(Engine.RunUntil(() => Visible("TutorialHUD"), 3f));
 			Assert.Equal("Tutorial1", Text("TutorialHUD/Panel/Message"));
-			Tap(3, 4);
-			Tap(2, 4);
-			Engine.Run(2f);
-			Tap(2, 4);
-			Tap(3, 2);
+			PlayTheTutorialMoves();
 			Assert.True(Engine.RunUntil(() => Visible("StandardGameHUD"), 5f));
 			Assert.Equal(4, Value(3, 2));
 			Assert.False(BoardBehaviour.IsTutorial);
@@ -283,20 +296,12 @@ namespace GameTests
 		public void TheTutorialReplayedFromTheSettingsIsPlayedOnce()
 		{
 			Boot();
-			Press("Classic/Play");
-			Assert.True(Engine.RunUntil(() => Visible("SkipHUD"), 3f));
-			Press("Skip");
-			Press("StandardGameHUD/Back");
-			Assert.True(Engine.RunUntil(() => UIInput.FindActive("TopHud/Settings") != null, 5f));
+			SkipTheTutorial();
 			Press("TopHud/Settings");
 			Engine.Run(1f);
 			Press("Tutorial");
 			Assert.True(Engine.RunUntil(() => Visible("TutorialHUD"), 3f));
-			Tap(3, 4);
-			Tap(2, 4);
-			Engine.Run(2f);
-			Tap(2, 4);
-			Tap(3, 2);
+			PlayTheTutorialMoves();
 			Assert.True(Engine.RunUntil(() => MenuState.IsActive && Visible("SettingsWindow") && Visible("BackHUD"), 5f));
 			Press("BackHUD/Back");
 			Assert.True(Engine.RunUntil(() => !Visible("SettingsWindow") && UIInput.FindActive("Classic/Play") != null, 3f));

@@ -86,7 +86,7 @@ namespace GameTests
 		/// <summary>Classic after the tutorial was skipped once, started from its tile and the ranking window.</summary>
 		static void StartClassic()
 		{
-			SkipTutorial();
+			BoardTests.SkipTheTutorial();
 			BoardTests.Open("Classic");
 		}
 
@@ -125,17 +125,6 @@ namespace GameTests
 			Assert.Equal(74, GUtility.Me.ElriLioScore);
 		}
 
-		/// <summary>The first start's tutorial skipped and back in the menu, where the daily bonus and the like show.</summary>
-		static void SkipTutorial()
-		{
-			Press("Classic/Play");
-			Assert.True(Engine.RunUntil(() => Visible("SkipHUD"), 3f));
-			Press("Skip");
-			Press("StandardGameHUD/Back");
-			Assert.True(Engine.RunUntil(() => Visible("MainMenuWindow"), 3f));
-			Engine.Run(1f);
-		}
-
 		/// <summary>The bonus claimed from its window; when the server time came after the menu showed, the menu shows it on its next return.</summary>
 		static void ClaimDailyBonus(int day, int coins)
 		{
@@ -165,7 +154,7 @@ namespace GameTests
 		public void TheDailyBonusGivesTheDaysRewardAndStartsOverAfterAMissedDay()
 		{
 			Boot();
-			SkipTutorial();
+			BoardTests.SkipTheTutorial();
 			ClaimDailyBonus(1, 200);
 			Restart();
 			Assert.False(Visible(AppModule.DailyBonusWindowName));

@@ -31,11 +31,7 @@ namespace GameTests
 			Engine.Boot("Init");
 			Core.Data.GetProperty<int>("PlayerExperience").Value = experience;
 			Engine.Run(3f);
-			Press("Classic/Play");
-			Assert.True(Engine.RunUntil(() => UIInput.FindActive("Skip") != null, 5f));
-			Press("Skip");
-			Press("StandardGameHUD/Back");
-			Engine.Run(2f);
+			BoardTests.SkipTheTutorial();
 		}
 
 		/// <summary>Four 16s meet when the tile at (4,5) moves to (2,2): 64 points.</summary>
