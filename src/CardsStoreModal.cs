@@ -4,7 +4,7 @@ using WildCards;
 /// <summary>
 /// The card store: the player's cards under the mode and rarity filters, and the chests to buy or
 /// open. A standard window: the opened chest (a standard window too) takes its place and hands it
-/// back, which a modal would block.
+/// back, which a modal would block. Over the choose board, the board stays under it, disabled.
 /// </summary>
 public class CardsStoreModal : StandardWindow
 {
@@ -27,14 +27,15 @@ public class CardsStoreModal : StandardWindow
     protected override void OnShown()
     {
         base.OnShown();
-        // The chests are paid in coins: the currency bar stands over the store, once the window
+        // The chests are paid in coins: the currency bar stands over the store, once a window
         // it replaced has hidden its own.
         Core.UI.GetWindow<ExtendedCurrencyHUD>().Show();
     }
 
     protected override void OnWillHide()
     {
-        Core.UI.HideWindow(BackHud.windowKey);
+        // The choose board under the store keeps its back button.
+        if (!WildCardChooseBoard.isShowed) Core.UI.HideWindow(BackHud.windowKey);
         Core.UI.GetWindow<ExtendedCurrencyHUD>().Hide();
         base.OnWillHide();
     }
@@ -43,6 +44,13 @@ public class CardsStoreModal : StandardWindow
     {
         WildCardsHandler.OnAvailableCardsUpdate -= OnAvailableCardsUpdate;
         wildCardScroller.HideScroller();
+        if (WildCardChooseBoard.isShowed)
+        {
+            // The filters are shared: the board gets back its mode's cards.
+            WildCardChooseBoard board = WildCardChooseBoard.Ins;
+            board.wildCardScroller.filtersContainer.SetFiltersOnlyForCurrMode(GUtility.Me.gameMode);
+            board.wildCardScroller.RefreshScroller();
+        }
         base.OnHidden();
     }
 

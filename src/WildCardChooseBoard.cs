@@ -62,6 +62,10 @@ public class WildCardChooseBoard : StandardWindow
 
 	Coroutine handleEndDragingCoro;
 
+	// A window shown over the board, such as the card store, leaves it under, disabled: hiding it
+	// would apply the slot card.
+	protected override bool HidesWhenNextWindowShows { get { return false; } }
+
 	protected override void OnWillShow()
 	{
 		base.OnWillShow();

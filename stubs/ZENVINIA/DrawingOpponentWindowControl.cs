@@ -21,6 +21,7 @@ namespace ZENVINIA
 			loadingIndicator.SetActive(true);
 			Show();
 			opponentLabel.SetTextDirectly(string.Empty);
+			resultLabel.SetTextDirectly(string.Empty);
 			Matchmaking.Instance.FindOpponent(level, ShowOpponent, () => BettingManager.OnPhotonConnectionFailed(null));
 		}
 

@@ -17,6 +17,7 @@ namespace ZENVINIA
 			{
 				foreach (VanityItem item in config.avatarsGroup.items)
 				{
+					item.groupId = config.avatarsGroup.groupId;
 					item.itemSprite = Resources.Load<Sprite>(config.avatarPicturesPath + item.id);
 				}
 			}

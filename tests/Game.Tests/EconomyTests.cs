@@ -104,9 +104,16 @@ namespace GameTests
 			Assert.Null(UIInput.FindActive("FilterBrawl"));
 			Assert.True(UIInput.Drag(UIInput.FindActive("DragSelectedCard(Clone)"), UIInput.FindActive("DropArea"), 10));
 			Engine.Run(0.5f);
+			var card = new UserWildCard(eCardType.ScoreGain, eCardMode.Classic, eRarity.Gold, 0);
+			// The card store opened over the board and closed leaves the card in the slot, unspent.
+			Press("OpenCardsStore", 1f);
+			Assert.True(Visible("cardsStore") && Visible("WildCardChooseBoard"));
+			Press("cardsStore/Close", 1f);
+			Assert.Equal(card, WildCardChooseBoard.Ins.GetDroppedCard());
+			Assert.Equal(2, Cards.userWildCards.wildCards.Single(c => c.mode == eCardMode.Classic).uses);
+			Assert.True(Visible("BackHUD") && Visible(AppModule.CurrencyHUDName));
 			Press("StartGame");
 			Assert.True(Engine.RunUntil(() => !Visible("WildCardChooseBoard"), 3f));
-			var card = new UserWildCard(eCardType.ScoreGain, eCardMode.Classic, eRarity.Gold, 0);
 			Assert.Equal(card, GUtility.Me.CurPMode.usedWildCard);
 			Assert.Equal(1, Cards.userWildCards.wildCards.Single(c => c.mode == eCardMode.Classic).uses);
 
