@@ -24,12 +24,12 @@ public static partial class Core {
 
 	/// <summary>
 	/// A "back" step, as the phone's back key asks for: the top window of the history hides (a
-	/// modal always, a screen when another lies under it); on the last screen, such as the main
-	/// menu, the game is asked to close.
+	/// modal always, the cards' choose board over a game as its start button does, a screen when
+	/// another lies under it); on the last screen, such as the main menu, the game is asked to close.
 	/// </summary>
 	public static void RequestBack () {
 		var top = UI.GetTopHistoryWindow ();
-		if (top != null && (UI.Hierarchy.CanStepBack || top is Valtanix.UI.ModalWindow) && top.IsVisible && !top.IsHiding) {
+		if (top != null && (UI.Hierarchy.CanStepBack || top is Valtanix.UI.ModalWindow || top is WildCardChooseBoard) && top.IsVisible && !top.IsHiding) {
 			top.Hide ();
 		} else {
 			AndroidStaff.BackButtonManager.Back ();

@@ -112,7 +112,8 @@ namespace GameTests
 			Assert.Equal(card, WildCardChooseBoard.Ins.GetDroppedCard());
 			Assert.Equal(2, Cards.userWildCards.wildCards.Single(c => c.mode == eCardMode.Classic).uses);
 			Assert.True(Visible("BackHUD") && Visible(AppModule.CurrencyHUDName));
-			Press("StartGame");
+			// The back button closes the board as its start button does (no exit toast): the card applied, the game goes on.
+			Press("BackHUD/Back");
 			Assert.True(Engine.RunUntil(() => !Visible("WildCardChooseBoard"), 3f));
 			Assert.Equal(card, GUtility.Me.CurPMode.usedWildCard);
 			Assert.Equal(1, Cards.userWildCards.wildCards.Single(c => c.mode == eCardMode.Classic).uses);
