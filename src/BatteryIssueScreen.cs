@@ -49,6 +49,7 @@ public class BatteryIssueScreen : MonoBehaviour
         float.TryParse(Singleton<GUtility>.Me.CurPMode.AdditionalData, out actEnergy);
         canvas.worldCamera = Singleton<BoardBehaviour>.Me.GPCam;
         canvas.planeDistance = 10;
+        tempSizeDelta.x = fillImage.rectTransform.sizeDelta.x;
         UpdateBatteryState(true);
 
         GUtility.OnGameRestart += OnGameRestart;
