@@ -212,7 +212,7 @@ public class CC1Tutorial : MonoBehaviour
 	
 	void Update()
 	{
-		if (BoardBehaviour.isTileSelected && CheeseWindow.Instance.IsVisible)
+		if (BoardBehaviour.isTileSelected && CheeseWindow.Instance != null && CheeseWindow.Instance.IsVisible)
 		{
 			CheeseWindow.Instance.Hide();
 		}
