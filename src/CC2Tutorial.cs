@@ -120,6 +120,11 @@ public class CC2Tutorial : MonoBehaviour {
     private IEnumerator ActionPopupHideCoro(float closeAfter)
     {
         yield return new WaitForSeconds(closeAfter);
+        if (isPopupShowed && closeAfter > 0)
+        {
+            HideTutorialPopup();
+            yield break;
+        }
         isPopupShowed = false;
 		if(ElriLio2.GUtilityForElriLio2.Me.PProgress.IsTutorial) {
 	        switch (ElriLio2.GamePlayScriptElriLio2.Instance.CurrentState)

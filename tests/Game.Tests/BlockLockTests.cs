@@ -366,6 +366,10 @@ namespace GameTests
 			Assert.True(Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible);
 			Engine.Run(11f);
 			Assert.Equal(TutorialStates.MessageSecondDone, Game.CurrentState);
+			// The second message, left alone, closes itself too.
+			Assert.True(Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible);
+			Engine.Run(11f);
+			Assert.False(Core.UI.GetWindow(AppModule.PopupWindowName).IsVisible);
 
 			// The single 1 joins the two 1s on the board: a 4.
 			DragPiece(0, "23");
