@@ -52,6 +52,13 @@ public class CheeseBackgroundScript : MonoBehaviour {
 		}
 	}
 
+	private void OnDisable() {
+		if (animationCoroutine != null) {
+			animationCoroutine = null;
+			startAnimationOnEnable = true;
+		}
+	}
+
 	private void Init() {
 		if (isInitialized) {
 			return;
