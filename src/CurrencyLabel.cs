@@ -22,6 +22,10 @@ public class CurrencyLabel : MonoBehaviour {
 		Store_currencyCountChanged(currencyId, Core.Store.GetCurrencyCount(currencyId));
 	}
 
+	protected void OnDestroy() {
+		Core.Store.CurrencyCountChanged -= Store_currencyCountChanged;
+	}
+
 	protected virtual void Store_currencyCountChanged(string currencyID, int count) {
 		Log.Info("Update: CurrencyID: " + currencyID);
 		// Events for other currencies are ignored.
