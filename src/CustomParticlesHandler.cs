@@ -304,8 +304,8 @@ public class CustomParticlesHandler : MonoBehaviour
         pInfo.AddTimeEvent(.3f);
         pInfo.AddTimeEvent(.6f);
         pInfo.AddTimeEvent(.9f);
-        pInfo.AddTimeEvent(.12f);
-        pInfo.AddTimeEvent(.15f);
+        pInfo.AddTimeEvent(1.2f);
+        pInfo.AddTimeEvent(1.5f);
 
         return pInfo;
     }
