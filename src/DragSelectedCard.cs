@@ -28,12 +28,14 @@ public class DragSelectedCard : DragRectTransform
 
     void OnEnable()
     {
+        base.OnEnable();
         ZoomWildCardWindow.ShowedZoomWildCardWindow += HandleShowedZoomWildCardWindow;
         ZoomWildCardWindow.HiddenZoomWildCardWindow += HandleHiddenZoomWildCardWindow;
     }
 
     void OnDisable()
     {
+        base.OnDisable();
         ZoomWildCardWindow.ShowedZoomWildCardWindow -= HandleShowedZoomWildCardWindow;
         ZoomWildCardWindow.HiddenZoomWildCardWindow -= HandleHiddenZoomWildCardWindow;
         // Resets the locks so that a card disabled while the zoom window was open does not stay
