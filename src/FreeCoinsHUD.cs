@@ -20,7 +20,8 @@ public class FreeCoinsHUD : HudWindow
 		// for as long as the process runs.
 		GUtility.OnSaveLoaded += delegate
 		{
-			RefreshFreeCoinsButtons();
+			if (this != null)
+				RefreshFreeCoinsButtons();
 		};
 	}
 
