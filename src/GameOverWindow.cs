@@ -438,6 +438,9 @@ public class GameOverWindow : StandardWindow
 		if (AppModule.IsVideoAvailable())
 		{
 			// Each handler removes all three, so one outcome detaches the subscriptions.
+			Core.Adverts.Videos.PlaybackFailed -= VideoFail;
+			Core.Adverts.Videos.PlaybackCancelled -= VideoFail;
+			Core.Adverts.Videos.PlaybackFinished -= VideoSuccess;
 			Core.Adverts.Videos.PlaybackFailed += VideoFail;
 			Core.Adverts.Videos.PlaybackCancelled += VideoFail;
 			Core.Adverts.Videos.PlaybackFinished += VideoSuccess;
