@@ -10,11 +10,18 @@ public class HighscoreLabel : MonoBehaviour
 
     void OnEnable()
     {
+        GUtility.OnHighscoreUpdate -= UpdateScore;
         GUtility.OnHighscoreUpdate += UpdateScore;
         UpdateScore(HighscoreHandler.GetCurrentHighScore());
     }
 
     void OnDisable()
+    {
+        if (gameObject.activeSelf)
+            GUtility.OnHighscoreUpdate -= UpdateScore;
+    }
+
+    void OnDestroy()
     {
         GUtility.OnHighscoreUpdate -= UpdateScore;
     }
@@ -23,8 +30,8 @@ public class HighscoreLabel : MonoBehaviour
     {
         if (score == 0)
         {
-            // Hiding this object fires OnDisable, which unsubscribes, so a later new highscore
-            // will not show it again until it is re-enabled elsewhere.
+            // Hiding this object fires OnDisable, which keeps the subscription while hidden, so a later
+            // new highscore shows it again.
             gameObject.SetActive(false);
         }
         else

@@ -81,8 +81,10 @@ namespace UnityEngine
 			bool parentActive = transformComponent.parentTransform == null || transformComponent.parentTransform.gameObject.activeInHierarchy;
 			if (!value)
 			{
-				if (parentActive) Lifecycle.Deactivate(this);
+				// As in Unity, activeSelf already reads false in the OnDisable that this call sends.
+				var subtree = Subtree(false).ToList();
 				activeSelfFlag = false;
+				if (parentActive) Lifecycle.Deactivate(subtree);
 			}
 			else
 			{

@@ -243,18 +243,25 @@ namespace GameTests
 		public void RestartInGameAndAfterGameOver()
 		{
 			StartClassic();
+			// No best score yet: its label is hidden.
+			Assert.Null(UIInput.FindActive("StandardGameHUD/Highscore"));
 			MergeTwice();
 			Press("StandardGameHUD/Restart");
 			Press("MessageDialog/Button1");
 			Assert.True(Engine.RunUntil(() => !BoardBehaviour.Me.IsAction() && Filled() == 4, 5f));
 			Assert.Equal(0, GUtility.Me.ElriLioScore);
 
+			MergeTwice();
 			FillTheBoard();
 			Press("GameOverPopUp/content/EndGame");
 			Assert.True(Engine.RunUntil(() => Visible("GameOverWindow"), 10f));
 			Press("GameOverWindow/Restart");
 			Assert.True(Engine.RunUntil(() => !Visible("GameOverWindow") && Visible("StandardGameHUD") && Filled() == 4, 5f));
 			Assert.True(Core.States.Active is GameState);
+			// The new board shows the best score that the ended game made.
+			int best = GUtility.Me.PProgress.Modes[(int)GameModes.Classic].BestScore;
+			Assert.True(best > 0);
+			Assert.Equal(best.ToString(), UIInput.FindActive("StandardGameHUD/Highscore").GetComponent<Valtanix.UI.Label>().text);
 		}
 
 		[Fact]

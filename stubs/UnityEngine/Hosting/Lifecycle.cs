@@ -35,10 +35,13 @@ namespace UnityEngine.Hosting
 		}
 
 		/// <summary>The GameObject is about to leave the hierarchy's active part: disable its subtree.</summary>
-		internal static void Deactivate(GameObject go)
+		internal static void Deactivate(GameObject go) { Deactivate(go.Subtree(false).ToList()); }
+
+		/// <summary>Disables the given part of the hierarchy, listed before it left the active part.</summary>
+		internal static void Deactivate(List<GameObject> subtree)
 		{
 			if (loading > 0) return;
-			foreach (var g in go.Subtree(false).ToList())
+			foreach (var g in subtree)
 				foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
 				{
 					if (!Object.IsAlive(mb) || !mb.awoken) continue;
