@@ -8,6 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public abstract class IconAnimation : MonoBehaviour {
 	private IEnumerator animationCoroutine;
+	private IEnumerator innerAnimationCoroutine;
 	
 	public bool animateOnEnable = true;
 	
@@ -43,6 +44,10 @@ public abstract class IconAnimation : MonoBehaviour {
 	public void StopAnimation() {
 		if (animationCoroutine != null) {
 			StopCoroutine(animationCoroutine);
+			if (innerAnimationCoroutine != null) {
+				StopCoroutine(innerAnimationCoroutine);
+				innerAnimationCoroutine = null;
+			}
 			ClearAnimation();
 			animationCoroutine = null;
 		}
@@ -67,7 +72,9 @@ public abstract class IconAnimation : MonoBehaviour {
 
 	IEnumerator AnimationCoroutine() {
 		while (isActiveAndEnabled) {
-			yield return StartCoroutine(Animation());
+			innerAnimationCoroutine = Animation();
+			yield return StartCoroutine(innerAnimationCoroutine);
+			innerAnimationCoroutine = null;
 			yield return new WaitForSeconds(delayBetweenAnimations);
 		}
 		ClearAnimation();
