@@ -56,6 +56,9 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 
 	int currentRewardID;
 
+	bool deferLevelUp;
+	bool showLevelUpAfterHide;
+
 	/// <summary>
 	/// Raised at Awake.
 	/// </summary>
@@ -163,6 +166,12 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 		// Elements are destroyed only after the hide finishes, so they stay visible during the
 		// hide animation.
 		ClearRewardsElements();
+
+		if (showLevelUpAfterHide)
+		{
+			showLevelUpAfterHide = false;
+			TryShowLevelUp();
+		}
 	}
 
 	/// <summary>
@@ -172,7 +181,9 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 	{
 		ZENVINIA.BettingManager.ButtonSound();
             
+		deferLevelUp = true;
 		Collect();
+		deferLevelUp = false;
 
         if (!Core.Plugins.Social.Facebook.IsLoggedIn() ) {
             Core.Plugins.Social.Facebook.Login();
@@ -261,6 +272,10 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 					break;
 			}
 		}
+		else if (deferLevelUp)
+		{
+			showLevelUpAfterHide = true;
+		}
 		else
 		{
 			TryShowLevelUp();
@@ -301,7 +316,9 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 	{
 		ZENVINIA.BettingManager.ButtonSound();
 
+		deferLevelUp = true;
 		Collect();
+		deferLevelUp = false;
 		Hide();
 	}
 }

@@ -246,17 +246,25 @@ namespace GameTests
 		{
 			Boot();
 			StartClassic();
-			Core.Data.GetProperty<int>("PlayerExperience").Value = 95;
+			// Level 1 was reached in an earlier game whose level-up was left uncollected.
+			Core.Data.GetProperty<int>("PlayerExperience").Value = 295;
+			ZENVINIA.LevelUpManager.AddCollectedLevelUp(0);
 			BoardBehaviour.Me.StartCoroutine(BoardBehaviour.Me.GameOver(true, GameOverReason.BoardFill));
 			Engine.Run(1f);
 			Press("EndGame");
 			Assert.True(Engine.RunUntil(() => Visible("LevelUpWindow"), 30f));
-			Assert.Equal(1, ZENVINIA.LevellingManager.visibleLevel);
+			Assert.Equal(2, ZENVINIA.LevellingManager.visibleLevel);
+			Assert.Equal("1", UIInput.FindActive("LevelUpWindow/lvlLabel").GetComponent<Valtanix.UI.Label>().text);
 			int coins = Core.Store.GetCurrencyCount("coins");
 			Press("LevelUpWindow/OK");
-			Assert.False(Visible("LevelUpWindow"));
 			Assert.Equal(coins + 1000, Core.Store.GetCurrencyCount("coins"));
-			Assert.Equal(1, Core.Store.GetCurrencyCount("gems"));
+			// The next level's window follows the first one's close.
+			Assert.True(Engine.RunUntil(() => Visible("LevelUpWindow"), 3f));
+			Assert.Equal("2", UIInput.FindActive("LevelUpWindow/lvlLabel").GetComponent<Valtanix.UI.Label>().text);
+			Press("LevelUpWindow/OK");
+			Assert.False(Visible("LevelUpWindow"));
+			Assert.Equal(coins + 2000, Core.Store.GetCurrencyCount("coins"));
+			Assert.Equal(2, Core.Store.GetCurrencyCount("gems"));
 			Assert.Empty(ZENVINIA.LevelUpManager.collectedLevelUps);
 		}
 
