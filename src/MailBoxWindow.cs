@@ -116,7 +116,7 @@ public class MailBoxWindow : StandardWindow {
 
 			// The mail is reparented before the page is scaled, so it keeps its local offsets
 			// inside the page.
-			mail.transform.SetParent(pageRect.transform);
+			mail.transform.SetParent(pageRect.transform, false);
 			pageRect.localPosition = Vector3.zero;
 			pageRect.localScale = Vector3.one;
 
