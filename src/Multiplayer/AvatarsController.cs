@@ -137,9 +137,10 @@ namespace Multiplayer
 
 		private void ResetAnimators()
 		{
-			// Only p1Animator is rebound. p2Animator only has its transform reset to scale 1, no
-			// rotation and its stored start position.
+			// Both animators are rebound and have their transforms reset to scale 1, no
+			// rotation and their stored start positions.
 			p1Animator.Rebind();
+			p2Animator.Rebind();
 			p1Animator.transform.localScale = Vector3.one;
 			p2Animator.transform.localScale = Vector3.one;
 			p1Animator.transform.rotation = Quaternion.identity;
