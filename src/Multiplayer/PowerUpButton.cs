@@ -131,12 +131,13 @@ namespace Multiplayer {
         }
 
         /// <summary>
-        /// A wild card grants free uses only to the power-up that matches its type. A matching card
-        /// with a non-matching power-up leaves freePowerupUses unchanged.
+        /// A wild card grants free uses only to the power-up that matches its type. A card with a
+        /// non-matching power-up sets freePowerupUses to zero.
         /// </summary>
         private void SetupCard() {
             UserWildCard card = WildCardsHandler.instance.usedWildCard;
             if (card != null) {
+                freePowerupUses = 0;
                 switch (card.type) {
                     case eCardType.FreeFreeze:
                         if (powerUpID == PowerUpType_Multiplayer.Freeze) {
