@@ -281,7 +281,7 @@ namespace Multiplayer {
 		}
 
 		public void StartManualTimer(float gameDuration, float timeLeft, float speed = 1.0f, bool loopAnim = false) {
-			manualTimerSec = 0;
+			manualTimerSec = (int)(gameDuration - timeLeft);
 			SetState(true);
 			isManualControl = true;
 			this.gameDuration = gameDuration;
@@ -311,7 +311,7 @@ namespace Multiplayer {
 		IEnumerator ManualTimerCoro(float speed, bool loopAnim) {
 			while(true) {
 				// The tick count is read before it is incremented, so the first update shows the
-				// full gameDuration, not the timeLeft argument.
+				// timeLeft argument the timer was started with.
 				timeLeft = gameDuration - manualTimerSec;
 				++manualTimerSec;
 				OnTimeLeftUpdate();
