@@ -232,8 +232,18 @@ public class OpenChestWindow : StandardWindow
             }
             else if (rewardType.Equals("AVATAR"))
             {
-                randomedVanities.Add(getRandomItem(RewardType.Avatar, rarity));
-                InstantiateReward(instanceID++, avatarRewardPrefab);
+                WildCards.UserWildCard avatarItem = getRandomItem(RewardType.Avatar, rarity);
+                if (avatarItem != null)
+                {
+                    randomedVanities.Add(avatarItem);
+                    InstantiateReward(instanceID++, avatarRewardPrefab);
+                }
+                else
+                {
+                    // No avatar of this rarity can be drawn, so the slot gives a card instead.
+                    randomedVanities.Add(getRandomItem(RewardType.Card, rarity));
+                    InstantiateReward(instanceID++, cardRewardPrefab);
+                }
             }
         }
     }
