@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 using ElriLio;
 
@@ -68,12 +69,12 @@ public partial class PlayerPrefrence
         IsRemoveAds = false;
         IsExtremeModePurchased = true;
         // A fixed past date, so any elapsed-time check against these timestamps passes on first
-        // launch. The parse depends on the current culture.
-        LastFBShare=DateTime.Parse("1-Aug-2015 12:00:00"); ;
-        LastFBPage = DateTime.Parse("1-Aug-2015 12:00:00"); ;
-        LastTwitterShare = DateTime.Parse("1-Aug-2015 12:00:00"); ;
-        LastOtherShare = DateTime.Parse("1-Aug-2015 12:00:00");
-        LastVideoReward = DateTime.Parse("1-Aug-2015 12:00:00");
+        // launch. The parse uses the invariant culture.
+        LastFBShare=DateTime.Parse("1-Aug-2015 12:00:00", CultureInfo.InvariantCulture); ;
+        LastFBPage = DateTime.Parse("1-Aug-2015 12:00:00", CultureInfo.InvariantCulture); ;
+        LastTwitterShare = DateTime.Parse("1-Aug-2015 12:00:00", CultureInfo.InvariantCulture); ;
+        LastOtherShare = DateTime.Parse("1-Aug-2015 12:00:00", CultureInfo.InvariantCulture);
+        LastVideoReward = DateTime.Parse("1-Aug-2015 12:00:00", CultureInfo.InvariantCulture);
         IsAppLikedOnFacebook = false;
         IsAppFollowedOnTwitter = false;
         IsReplayKitOn = false;
