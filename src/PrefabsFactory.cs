@@ -255,8 +255,10 @@ public class PrefabsFactory : MonoBehaviour
 				// use.
 				go.transform.localScale = Vector3.one;
 				go.SetActive(false);
-				usedGO.Remove(go);
-				freeGO.AddLast(go);
+				if(usedGO.Remove(go))
+				{
+					freeGO.AddLast(go);
+				}
 			}
 		}
 
