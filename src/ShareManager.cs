@@ -64,6 +64,7 @@ public class ShareManager : MonoBehaviour
     void OnDestroy()
     {
         PluginManager.PluginManagerIsReadyEvent -= PluginManagerIsReady;
+        GUtility.OnEarlyGameOver -= HandleEarlyGameOver;
     }
     
     void Awake() 
@@ -87,7 +88,10 @@ public class ShareManager : MonoBehaviour
 
 	    // Outside multiplayer, the gameplay shot is retaken on a highscore or when none exists
 	    // yet; otherwise the earlier capture is kept.
-	    GUtility.OnEarlyGameOver +=() => 
+	    GUtility.OnEarlyGameOver += HandleEarlyGameOver;
+    }
+
+    void HandleEarlyGameOver()
 	    { 
 		    bool hasGameplayScreenShot = images.ContainsKey("gameplay");
 
@@ -99,8 +103,7 @@ public class ShareManager : MonoBehaviour
                     TakeScreenshotGameplay();
                  }
             }
-	    };
-    }
+	    }
 
 
     void PluginManagerIsReady()
