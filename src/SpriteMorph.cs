@@ -228,6 +228,9 @@ MonoBehaviour {
 			progress += Time.deltaTime / time;
 		}
 
+		progress = 1f;
+		SetMorphProgress();
+
 		if (!manuallyCleanedUp) {
 			CleanUp();
 		}
