@@ -462,8 +462,8 @@ public class TutorialUIWindow : HudWindow
 			this.SetHole(Core.UI.Camera, holePosition, this.CurrentTutorialStep.heightFraction);
 		}
 
-		if (this.CurrentTutorialStep.tutorialGO != null)
-			this.CurrentTutorialStep.tutorialGO.SetActive(true);
+		if (this.instantiatedTutorialGO != null)
+			this.instantiatedTutorialGO.SetActive(true);
 
 		this.ShowTutorialHudMsg(CurrentTutorialStep.msgKey, CurrentTutorialStep.owlPosition);
 
