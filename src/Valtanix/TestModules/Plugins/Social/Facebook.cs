@@ -57,25 +57,25 @@ namespace Valtanix.TestModules.Plugins.Social
             }
 
             // Success looks up the LoginSuccess event when it fires. The fail, invite and request
-            // actions copy each event's handler list as it stands now, so handlers added after
-            // Initialize are not reached by them.
+            // actions also look up their events when they fire, so handlers added after
+            // Initialize are reached too.
             loginEvent = new TestConfig.TestEvent()
             {
                 SuccessAction = () =>
                 {
                     if (LoginSuccess != null) LoginSuccess(loginResult);
                 },
-                FailAction = LoginFail,
+                FailAction = () => { if (LoginFail != null) LoginFail(); },
             };
             inviteEvent = new TestConfig.TestEvent()
             {
-                SuccessAction = InviteSuccess,
-                FailAction = InviteFail,
+                SuccessAction = () => { if (InviteSuccess != null) InviteSuccess(); },
+                FailAction = () => { if (InviteFail != null) InviteFail(); },
             };
             appRequestEvent = new TestConfig.TestEvent()
             {
-                SuccessAction = AppRequestSuccess,
-                FailAction = AppRequestFail,
+                SuccessAction = () => { if (AppRequestSuccess != null) AppRequestSuccess(); },
+                FailAction = () => { if (AppRequestFail != null) AppRequestFail(); },
             };
 
             // Initialized is raised during this call only, and only when the asset marks Facebook
