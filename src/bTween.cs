@@ -69,8 +69,8 @@ public class bTween : MonoBehaviour
 
     private void Awake()
     {
-        // A second instance leaves every field null, so calling its Update would throw on
-        // elements.Count.
+        // A second instance never builds its collections, so it removes itself rather than run
+        // an Update that would throw on elements.Count.
         if (instance == null)
         {
             instance = this;
@@ -89,6 +89,10 @@ public class bTween : MonoBehaviour
 
             objectToId = new Dictionary<GameObject, List<int>>();
             idToObject = new Dictionary<int, GameObject>();
+        }
+        else if (instance != this)
+        {
+            Destroy(this);
         }
     }
 
@@ -114,7 +118,9 @@ public class bTween : MonoBehaviour
                 {
                     // Removal happens here, after the first loop, because removing from elements
                     // while actElement walks it would break the Next chain.
-                    UnregisterElement(actElement.Value, elementToId[actElement.Value]);
+                    int completedId;
+                    if (elementToId.TryGetValue(actElement.Value, out completedId))
+                        UnregisterElement(actElement.Value, completedId);
                     actElement = actElement.Next;
                 }
 
@@ -181,19 +187,20 @@ public class bTween : MonoBehaviour
 
         // The element goes back to the pool before the callbacks run, so a callback that starts a
         // new tween may receive this same element from the pool.
+        var onAnimationEnd = element.OnAnimationEnd;
+
+        // Callbacks are cleared so a reused pooled element does not inherit the previous
+        // tween's listeners.
+        element.OnAnimationEnd = null;
+        element.OnSequenceEnd = null;
+
         pool.Return(element);
 
-        if (element.OnAnimationEnd != null)
+        if (onAnimationEnd != null)
         {
             if (go != null)
-                element.OnAnimationEnd(go);
-
-            // Callbacks are cleared so a reused pooled element does not inherit the previous
-            // tween's listeners.
-            element.OnAnimationEnd = null;
+                onAnimationEnd(go);
         }
-
-        element.OnSequenceEnd = null;
     }
 
     #endregion The real magic (Register, Unregister ~ Tween Lifecycle functions)
