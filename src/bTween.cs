@@ -564,7 +564,7 @@ public class bTween : MonoBehaviour
         idToObject.Add(id, obj);
 
         // OnSequenceEnd is raised with the current eased t at each loop boundary; with no loop it
-        // is raised every frame.
+        // is raised once, on the finishing frame.
         if (OnSequenceEnd != null)
             idToElement[id].OnSequenceEnd += OnSequenceEnd;
     }

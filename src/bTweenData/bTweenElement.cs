@@ -140,7 +140,7 @@ namespace bTweenData
             // 0.25 before easing under Linear.
             t = Equations.ChangeFloat(actTime, 0.0f, 1.0f, duration, easeType);
 
-            if (t >= 0)
+            if (actTime >= duration)
             {
                 if (OnSequenceEnd != null)
                     OnSequenceEnd(t);
