@@ -333,6 +333,9 @@ public class PopupWindow : ModalWindow {
       case PopupButton.eButtonType.ForVideo:
         // All three handlers subscribe here and are removed again by whichever of them fires, so
         // each ad result is handled once.
+        Core.Adverts.Videos.PlaybackFailed -= VideoFail;
+        Core.Adverts.Videos.PlaybackCancelled -= VideoFail;
+        Core.Adverts.Videos.PlaybackFinished -= VideoSuccess;
         Core.Adverts.Videos.PlaybackFailed += VideoFail;
         Core.Adverts.Videos.PlaybackCancelled += VideoFail;
         Core.Adverts.Videos.PlaybackFinished += VideoSuccess;
