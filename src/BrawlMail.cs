@@ -10,13 +10,13 @@ public class BrawlMail : MonoBehaviour {
 		title.SetText(GameModesHandler.GetBrawlTitleKey((GameModes)BrawlsDataHandler.mode));
 		// The board sprite is found by path from the mode number, so a mode needs a matching
 		// sprite resource.
-		image.sprite = Resources.Load<Sprite>(("Sprites/Boards/board_0_" + BrawlsDataHandler.mode).ToString ());
+		image.sprite = Resources.Load<Sprite>("Sprites/Boards/board_0_" + BrawlsDataHandler.mode);
 	}
 
 	public void PlayGame()
 	{
 
-		((IUIElement)Core.UI.GetWindow(MailBoxWindow.windowKey)).HideWithoutTransition();
+		Core.UI.GetWindow(MailBoxWindow.windowKey).HideWithoutTransition();
 
 		Singleton<GUtility>.Me.StartGame(BrawlsDataHandler.mode, false);
 	}

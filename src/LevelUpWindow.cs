@@ -247,10 +247,7 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 			switch (rewards[currentRewardID].type)
 			{
 				case RewardsConfig.RewardType.Coins:
-					int coins_levelup = (int)ElriLio.eGetCurrencyPlace.CoinsLevelUp;
-					RewardsConfig.RewardStruct rewardCoins = rewards[currentRewardID];
-
-					ElriLio.GamesCurrencyProduce.Produce((ElriLio.eGetCurrencyPlace)coins_levelup, rewardCoins.value);
+					ElriLio.GamesCurrencyProduce.Produce(ElriLio.eGetCurrencyPlace.CoinsLevelUp, rewards[currentRewardID].value);
 
 					// The index is advanced inside the claim call, so the recursion continues from
 					// the next reward.

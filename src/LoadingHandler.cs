@@ -38,7 +38,7 @@ public class LoadingHandler : MonoBehaviour
 	private void Init()
 	{
 		// Fragments are spread evenly, so 8 fragments sit at 0, 0.125, 0.25 and so on.
-		float num = 1f / (float)this.fragments.Length;
+		float num = 1f / this.fragments.Length;
 		this.maxPercent = 0f;
 		for (int i = 0; i < this.fragments.Length; i++)
 		{

@@ -459,7 +459,7 @@ public class PowerUpButton : ButtonTemplate
 				this.UpdateParams();
 				PopupWindow.PopupEvents popupEvents = new PopupWindow.PopupEvents();
 				popupEvents.ButtonPressed += new Action<PopupButton>(this.PopupResult);
-				PopupWindow.Instance.Show(this.powerupContent.confirmContent, this.GetPowerUpCost(), (float)this.GetPowerUpCost(), popupEvents, flag);
+				PopupWindow.Instance.Show(this.powerupContent.confirmContent, this.GetPowerUpCost(), this.GetPowerUpCost(), popupEvents, flag);
 			}
 			else
 			{

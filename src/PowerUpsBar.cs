@@ -81,7 +81,7 @@ public class PowerUpsBar : BarTemplate
 		{
 			Vector2 sizeDelta = this.background.rectTransform.sizeDelta;
 			// With 2 buttons, 100 per button and a margin of 20, the width is 210.
-			sizeDelta.x = this.bgWidthPerPowerUp * (float)powerups.Length + this.margin / 2f;
+			sizeDelta.x = this.bgWidthPerPowerUp * powerups.Length + this.margin / 2f;
 			this.background.rectTransform.sizeDelta = sizeDelta;
 			Vector3 one = Vector3.zero;
 			one.x = this.margin * (float)this.barDirection;

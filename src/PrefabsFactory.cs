@@ -235,7 +235,7 @@ public class PrefabsFactory : MonoBehaviour
 
 		public void CreateNewInstance()
 		{
-			GameObject go = MonoBehaviour.Instantiate(sampleGO, sampleGO.transform.position, sampleGO.transform.rotation) as GameObject;
+			GameObject go = MonoBehaviour.Instantiate(sampleGO, sampleGO.transform.position, sampleGO.transform.rotation);
 			go.transform.SetParent(parent.transform); 
 			go.transform.localPosition = Vector3.zero;
 			go.SetActive(false);

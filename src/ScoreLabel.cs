@@ -40,12 +40,12 @@ public class ScoreLabel : MonoBehaviour
 
 	private void UpdateScore(int score, int scoreGain, bool animation = false)
 	{
-		this.destinationValue = (float)score;
+		this.destinationValue = score;
 		// An inactive object cannot run coroutines, so the text jumps straight to the score.
 		if (!animation || !base.gameObject.activeInHierarchy)
 		{
 			this.label.SetTextDirectly(score.ToString());
-			this.actScore = (float)score;
+			this.actScore = score;
 			if (this.countingCoroutine != null)
 			{
 				base.StopCoroutine(this.countingCoroutine);

@@ -401,9 +401,8 @@ namespace ElriLio2
 			{
 				if( WildCards.WildCardsHandler.instance.usedWildCard != null && WildCards.WildCardsHandler.instance.usedWildCard.type == WildCards.eCardType.RemoveATile )
 				{
-					// The card's parameter is a float truncated to an int, giving the number of
-					// removals one card allows.
-					int count = ( int ) WildCards.WildCardsHandler.instance.usedRarityData.intParam;
+					// The card's parameter gives the number of removals one card allows.
+					int count = WildCards.WildCardsHandler.instance.usedRarityData.intParam;
 					if( Singleton<GUtilityForElriLio2>.Me.PProgress.RemoveATileForWildCard < count )
 					{
 						return true;

@@ -345,7 +345,7 @@ namespace ElriLio2
         /// <summary>
         /// TO be changed by the gameplay.
         /// </summary>
-        private Color[] BGColors = new Color[] { new Color((float)67 / 255, (float)90 / 255, (float)113 / 255, 1), new Color((float)200 / 255, (float)1, (float)200 / 255, 1), new Color((float)233 / 255, (float)166 / 255, (float)150 / 255, 1) };
+        private Color[] BGColors = new Color[] { new Color((float)67 / 255, (float)90 / 255, (float)113 / 255, 1), new Color((float)200 / 255, 1, (float)200 / 255, 1), new Color((float)233 / 255, (float)166 / 255, (float)150 / 255, 1) };
 
         #endregion Game Variables
 

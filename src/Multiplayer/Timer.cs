@@ -335,9 +335,9 @@ namespace Multiplayer {
 			// Hide instantly with a zero-duration fade, then fade both text and dial in over the
 			// given duration.
 			timeLeftText.CrossFadeAlpha(0f, 0f, true);
-			bTween.instance.AlphaTo((Graphic)clockImage, 0f, 0f, bTween.eLoopType.None, Ease.Linear, true);
+			bTween.instance.AlphaTo(clockImage, 0f, 0f, bTween.eLoopType.None, Ease.Linear, true);
 			timeLeftText.CrossFadeAlpha(1f, duration, true);
-			bTween.instance.AlphaTo((Graphic)clockImage, 1f, duration, bTween.eLoopType.None, Ease.Linear, true);
+			bTween.instance.AlphaTo(clockImage, 1f, duration, bTween.eLoopType.None, Ease.Linear, true);
 		}
 
 

@@ -855,7 +855,7 @@ namespace Multiplayer
 				{
 					// Feeds the power-up to the local message handler as if the opponent had sent
 					// it, so the demo does not rely on the network.
-					MessagesHandler.OnMessageReceived(1, (object)0, null, null);
+					MessagesHandler.OnMessageReceived(1, 0, null, null);
 					yield return new WaitForSeconds(2f);
 					TutorialHUD.Instance.ShowNextButton(0f, true);
 					yield return new WaitForSeconds(2f);
@@ -864,7 +864,7 @@ namespace Multiplayer
 				}
 				else if (powerup == PowerUpType_Multiplayer.SetOnes)
 				{
-					MessagesHandler.OnMessageReceived(1, (object)1, null, null);
+					MessagesHandler.OnMessageReceived(1, 1, null, null);
 					yield return new WaitForSeconds(1f);
 					TutorialHUD.Instance.ShowNextButton(0f, true);
 					yield return new WaitForSeconds(2f);
@@ -874,7 +874,7 @@ namespace Multiplayer
 				else if (powerup == PowerUpType_Multiplayer.Bomb)
 				{
 					// The bomb demo limits its target to tiles at y position 4 or higher.
-					MessagesHandler.OnMessageReceivedParam(1, (object)2, (object)0, (object)0, new Dictionary<string, int>
+					MessagesHandler.OnMessageReceivedParam(1, 2, 0, 0, new Dictionary<string, int>
 					{
 						{
 							"MinTileYPos",
@@ -900,7 +900,7 @@ namespace Multiplayer
 				this.EnemyScore = score;
 				// The enemy score is shown through the same message path that a remote opponent's
 				// score update would use.
-				MessagesHandler.OnMessageReceived(0, (object)score, (object)0, null);
+				MessagesHandler.OnMessageReceived(0, score, 0, null);
 			}
 		}
 
@@ -914,7 +914,7 @@ namespace Multiplayer
 			if (player == TutorialMultiplayer.ePlayer.Enemy)
 			{
 				this.EnemyScore += addScore;
-				MessagesHandler.OnMessageReceived(0, (object)this.EnemyScore, (object)0, null);
+				MessagesHandler.OnMessageReceived(0, this.EnemyScore, 0, null);
 			}
 		}
 
@@ -1010,7 +1010,7 @@ namespace Multiplayer
 				// reached the drawn time.
 				if (randomPowerupsTimes.Count > 0 && randomPowerupsTimes[0] <= roundTime - time && usePowerups)
 				{
-					MessagesHandler.OnMessageReceived(1, (object)(powerUpsCounter % 3), null, null);
+					MessagesHandler.OnMessageReceived(1, powerUpsCounter % 3, null, null);
 					randomPowerupsTimes.RemoveAt(0);
 					powerUpsCounter++;
 				}

@@ -78,7 +78,7 @@ public static class EconomyViews
 			share.onClick.AddPersistentListener(share, "ButtonPressed");
 		}
 		// The HUD is the button that opens the choose board.
-		View.Button<Button>(hud.defaultUI.mainObject.transform, "PickACard", Core.UI.GetWindow<WildCardChooseBoard>() as Object, "Show");
+		View.Button<Button>(hud.defaultUI.mainObject.transform, "PickACard", Core.UI.GetWindow<WildCardChooseBoard>(), "Show");
 	}
 
 	static PickACardHud.UIElements UIElements(Transform parent, string name)
