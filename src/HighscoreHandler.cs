@@ -191,16 +191,16 @@ public class HighscoreHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// -1 selects the ElriLio2 pair, and mode 2 always gives 0. Any index past the end of
+	/// ElriLio2 selects the ElriLio2 pair, and Multiplayer always gives 0. Any index past the end of
 	/// PProgress.Modes also gives 0 instead of throwing.
 	/// </summary>
 	static public int GetHighscore(int gameMode)
 	{
-		if(gameMode == -1)
+		if(gameMode == (int)GameModes.ElriLio2)
 		{
 			return GetCC2ClassicHighScore();
 		}
-		if(gameMode == 2)
+		if(gameMode == (int)GameModes.Multiplayer)
 		{
 			return 0;
 		}
