@@ -83,9 +83,9 @@ public class PowerUpsBar : BarTemplate
 			// With 2 buttons, 100 per button and a margin of 20, the width is 210.
 			sizeDelta.x = this.bgWidthPerPowerUp * powerups.Length + this.margin / 2f;
 			this.background.rectTransform.sizeDelta = sizeDelta;
-			Vector3 one = Vector3.zero;
-			one.x = this.margin * (float)this.barDirection;
-			one.y = 0f;
+			Vector3 buttonPosition = Vector3.zero;
+			buttonPosition.x = this.margin * (float)this.barDirection;
+			buttonPosition.y = 0f;
 			// sizeDelta is reused here as the anchor point (1, 0.5), the right edge at mid-height.
 			sizeDelta.x = 1f;
 			sizeDelta.y = 0.5f;
@@ -96,10 +96,10 @@ public class PowerUpsBar : BarTemplate
 				component.anchorMax = sizeDelta;
 				component.anchorMin = sizeDelta;
 				component.localScale = Vector3.one;
-				component.anchoredPosition = one;
+				component.anchoredPosition = buttonPosition;
 				// With direction -1, margin 20 and width 100, the x positions are -20, -120 and so
 				// on.
-				one.x += this.bgWidthPerPowerUp * (float)this.barDirection;
+				buttonPosition.x += this.bgWidthPerPowerUp * (float)this.barDirection;
 			}
 		}
 	}
