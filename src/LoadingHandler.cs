@@ -38,12 +38,12 @@ public class LoadingHandler : MonoBehaviour
 	private void Init()
 	{
 		// Fragments are spread evenly, so 8 fragments sit at 0, 0.125, 0.25 and so on.
-		float num = 1f / this.fragments.Length;
+		float fragmentShare = 1f / this.fragments.Length;
 		this.maxPercent = 0f;
 		for (int i = 0; i < this.fragments.Length; i++)
 		{
 			this.fragments[i].Init(this.maxPercent, this.radius);
-			this.maxPercent += num;
+			this.maxPercent += fragmentShare;
 		}
 		// maxPercent was only an accumulator for the layout, so the head restarts at 0.
 		this.maxPercent = 0f;

@@ -110,9 +110,9 @@ public class PowerUpButton : ButtonTemplate
 			this.textParams = new string[2];
 			// ElriLio2 always starts from 5 tiles, other modes from PowerClear. With a card
 			// bonus of 2 the label reads "-7".
-			int num = (GUtility.Me.gameMode != GameModes.ElriLio2) ? GUtility.Me.CurEMode.PowerClear : 5;
-			num += WildCardsHandler.instance.GetUsedCardIntParam(eCardType.RemoveTilesImprovement);
-			string text = num.ToString();
+			int tileCount = (GUtility.Me.gameMode != GameModes.ElriLio2) ? GUtility.Me.CurEMode.PowerClear : 5;
+			tileCount += WildCardsHandler.instance.GetUsedCardIntParam(eCardType.RemoveTilesImprovement);
+			string text = tileCount.ToString();
 			this.textParams[0] = text;
 			if (this.label != null)
 			{
@@ -259,10 +259,10 @@ public class PowerUpButton : ButtonTemplate
 
 	private bool IsPowerUpAvailable()
 	{
-		// Busy-state checks apply only to HUD buttons. flag covers ElriLio2 actions, restarts
-		// and a running tile switch, and flag2 covers other modes.
-		bool flag = this.isHUDButton && GamePlayScriptElriLio2.Instance != null && (GamePlayScriptElriLio2.Instance.IsAction || GamePlayScriptElriLio2.Instance.isGameRestarting || DragAndMatchScript.Instance.IsSwitchTileRunning);
-		bool flag2 = this.isHUDButton && GUtility.Me.IsAction;
+		// Busy-state checks apply only to HUD buttons. elriLio2Busy covers ElriLio2 actions,
+		// restarts and a running tile switch, and boardBusy covers other modes.
+		bool elriLio2Busy = this.isHUDButton && GamePlayScriptElriLio2.Instance != null && (GamePlayScriptElriLio2.Instance.IsAction || GamePlayScriptElriLio2.Instance.isGameRestarting || DragAndMatchScript.Instance.IsSwitchTileRunning);
+		bool boardBusy = this.isHUDButton && GUtility.Me.IsAction;
 		switch (this.powerupType)
 		{
 		case PowerUpButton.ePowerUpType.Undo:
@@ -270,20 +270,20 @@ public class PowerUpButton : ButtonTemplate
 			{
 				// Undo needs at least 3 UndoOptions entries in ElriLio2, or at least 2 Undos
 				// entries elsewhere.
-				return GamePlayScriptElriLio2.Instance != null && GamePlayScriptElriLio2.Instance.UndoOptions.Count >= 3 && !flag;
+				return GamePlayScriptElriLio2.Instance != null && GamePlayScriptElriLio2.Instance.UndoOptions.Count >= 3 && !elriLio2Busy;
 			}
-			return GUtility.Me.CurPMode.Undos.Count >= 2 && !flag2;
+			return GUtility.Me.CurPMode.Undos.Count >= 2 && !boardBusy;
 		case PowerUpButton.ePowerUpType.RemoveTiles:
 			if (GUtility.Me.gameMode == GameModes.ElriLio2)
 			{
-				return GUtilityForElriLio2.Me.IsRemoveTilesAvailable() && !flag;
+				return GUtilityForElriLio2.Me.IsRemoveTilesAvailable() && !elriLio2Busy;
 			}
-			return BoardBehaviour.Me.IsRemoveTilesAvailable() && !flag2;
+			return BoardBehaviour.Me.IsRemoveTilesAvailable() && !boardBusy;
 		case PowerUpButton.ePowerUpType.SwitchTiles:
-			return GUtilityForElriLio2.Me.IsTileAvailableToMove() && !flag;
+			return GUtilityForElriLio2.Me.IsTileAvailableToMove() && !elriLio2Busy;
 		case PowerUpButton.ePowerUpType.RerollOptions:
 			// Reroll is always allowed unless the game is busy.
-			return true && !flag;
+			return !elriLio2Busy;
 		}
 		return false;
 	}
@@ -317,7 +317,6 @@ public class PowerUpButton : ButtonTemplate
 		case PowerUpButton.ePowerUpType.Undo:
 			if (WildCardsHandler.instance.usedWildCard != null && WildCardsHandler.instance.usedWildCard.type == eCardType.FreeUndos)
 			{
-				int num = WildCardsHandler.instance.usedRarityData.intParam;
 				int result = 0;
 				RarityData rarityData;
 				if (GUtility.Me.gameMode == GameModes.ElriLio2)
@@ -335,7 +334,7 @@ public class PowerUpButton : ButtonTemplate
 		case PowerUpButton.ePowerUpType.RemoveTiles:
 			if (WildCardsHandler.instance.usedWildCard != null && WildCardsHandler.instance.usedWildCard.type == eCardType.FreeRemoveTiles)
 			{
-				int num2 = 0;
+				int uses = 0;
 				RarityData rarityData2;
 				if (GUtility.Me.gameMode == GameModes.ElriLio2)
 				{
@@ -345,8 +344,8 @@ public class PowerUpButton : ButtonTemplate
 				{
 					rarityData2 = GUtility.Me.CurPMode.usedCardParams;
 				}
-				num2 = ((rarityData2 != null) ? rarityData2.intParam : 0);
-				return num2;
+				uses = ((rarityData2 != null) ? rarityData2.intParam : 0);
+				return uses;
 			}
 			return 0;
 		}
@@ -448,18 +447,18 @@ public class PowerUpButton : ButtonTemplate
 		}
 		if (this.IsPowerUpAvailable())
 		{
-			bool flag = AppModule.IsVideoAvailable() && this.IsPowerForVideoAvailable();
-			bool flag2 = this.IsPowerUpForWildCardAvailable();
-			if (flag2)
+			bool videoAvailable = AppModule.IsVideoAvailable() && this.IsPowerForVideoAvailable();
+			bool wildCardAvailable = this.IsPowerUpForWildCardAvailable();
+			if (wildCardAvailable)
 			{
 				this.ApplyPowerUp(PowerUpButton.PaymentType.WildCard);
 			}
-			else if (this.GotEnoughCoins() || (this.powerupContent.confirmContent.forVideoButton && flag))
+			else if (this.GotEnoughCoins() || (this.powerupContent.confirmContent.forVideoButton && videoAvailable))
 			{
 				this.UpdateParams();
 				PopupWindow.PopupEvents popupEvents = new PopupWindow.PopupEvents();
 				popupEvents.ButtonPressed += new Action<PopupButton>(this.PopupResult);
-				PopupWindow.Instance.Show(this.powerupContent.confirmContent, this.GetPowerUpCost(), this.GetPowerUpCost(), popupEvents, flag);
+				PopupWindow.Instance.Show(this.powerupContent.confirmContent, this.GetPowerUpCost(), this.GetPowerUpCost(), popupEvents, videoAvailable);
 			}
 			else
 			{

@@ -1014,11 +1014,11 @@ namespace Multiplayer
 					randomPowerupsTimes.RemoveAt(0);
 					powerUpsCounter++;
 				}
-				float num;
+				float timeBefore;
 				// Counts the round down one second per tick. The loop ends once the pre-decrement
 				// value drops below zero, which takes about time plus two ticks.
-				time = (num = time) - 1f;
-				if (num < 0f)
+				time = (timeBefore = time) - 1f;
+				if (timeBefore < 0f)
 				{
 					break;
 				}
