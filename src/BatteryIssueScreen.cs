@@ -41,14 +41,14 @@ public class BatteryIssueScreen : MonoBehaviour
         {
             UpdateBatteryState(true);
         }
-        // Keeps the fill width from the layout so only the height changes.
-        tempSizeDelta.x = fillImage.rectTransform.sizeDelta.x;
     }
     void OnEnable()
     {
         float.TryParse(Singleton<GUtility>.Me.CurPMode.AdditionalData, out actEnergy);
         canvas.worldCamera = Singleton<BoardBehaviour>.Me.GPCam;
         canvas.planeDistance = 10;
+        // Keeps the fill width from the layout so only the height changes; read before the first
+        // write below, which OnEnable makes ahead of Start.
         tempSizeDelta.x = fillImage.rectTransform.sizeDelta.x;
         UpdateBatteryState(true);
 
