@@ -181,9 +181,7 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 	{
 		ZENVINIA.BettingManager.ButtonSound();
             
-		deferLevelUp = true;
 		Collect();
-		deferLevelUp = false;
 
         if (!Core.Plugins.Social.Facebook.IsLoggedIn() ) {
             Core.Plugins.Social.Facebook.Login();
@@ -234,7 +232,10 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 	{
 		ZENVINIA.Betting.RemoveCollectedLevelUp(lvl);
 
+		// Both buttons hide this window right after, so the next level-up waits until it is hidden.
+		deferLevelUp = true;
 		TryShowRewardPopup();
+		deferLevelUp = false;
 	}
 
 	/// <summary>
@@ -313,9 +314,7 @@ public class LevelUpWindow : Valtanix.UI.ModalWindow
 	{
 		ZENVINIA.BettingManager.ButtonSound();
 
-		deferLevelUp = true;
 		Collect();
-		deferLevelUp = false;
 		Hide();
 	}
 }
