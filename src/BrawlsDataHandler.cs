@@ -305,9 +305,9 @@ public class BrawlsDataHandler : MonoBehaviour, MailSystem.IMail
     {
         yield return new WaitForSecondsRealtime(delay);
 
-        UpdateBrawlsData();
-
         isInvokingUpdate = false;
+
+        UpdateBrawlsData();
     }
 
     /// <summary>
