@@ -52,6 +52,7 @@ public class GameBackgroundsHandler : MonoBehaviour
 	}
 	private Camera bgCamera;
 	private Semaphore semaphore = new Semaphore();
+	private bool aslFadeOutPending;
 
 	public float tilesAnimThreshold = 2f;
 
@@ -244,7 +245,12 @@ public class GameBackgroundsHandler : MonoBehaviour
 		ChangeBackgroundState(true);
 		DeactiveAllBackgrounds();
 		// Stops a pending fade-out from an earlier ASL effect so it cannot hide the new background
-		// part-way through.
+		// part-way through; the show it would have released is released here.
+		if (aslFadeOutPending)
+		{
+			aslFadeOutPending = false;
+			semaphore.Release();
+		}
 		StopAllCoroutines();
 		BackgroundParameters backgroundPar = GetBackground(bgType);
 		backgroundPar.backgrougGO.SetActive(true);
@@ -271,6 +277,7 @@ public class GameBackgroundsHandler : MonoBehaviour
 			bTween.instance.AlphaTo(aslGradientSprite, 1f, 0.3f, bTween.eLoopType.None, Ease.Linear, true);
 			// A zero duration starts the fade-out on the next frame, so ASL callers pass a
 			// positive duration.
+			aslFadeOutPending = true;
 			StartCoroutine(DisableAnimSpeedLine(curBackgroundGO, duration));
 		}
 	}
@@ -286,6 +293,8 @@ public class GameBackgroundsHandler : MonoBehaviour
 		backgroundGO.SetActive(false);
 		camBackground.gameObject.SetActive(false);
 		ResetGPCamera();
+		aslFadeOutPending = false;
+		HideAnyBackground();
 	}
 	
 	private void ResetGPCamera()
