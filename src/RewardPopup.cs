@@ -125,11 +125,16 @@ public class RewardPopup : ModalWindow
                     rarity = (WildCards.eRarity)UnityEngine.Random.Range(1, 5);
                 }
 
-                avatarImage.gameObject.SetActive(true);
-                // Falls back to id 0 when nothing suitable is left; that id is then indexed into
-                // items and unlocked.
                 int randomAvatarIndex = RandomAvatar(rarity);
-                avatarImage.texture = ZENVINIA.BettingManager.bettingConfig.avatarsGroup.items[randomAvatarIndex].itemSprite.texture;
+                if (randomAvatarIndex == 0)
+                {
+                    // No locked avatar of this rarity is left, so a card of it is given instead,
+                    // as a chest does.
+                    value = (int)rarity;
+                    goto case RewardsConfig.RewardType.Card;
+                }
+                avatarImage.gameObject.SetActive(true);
+                avatarImage.texture = ZENVINIA.BettingManager.bettingConfig.avatarsGroup.items[randomAvatarIndex - 1].itemSprite.texture;
                 ZENVINIA.Betting.UnlockVanityItem(ZENVINIA.BettingManager.bettingConfig.avatarsGroup.groupId, randomAvatarIndex);
                 text.SetParameter(0, Core.Locale.GetStringFormat("TheAvatar", Core.Locale.GetString(rarity.ToString())));
 
@@ -202,8 +207,7 @@ public class RewardPopup : ModalWindow
         }
         if (tempItems.Count > 0)
         {
-            // Returns the item's id, which callers use as an index into items, so ids must match
-            // list positions.
+            // Returns the item's id; ids count from 1, so the item stands at id - 1 in items.
             return tempItems[UnityEngine.Random.Range(0, tempItems.Count)].id;
         }
         return 0;

@@ -221,6 +221,12 @@ namespace GameTests
 			// The bronze avatar, as the daily bonus's fifth day gives it.
 			popup.ClaimReward(RewardsConfig.RewardType.Avatar, (int)eRarity.Bronze, false);
 			Assert.True(ZENVINIA.VanityItemsManager.IsVanityItemUnlocked("avatars", 2));
+			Assert.Same(ZENVINIA.Betting.config.avatarsGroup.items.Find(a => a.id == 2).itemSprite.texture, popup.avatarImage.texture);
+			// With no bronze avatar left to win, a bronze card is given instead.
+			int cards = Cards.GetTotalUserCardsCount();
+			popup.ClaimReward(RewardsConfig.RewardType.Avatar, (int)eRarity.Bronze, false);
+			Assert.Equal(cards + 1, Cards.GetTotalUserCardsCount());
+			Assert.Equal(eRarity.Bronze, Cards.userWildCards.wildCards[Cards.userWildCards.wildCards.Count - 1].rarity);
 		}
 
 		[Fact]
