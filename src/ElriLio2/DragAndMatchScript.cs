@@ -144,12 +144,12 @@ namespace ElriLio2
 								// A rotate happens only on a tap: CanMoveObject stays false until
 								// the pointer rises more than 5 pixels above the press point.
 								// Single-cell options are never rotated.
-								if( !CanMoveObject && hit.transform.GetComponent<OptionScript>().NumberOfCellsIncluded > 1 )
+								if( !CanMoveObject && OptionGameObject.GetComponent<OptionScript>().NumberOfCellsIncluded > 1 )
 								{
 									// During the tutorial a tap rotates only in the "Rotate" step,
 									// but IsRotated and the tutorial advance below still run.
 									if( !GUtilityForElriLio2.Me.PProgress.IsTutorial || ( GUtilityForElriLio2.Me.PProgress.IsTutorial && AnimateHand.Instance.TutorialState == "Rotate" ) )
-										hit.transform.GetComponent<OptionScript>().Rotate();
+										OptionGameObject.GetComponent<OptionScript>().Rotate();
 									IsRotated = true;
 									if( GUtilityForElriLio2.Me.PProgress.IsTutorial && GamePlayScriptElriLio2.Instance.CurrentState == TutorialStates.PlacedOne )
 									{
@@ -164,7 +164,7 @@ namespace ElriLio2
 									}
 								}
 								GamePlayScriptElriLio2.RefreshBoardObjects();
-								hit.transform.GetComponent<OptionScript>().ResetPositions();
+								OptionGameObject.GetComponent<OptionScript>().ResetPositions();
 							}
 						}
 						SendBackOption( OptionGameObject );
@@ -220,7 +220,7 @@ namespace ElriLio2
 						//Start Switch
 						if( IsSwitchTileSelectRunning && !IsSwitchTilePlaceRunning )
 						{
-							if( hit.collider.tag == "BaseTile" && hit.collider.GetComponent<GamePlayCell>().LinkedObject != null )
+							if( hit.collider != null && hit.collider.tag == "BaseTile" && hit.collider.GetComponent<GamePlayCell>().LinkedObject != null )
 							{
 								DeselectTileToPowerUp();
 								SelectTileForPowerup( hit );
@@ -228,7 +228,7 @@ namespace ElriLio2
 						}
 						else if( IsSwitchTileSelectRunning && IsSwitchTilePlaceRunning )
 						{
-							if( hit.collider.tag == "BaseTile" && hit.collider.GetComponent<GamePlayCell>().IsLinked )
+							if( hit.collider != null && hit.collider.tag == "BaseTile" && hit.collider.GetComponent<GamePlayCell>().IsLinked )
 							{
 								//Secondly select if the first selection was a mistake
 								DeselectTileToPowerUp();
@@ -237,7 +237,7 @@ namespace ElriLio2
 								else
 									SelectTileForPowerup( hit );
 							}
-							else if( hit.collider.tag == "BaseTile" && !hit.collider.GetComponent<GamePlayCell>().IsLinked )
+							else if( hit.collider != null && hit.collider.tag == "BaseTile" && !hit.collider.GetComponent<GamePlayCell>().IsLinked )
 							{
 								DeselectTileToPowerUp();
 								StartCoroutine( AnimateCell( hit.collider.gameObject, SelectedTileForPowerup, hit.collider.transform, hit.collider.GetComponent<GamePlayCell>().RowNumber, hit.collider.GetComponent<GamePlayCell>().ColumnNumber ) );

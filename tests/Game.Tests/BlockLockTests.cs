@@ -237,12 +237,16 @@ namespace GameTests
 			Assert.Equal(900, Core.Store.GetCurrencyCount());
 
 			PowerUp("BlockLockPowerUps/SwitchTiles");
+			// A tap on a piece, off the board, moves nothing, before a tile is picked and after.
+			WorldInput.Tap(Game.GeneratedOptions[1]);
 			WorldInput.Tap(WorldInput.FindActive("Cell_11"));
+			WorldInput.Tap(Game.GeneratedOptions[1]);
 			WorldInput.Tap(WorldInput.FindActive("Cell_32"));
 			Engine.Run(1f);
 			Assert.Null(Value("11"));
 			Assert.Equal("8", Value("32"));
 			Assert.Equal(650, Core.Store.GetCurrencyCount());
+			Assert.Empty(Engine.Exceptions);
 
 			Press("PopupWindow/background/Background");
 			Engine.Run(1f);
