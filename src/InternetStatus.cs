@@ -36,12 +36,12 @@ public class InternetStatus : MonoBehaviour
         //Adding input Action as internet status change event
         OnConnectionStatusChange += myVoid;
 
+        //activating monitor counter
+        breakMonitorSystem = false;
+
         //Checking for internet monitor system status
         if (monitorIsActivated)
             return;
-
-        //activating monitor counter
-        breakMonitorSystem = false;
 
         //Starting internet monitor system
         StartCoroutine(MonitorInternetConnection());
