@@ -426,9 +426,9 @@ namespace WildCards
             {
                 // Out-of-range rarity or mode is replaced by a random value on each try; valid
                 // inputs stay fixed. The upper bounds of Random.Range are exclusive.
-                rarity = (rarity <= eRarity.None || rarity >= eRarity.Diamond)? (eRarity)UnityEngine.Random.Range(1, 5): rarity;
-                cardMode = (cardMode <= eCardMode.None || cardMode >= eCardMode.JokerMode) ? (eCardMode)UnityEngine.Random.Range(1, 6) : cardMode;
-                card = new UserWildCard((eCardType)UnityEngine.Random.Range(1, 16), cardMode, rarity, 1);
+                eRarity tryRarity = (rarity <= eRarity.None || rarity >= eRarity.Diamond)? (eRarity)UnityEngine.Random.Range(1, 5): rarity;
+                eCardMode tryMode = (cardMode <= eCardMode.None || cardMode >= eCardMode.JokerMode) ? (eCardMode)UnityEngine.Random.Range(1, 6) : cardMode;
+                card = new UserWildCard((eCardType)UnityEngine.Random.Range(1, 16), tryMode, tryRarity, 1);
                 if (instance.IsWildCardAllowed(card))
                     break;
             }
