@@ -137,7 +137,7 @@ public class bTween : MonoBehaviour
     /// <summary>
     /// Applies the first frame at once; if that already finishes the tween, the element is never
     /// tracked and the returned id matches nothing, so Stop on it returns false and RegisterID on
-    /// it throws.
+    /// it raises the end callback at once.
     /// </summary>
     private int RegisterElement(bTweenElement element)
     {
@@ -549,6 +549,14 @@ public class bTween : MonoBehaviour
     /// </summary>
     public void RegisterID(GameObject obj, int id, Action<float> OnSequenceEnd)
     {
+        // A tween that ended on its first frame is not tracked: its sequence has ended now.
+        if (!idToElement.ContainsKey(id))
+        {
+            if (OnSequenceEnd != null)
+                OnSequenceEnd(1f);
+            return;
+        }
+
         List<int> intList;
         if (objectToId.ContainsKey(obj))
             intList = objectToId[obj];
@@ -571,6 +579,14 @@ public class bTween : MonoBehaviour
 
     public void RegisterID(GameObject obj, int id, Action<GameObject> OnAnimationEnd = null)
     {
+        // A tween that ended on its first frame is not tracked: its animation has ended now.
+        if (!idToElement.ContainsKey(id))
+        {
+            if (OnAnimationEnd != null)
+                OnAnimationEnd(obj);
+            return;
+        }
+
         List<int> intList;
         if (objectToId.ContainsKey(obj))
             intList = objectToId[obj];

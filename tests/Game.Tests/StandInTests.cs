@@ -48,6 +48,13 @@ namespace GameTests
 			Engine.Run(0.6f);
 			Assert.Equal(10f, mover.transform.localPosition.x, 3);
 			Assert.Same(mover, ended);
+
+			// A tween of no duration is at its end at once, and so is its end reported.
+			ended = null;
+			id = bTween.instance.MoveTo(mover.transform, new Vector3(20f, 0f, 0f), 0f, true, bTween.eLoopType.None, Ease.Linear, false);
+			bTween.instance.RegisterID(mover, id, (System.Action<GameObject>)(go => ended = go));
+			Assert.Equal(20f, mover.transform.localPosition.x, 3);
+			Assert.Same(mover, ended);
 		}
 	}
 }
