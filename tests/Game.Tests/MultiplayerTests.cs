@@ -37,9 +37,19 @@ namespace GameTests
 		/// <summary>Four 16s meet when the tile at (4,5) moves to (2,2): 64 points.</summary>
 		static void MergeFour()
 		{
+			Merge(2, 3, 3, 2, 3, 1, 4, 5);
+		}
+
+		/// <summary>Six 16s meet when the tile at (4,5) moves to (2,2): a merge big enough for the match's speed lines.</summary>
+		static void MergeSix()
+		{
+			Merge(2, 3, 3, 2, 3, 1, 1, 2, 2, 1, 4, 5);
+		}
+
+		static void Merge(params int[] cells)
+		{
 			BoardBehaviour.Me.RemoveAllTiles();
 			Engine.Run(0.2f);
-			int[] cells = { 2, 3, 3, 2, 3, 1, 4, 5 };
 			for (int i = 0; i < cells.Length; i += 2)
 				BoardBehaviour.Me.SetTile(cells[i], cells[i + 1], 16);
 			Tap(4, 5);
@@ -161,7 +171,8 @@ namespace GameTests
 			Assert.True(Engine.RunUntil(() => GameState.GameStateActive && Singleton<GUtility>.Me.GameStatus == GamePlayState.Gameplay, 10f));
 			Engine.Run(20f);
 			Assert.NotEqual("0", Text("Scores/Enemy/Score"));
-			for (int i = 0; i < 5; i++) MergeFour();
+			for (int i = 0; i < 4; i++) MergeFour();
+			MergeSix();
 			Assert.True(Engine.RunUntil(() => Visible("DrawingOpponentWindow"), 90f));
 			Assert.Equal("Player", Text("DrawingOpponentWindow/resultLabel"));
 			Assert.Equal(1100, Core.Store.GetCurrencyCount("coins"));
@@ -170,6 +181,8 @@ namespace GameTests
 			Press("DrawingOpponentWindow/Close");
 			Assert.True(Engine.RunUntil(() => UIInput.FindActive("Multiplayer/Open/Highscore") != null, 10f));
 			Assert.Equal("1/0", Text("Multiplayer/Open/Highscore"));
+			// The merges' speed lines and the game over's background are gone with their base.
+			Assert.False(GameBackgroundsHandler.instance.canvas.activeSelf);
 		}
 	
 		/// <summary>Six minutes before the week ends: the brawl closes after one, the week turns after six.</summary>
@@ -178,6 +191,7 @@ namespace GameTests
 		public override void Dispose()
 		{
 			System.Environment.SetEnvironmentVariable("ZENVINIA_DATE", null);
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			base.Dispose();
 		}
 
@@ -322,6 +336,17 @@ namespace GameTests
 			Assert.Matches(@"^(\d+d )?(\d+h )?(\d+m )?(\d+s)?$", tile.GetComponentInChildren<BrawlsTimer>().timeLeftText.text);
 			Assert.InRange(BrawlsDataHandler.TimeLeft, 1, 7 * 24 * 3600);
 			Assert.True(BrawlsTimersHandler.timeToCloseServer == BrawlsTimersHandler.timeToNextBrawl - 300);
+
+			// Back to the game with no connection, the brawl is closed; it opens again once the connection is back.
+			int brawl = BrawlsDataHandler.mode;
+			Application.internetReachability = NetworkReachability.NotReachable;
+			Engine.Pause(true);
+			Engine.Pause(false);
+			Engine.Run(70f);
+			Assert.Equal(-1, BrawlsDataHandler.mode);
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Engine.Run(6f);
+			Assert.Equal(brawl, BrawlsDataHandler.mode);
 
 			// The tile's info button tells the brawl's rules.
 			Press("Brawls/Open/InfoButton");
