@@ -224,9 +224,10 @@ namespace GameTests
 			Assert.Same(ZENVINIA.Betting.config.avatarsGroup.items.Find(a => a.id == 2).itemSprite.texture, popup.avatarImage.texture);
 			// With no bronze avatar left to win, a bronze card is given instead.
 			int cards = Cards.GetTotalUserCardsCount();
+			int bronzeUses = Cards.userWildCards.wildCards.FindAll(c => c.rarity == eRarity.Bronze).Sum(c => c.uses);
 			popup.ClaimReward(RewardsConfig.RewardType.Avatar, (int)eRarity.Bronze, false);
 			Assert.Equal(cards + 1, Cards.GetTotalUserCardsCount());
-			Assert.Equal(eRarity.Bronze, Cards.userWildCards.wildCards[Cards.userWildCards.wildCards.Count - 1].rarity);
+			Assert.Equal(bronzeUses + 1, Cards.userWildCards.wildCards.FindAll(c => c.rarity == eRarity.Bronze).Sum(c => c.uses));
 		}
 
 		[Fact]
